@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CircleGesture : MonoBehaviour
+{
+    public GameObject targetCheatObject;
+    public int numOfCirclesToShow = 1;
+
+    public void Awake()
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TG_Instance : MyTools.GenericSingleton<TG_Instance>
+{
+    public static string map;
+    public static int random;
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

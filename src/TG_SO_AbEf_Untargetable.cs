@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Untargetable", menuName = "Data/Ability/Effect/Untargetable")]
+public class TG_SO_AbEf_Untargetable : TG_SO_AbilityEffect
+{
+    public override void OnStart(TG_IHaveAbilities abilityUser, TG_AbilityController abilityController)
+    {
+        // Mark ability invoked
+        abilityController.IsAbilityInvoked = true;
+        // Act
+        TG_Unit unit = (TG_Unit)abilityUser;
+        unit.Targetable = false;
+        // Reset timer
+        abilityController.LastTimeSinceAbilityInvoked = 0;
+    }
+
+    public override void OnUpdate(TG_IHaveAbilities abilityUser)
+    {
+        TG_Unit unit = (TG_Unit)abilityUser;
+        if (!unit.IsDead || unit.GetCurrentHealth() > 0)
+        {
+            unit.Targetable = false;
+        }
+    }
+
+    public override void OnEnd(TG_IHaveAbilities abilityUser)
+    {
+        TG_Unit unit = (TG_Unit)abilityUser;
+        unit.Targetable = true;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TG_SO_IsHealthAtAmount : MonoBehaviour
+{
+}
