@@ -114,7 +114,7 @@ public class TG_AudioManager : MyTools_GenericSingleton<TG_AudioManager> {
     #endregion
 
     #region ------------- SFX -------------
-    public void PlaySfx(AudioClip audioClip, bool playOneShot, bool randomizePitch = false) {
+    public void PlaySfx(AudioClip audioClip, bool playOneShot = true, bool randomizePitch = false) {
         if (audioClip) {
             SfxSource.pitch = randomizePitch ? Random.Range(1f, 1.5f) : 1f;
 

@@ -12,7 +12,8 @@ public static class TG_Biome
         MOUNTAINS,
         GOVERNMENT,
         SWAMP,
-        TEMPLE
+        TEMPLE,
+        CAUSEWAYED
     }
 
     public static Biome GetBiomeByID(string biome)

@@ -67,7 +67,7 @@ public class TG_CardDraftingVfx : MonoBehaviour
     // --------------------------------------------
     #region Anim
 
-    public void PlayDraftCardVfx(Vector3 startScale, Vector3 endScale, float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct)
+    public void PlayDraftCardVfx(Vector3 startScale, Vector3 endScale, float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct = null)
     {
         MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_Sfx);
         var draftingEffect = VfxPooler.GetPooledObject();
@@ -92,7 +92,7 @@ public class TG_CardDraftingVfx : MonoBehaviour
     }
 
     //set outside start point
-    public void PlayDraftCardVfx(Vector3 overrideStartPos , Vector3 startScale, Vector3 endScale,float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct)
+    public void PlayDraftCardVfx(Vector3 overrideStartPos , Vector3 startScale, Vector3 endScale,float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct = null)
     {
         MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_Sfx);
         var draftingEffect = VfxPooler.GetPooledObject();
@@ -117,7 +117,7 @@ public class TG_CardDraftingVfx : MonoBehaviour
     }
 
     //set outside start and end point
-    public void PlayDraftCardVfx(Vector3 overrideStartPos, Vector3 overrideEndPos , Vector3 startScale, Vector3 endScale, float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct)
+    public void PlayDraftCardVfx(Vector3 overrideStartPos, Vector3 overrideEndPos , Vector3 startScale, Vector3 endScale, float draftingAnimSpeedMultiplier, Action draftingOnCompleteAct = null)
     {
         MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_Sfx);
         var draftingEffect = VfxPooler.GetPooledObject();
@@ -142,7 +142,7 @@ public class TG_CardDraftingVfx : MonoBehaviour
     }
 
     //override everything
-    public void PlayDraftCardVfx(Vector3 overrideStartPos, Vector3 overrideEndPos, Vector3 startScale, Vector3 endScale, float overrideMoveDuration, float overrideScaleDuration , Action draftingOnCompleteAct)
+    public void PlayDraftCardVfx(Vector3 overrideStartPos, Vector3 overrideEndPos, Vector3 startScale, Vector3 endScale, float overrideMoveDuration, float overrideScaleDuration , Action draftingOnCompleteAct = null)
     {
         MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_Sfx);
         var draftingEffect = VfxPooler.GetPooledObject();

@@ -44,7 +44,7 @@ public class TG_ConfirmationUI : MyTools_GenericSingleton<TG_ConfirmationUI>
         m_MainPanel.SetActive(isVisible);
     }
 
-    public void AssignButtonsAction(Action yesButtonAction, bool showNoButton, Action noButtonAction = null)
+    public void AssignButtonsAction(Action yesButtonAction, bool showNoButton = true, Action noButtonAction = null)
     {
         m_YesButtonAction = yesButtonAction;
         m_NoButtonAction = noButtonAction;

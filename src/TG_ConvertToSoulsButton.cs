@@ -45,7 +45,7 @@ public class TG_ConvertToSoulsButton : MonoBehaviour
 
         button.onClick.AddListener(OnClick);
 
-        button.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        button.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
     }
 
     public void OnEnter()

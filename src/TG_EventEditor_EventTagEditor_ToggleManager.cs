@@ -260,7 +260,7 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
                 }
             }
             List<string> nextEventTagsByStringStartWith = GetNextEventTagsByStringStartWith(text, eventTagsList);
-            eventTagToggleGroup.nextToggleGroup.ShowToggleByTags(nextEventTagsByStringStartWith, ActivateFirstToggle: true);
+            eventTagToggleGroup.nextToggleGroup.ShowToggleByTags(nextEventTagsByStringStartWith, true);
             eventTagToggleGroup.nextToggleGroup.SelectFirstToggle();
         }
         if (_OnEventTagChanged != null)

@@ -191,7 +191,7 @@ public class TG_EventTagManager : ScriptableObject
 
     //============================================================================================
 
-    public string GetCommandTagDesc(string tag, string language, bool showRandomResult, int randomSeed = 0)
+    public string GetCommandTagDesc(string tag, string language, bool showRandomResult = false, int randomSeed = 0)
     {
         if (tag.StartsWith("GET_") || tag.StartsWith("GETFORCED_"))
         {

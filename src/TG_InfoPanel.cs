@@ -99,7 +99,7 @@ public class TG_InfoPanel : MonoBehaviour
         }
     }
 
-    public void ShowBaseSquadInfo(TG_SO_SquadData squadData, bool showUpgradeChoices, bool isCenter, System.Action commandButtonAction = null)
+    public void ShowBaseSquadInfo(TG_SO_SquadData squadData, bool showUpgradeChoices = true, bool isCenter = false, System.Action commandButtonAction = null)
     {
         ShowInfoPanel();
 
@@ -147,7 +147,7 @@ public class TG_InfoPanel : MonoBehaviour
         ShowBaseSquadInfo(squadData, true, false);
     }
 
-    public void ShowBaseSpellInfo(TG_SO_SpellData spellData, bool showUpgradeChoices, bool isCenter, System.Action commandButtonAction = null)
+    public void ShowBaseSpellInfo(TG_SO_SpellData spellData, bool showUpgradeChoices = true, bool isCenter = false, System.Action commandButtonAction = null)
     {
         ShowInfoPanel();
 
@@ -194,7 +194,7 @@ public class TG_InfoPanel : MonoBehaviour
         ShowBaseSpellInfo(spellData, true, false);
     }
 
-    public void ShowBaseUtilityInfo(TG_SO_UtilityCardData utilityCardData, bool showUpgradeChoices, bool isCenter, System.Action commandButtonAction = null)
+    public void ShowBaseUtilityInfo(TG_SO_UtilityCardData utilityCardData, bool showUpgradeChoices = true, bool isCenter = false, System.Action commandButtonAction = null)
     {
         ShowInfoPanel();
 

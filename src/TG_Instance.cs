@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TG_Instance : MyTools.GenericSingleton<TG_Instance>
+public class TG_Instance : MyTools_GenericSingleton<TG_Instance>
 {
     public static string map;
     public static int random;

@@ -24,7 +24,7 @@ public class TG_RelicInventoryButton : TG_ItemInventoryButton
     /**
      * Set relic data and initialize our button with it
      */
-    public void Init(TG_SO_RelicData relicData, TG_InventoryMiscData invMiscData)
+    public void Init(TG_SO_RelicData relicData, TG_InventoryMiscData invMiscData = null)
 	{
 		AssignedRelicData = relicData;
 		AssignedMiscData = invMiscData;
@@ -84,7 +84,7 @@ public class TG_RelicInventoryButton : TG_ItemInventoryButton
 
     public override void UpdateButtonWithAssignedData()
     {
-        CardComponents.CardIcon.sprite = m_AssignedRelicData.RelicIcon;
+        ((Image)CardComponents.CardIcon).sprite = m_AssignedRelicData.RelicIcon;
 
         // Cost to buy relic with any modifications from Persistent Data / Enemy Stats.
         float relicModCostPercentage = PlayerStatsMod.Relic_ShopPriceMod + EnemyStatsMod.Relic_ShopPriceMod;

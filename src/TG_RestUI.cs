@@ -17,15 +17,15 @@ public class TG_RestUI : MonoBehaviour
 
     void Start()
     {
-        restButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        restButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
 
-        upgradeButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        upgradeButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
 
-        scavengeButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        scavengeButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
 
-        gainSoulsButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        gainSoulsButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
 
-        destroyCardButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        destroyCardButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
     }
 
     public void Init()
@@ -40,13 +40,13 @@ public class TG_RestUI : MonoBehaviour
     public void StartResting()
     {
         gameObject.SetActive(true);
-        MyTools.GenericSingleton<TG_SaveDataContainer>.Instance.gameData.RestAmount_Count += 1;
+        MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.RestAmount_Count += 1;
         EnableAllButtons();
     }
 
     public void FinishResting()
     {
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.FinishResting();
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.FinishResting();
         gameObject.SetActive(false);
     }
 
@@ -68,42 +68,42 @@ public class TG_RestUI : MonoBehaviour
 
     public void OnRestClicked()
     {
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.AddHealthRatio(true, 20);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.AddHealthRatio(true, 20);
 
         //Select a random Event based on its tags. Don't forget to initstate to align with the WorldMap's seed
 
         FinishResting();
         var temporaryState = UnityEngine.Random.state;
-        UnityEngine.Random.InitState(MyTools.GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
+        UnityEngine.Random.InitState(MyTools_GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
 
-        List<string> restScene = new List<string>(MyTools.GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.REST));
+        List<string> restScene = new List<string>(MyTools_GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.REST));
         int chosenEvent = UnityEngine.Random.Range(0, restScene.Count);
         UnityEngine.Random.state = temporaryState;
 
         string campfireRestEventID = restScene[chosenEvent];
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
     }
 
     public void OnGainSoulsClicked()
     {
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.AddSoulsFlatRandom(100, 200, false, false);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.AddSoulsFlatRandom(100, 200, false, false);
 
         //Select a random Event based on its tags. Don't forget to initstate to align with the WorldMap's seed
         FinishResting();
         var temporaryState = UnityEngine.Random.state;
-        UnityEngine.Random.InitState(MyTools.GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
+        UnityEngine.Random.InitState(MyTools_GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
 
-        List<string> restScene = new List<string>(MyTools.GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.GATHER));
+        List<string> restScene = new List<string>(MyTools_GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.GATHER));
         int chosenEvent = UnityEngine.Random.Range(0, restScene.Count);
 
         UnityEngine.Random.state = temporaryState;
         string campfireRestEventID = restScene[chosenEvent];
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
     }
 
     public void OnUpgradeClicked()
     {
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.LevelUpChosenCard(false, false, TG_CardType.ALL, () => {
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.LevelUpChosenCard(false, false, TG_CardType.ALL, () => {
             gameObject.SetActive(false);
             ShowUpgradeEventFromCardType();
         });
@@ -112,48 +112,48 @@ public class TG_RestUI : MonoBehaviour
     public void ShowUpgradeEventFromCardType()
     {
         var temporaryState = UnityEngine.Random.state;
-        UnityEngine.Random.InitState(MyTools.GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
+        UnityEngine.Random.InitState(MyTools_GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
 
         string campfireRestEventID = "";
 
-        if(MyTools.GenericSingleton<TG_WorldMap>.Instance.worldMapUI.upgradePanel.recentlyUpgradedCard.GetType() == typeof(TG_SO_SquadData))
+        if(MyTools_GenericSingleton<TG_WorldMap>.Instance.worldMapUI.upgradePanel.recentlyUpgradedCard.GetType() == typeof(TG_SO_SquadData))
         {
-            List<string> restScene = new List<string>(MyTools.GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.TRAIN));
+            List<string> restScene = new List<string>(MyTools_GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.TRAIN));
             int chosenEvent = UnityEngine.Random.Range(0, restScene.Count);
             campfireRestEventID = restScene[chosenEvent];
         }
         else
         {
-            List<string> restScene = new List<string>(MyTools.GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.STUDY));
+            List<string> restScene = new List<string>(MyTools_GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.STUDY));
             int chosenEvent = UnityEngine.Random.Range(0, restScene.Count);
             campfireRestEventID = restScene[chosenEvent];
         }
         
         UnityEngine.Random.state = temporaryState;
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
     }
 
     public void OnScavengeClicked()
     {
         //Select a random Event based on its tags. Don't forget to initstate to align with the WorldMap's seed
         var temporaryState = UnityEngine.Random.state;
-        UnityEngine.Random.InitState(MyTools.GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
+        UnityEngine.Random.InitState(MyTools_GenericSingleton<TG_WorldMap>.Instance.currentNode.nodeData.ReturnRandomSeed(0, 0));
 
-        List<string> restScene = new List<string>(MyTools.GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.SCAVENGE));
+        List<string> restScene = new List<string>(MyTools_GenericSingleton<TG_WorldMap>.Instance.eventDatabase.GetCampfireEventPassagesIDForCampEventType(TG_SO_EventDatabase.CampfireEventType.SCAVENGE));
         int chosenEvent = UnityEngine.Random.Range(0, restScene.Count);
 
         UnityEngine.Random.state = temporaryState;
         string campfireRestEventID = restScene[chosenEvent];
 
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.GetRandomRelicByTierRewards(TG_EventPersistents.EVENTTYPE.NONE, false, true, 0, false, () =>
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.GetRandomRelicByTierRewards(TG_EventPersistents.EVENTTYPE.NONE, false, true, 0, false, () =>
         {
             gameObject.SetActive(false);
-            MyTools.GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
+            MyTools_GenericSingleton<TG_WorldMap>.Instance.StartRestEvent(campfireRestEventID);
         });
     }
 
     public void OnDestroyCardClicked()
     {
-        MyTools.GenericSingleton<TG_WorldMap>.Instance.DiscardChosenCard(false, FinishResting);
+        MyTools_GenericSingleton<TG_WorldMap>.Instance.DiscardChosenCard(false, FinishResting);
     }
 }

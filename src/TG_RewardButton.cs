@@ -107,7 +107,7 @@ public class TG_RewardButton : MonoBehaviour
 
     private void Start()
     {
-        rewardButton.onClick.AddListener(MyTools.GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
+        rewardButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
     }
 
     public void Init()
@@ -115,15 +115,15 @@ public class TG_RewardButton : MonoBehaviour
         rewardButton.onClick.AddListener(OnClickButton);
     }
 
-    public void AssignDataToButton(string text, Sprite rewardImage, int soulReward, Action buttonClickAction, Action onLanguageChangeAction, GameObject clickVfx = null)
+    public void AssignDataToButton(string title, Sprite icon, int soulCost, Action buttonAction, Action forcedReward, GameObject clickVfx = null)
     {
-        rewardText.text = text;
-        rewardIcon.sprite = rewardImage;
-        potentialSoulRewards = soulReward;
-        _buttonClickAction += buttonClickAction;
+        rewardText.text = title;
+        rewardIcon.sprite = icon;
+        potentialSoulRewards = soulCost;
+        _buttonClickAction += buttonAction;
         m_ClickVfx = clickVfx;
 
-        _OnLanguageChangeAction = onLanguageChangeAction;
+        _OnLanguageChangeAction = forcedReward;
         UpdatePotentialRewardText();
     }
 

@@ -88,6 +88,6 @@ public class TG_SO_AttackAnim_Thrust : TG_SO_AttackAnim
     private void PlaySfx()
     {
         int randomIndex = UnityEngine.Random.Range(0, m_SfxList.Count);
-        MyTools.GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_SfxList[randomIndex], true, true);
+        MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySfx(m_SfxList[randomIndex], true, true);
     }
 }

@@ -47,7 +47,7 @@ public class TG_SO_AttackEffect_Chain : TG_SO_AttackEffect
 
                 TG_SO_UnitAttackRanged attackerRangedAttack = (TG_SO_UnitAttackRanged)attackerUnit.GetAttackBehavior();
                 //Spawn new projectile. 
-                TG_Projectile newProjectile = MyTools.GenericSingleton<TG_ProjectileManager>.Instance.GetPooledProjectile(attackerRangedAttack.GetProjectilePrefab()).GetComponent<TG_Projectile>();
+                TG_Projectile newProjectile = MyTools_GenericSingleton<TG_ProjectileManager>.Instance.GetPooledProjectile(attackerRangedAttack.GetProjectilePrefab()).GetComponent<TG_Projectile>();
                 newProjectile.transform.position = target.GetPosition();
                 newProjectile.AssignTargetHistory(targetHistory);
                 newProjectile.Init(

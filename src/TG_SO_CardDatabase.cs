@@ -261,7 +261,7 @@ public class TG_SO_CardDatabase : ScriptableObject {
         return (T)GetRandomCard();
     }
 
-    public TG_SO_CardData GetRandomCardFromDraftablePool(int tier, int level, List<TG_SO_CardData> bannedCards) {
+    public TG_SO_CardData GetRandomCardFromDraftablePool(int tier, int level, List<TG_SO_CardData> bannedCards = null) {
         if (currentDraftableCardPoolAll.Count == 0 || currentDraftableCardPoolByTier.Count == 0) {
             Init();
         }

@@ -34,7 +34,7 @@ public class TG_SO_RelicPersistents : ScriptableObject
         }
     }
 
-    public void AddRelic(TG_SO_RelicData relicData, bool canBeStacked)
+    public void AddRelic(TG_SO_RelicData relicData, bool canBeStacked = false)
     {
         if (relicData == null)
         {

@@ -55,7 +55,7 @@ public class TG_SO_ScanNextSignpostAndWaypoint : TG_SO_StateAction
             nextSignpostPos.y = 0;
 
             if (Vector3.Distance(pos, nextSignpostPos) < 1.5f) {
-                TG_Signpost currentSignpost = unitController.NextSignpost;
+                TG_Signpost currentSignpost = (TG_Signpost)unitController.NextSignpost;
                 unitController.LastSignpost = currentSignpost;
 
                 if (unitController.CompareTag("PlayerUnit")) {

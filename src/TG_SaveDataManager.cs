@@ -109,7 +109,7 @@ public static class TG_SaveDataManager
 			MemoryStream memoryStream = new MemoryStream(cipherTextBytes);
 			CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read);
 			byte[] plainTextBytes = new byte[cipherTextBytes.Length];
-			int count = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+			int count = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
 			memoryStream.Close();
 			cryptoStream.Close();
 			return Encoding.UTF8.GetString(plainTextBytes, 0, count);

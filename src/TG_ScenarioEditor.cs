@@ -16,7 +16,9 @@ public class TG_ScenarioEditor : MonoBehaviour
 	public enum FolderTarget
 	{
         BASE,
-        MOD
+        MOD,
+        Builtin = BASE,
+        UNITY_ASSETS = BASE
 	}
     #region DATASTUFF
 

@@ -232,12 +232,12 @@ public class TG_SettingsUI : MonoBehaviour
 	}
 	private void GoToMainMenu()
 	{
-		MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.SetVisibility(isActive: true);
+		MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.SetVisibility(true);
 		MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.AssignContentText(TG_Localizer.GetTranslation("GeneralUI/confirmationtext"));
 		MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.AssignButtonsAction(delegate
 		{
 			MyTools_GenericSingleton<TG_ChangeScreen>.Instance.ChangeScreen(TG_SceneNames.MAINMENU);
-		}, isPrimary: true);
+		}, true);
 	}
 
 	public void DisableNavigationButtons()

@@ -37,7 +37,7 @@ public class TG_SpellInventoryButton : TG_ItemInventoryButton
     /// </summary>
     /// <param name="spellData">Key data for the card</param>
     /// <param name="inventoryMiscData">Player current misc data</param>
-    public void Init(TG_SO_SpellData spellData, TG_InventoryMiscData inventoryMiscData)
+    public void Init(TG_SO_SpellData spellData, TG_InventoryMiscData inventoryMiscData = null)
     {
         AssignedSpellData = spellData;
         AssignedMiscData = inventoryMiscData;

@@ -75,7 +75,7 @@ public class TG_SpellManager : MyTools_GenericSingleton<TG_SpellManager>
 		SetMagicCircleVisibility(show);
 	}
 
-	public bool IsOnCorrectTargetArea(out Vector3 hitPoint, Vector3 raycastpoint, bool controller = false)
+	public bool IsOnCorrectTargetArea(out Vector3 hitPoint, Vector3 raycastpoint = default, bool controller = false)
 	{
 		Ray ray;
 		if (!controller)

@@ -71,7 +71,7 @@ public class TG_SquadInventoryButton : TG_ItemInventoryButton
     /// </summary>
     /// <param name="squadData">Key data for the card</param>
     /// <param name="inventoryMiscData">Player current misc data</param>
-    public void Init(TG_SO_SquadData squadData, TG_InventoryMiscData inventoryMiscData, TG_UnitModelViewer unitModelViewer, bool initViewer)
+    public void Init(TG_SO_SquadData squadData, TG_InventoryMiscData inventoryMiscData, TG_UnitModelViewer unitModelViewer, bool initViewer = true)
     {
         AssignedSquadData = squadData;
         AssignedMiscData = inventoryMiscData;

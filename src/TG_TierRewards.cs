@@ -106,7 +106,7 @@ public class TG_TierRewards
 		return 1;
 	}
 
-	public (TG_CardType type, int tier, int upgradeCardNumber ) GetCardReward(bool includeSquad, bool includeSpell, bool includeUtility)
+	public (TG_CardType type, int tier, int upgradeCardNumber ) GetCardReward(bool includeSquad, bool includeSpell = false, bool includeUtility = false)
 	{
 		List<TierCardRewardsChanceContainer> ratesContainers = new List<TierCardRewardsChanceContainer>();
 

@@ -242,7 +242,7 @@ public class TG_TooltipManager : MyTools_GenericSingleton<TG_TooltipManager>
         return tooltipContentList;
     }
 
-    public void ShowTooltipSquad(TG_SO_SquadData squadData, bool showEffects, bool showBaseCard, bool showSummonedCard)
+    public void ShowTooltipSquad(TG_SO_SquadData squadData, bool showEffects = true, bool showBaseCard = false, bool showSummonedCard = true)
     {
         List<TG_SO_Ability> abilities = new List<TG_SO_Ability>();
         List<TG_TooltipContent> tooltipContentList = new List<TG_TooltipContent>();
@@ -355,7 +355,7 @@ public class TG_TooltipManager : MyTools_GenericSingleton<TG_TooltipManager>
         }
     }
 
-    public void ShowTooltipSpell(TG_SO_SpellData spellData, bool showEffects, bool showBaseCard, bool showSummonedCard)
+    public void ShowTooltipSpell(TG_SO_SpellData spellData, bool showEffects = true, bool showBaseCard = false, bool showSummonedCard = true)
     {
         List<TG_SO_BuffData> buffData = new List<TG_SO_BuffData>();
         List<TG_Allegiance> spellTargets = new List<TG_Allegiance>();
@@ -501,7 +501,7 @@ public class TG_TooltipManager : MyTools_GenericSingleton<TG_TooltipManager>
         }
     }
 
-    public void ShowTooltipUtility(TG_SO_UtilityCardData utilityCardData, bool showEffects, bool showBaseCard, bool showSummonedCard)
+    public void ShowTooltipUtility(TG_SO_UtilityCardData utilityCardData, bool showEffects = true, bool showBaseCard = false, bool showSummonedCard = true)
     {
         List<TG_TooltipContent> tooltipContentList = new List<TG_TooltipContent>();
         TG_SO_CardData summonedUnit = null;

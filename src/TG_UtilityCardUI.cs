@@ -29,7 +29,7 @@ public class TG_UtilityCardUI : TG_BattleCardUI
         
         CardComponents.DescText.text += discardEffectKeyword;
 
-        CardComponents.CardIcon.sprite = cardData.CardIcon;
+        ((UnityEngine.UI.Image)CardComponents.CardIcon).sprite = cardData.CardIcon;
 
         CardCavas.sortingOrder = DefaultSortingOrder;
         LayoutElement.ignoreLayout = false;                                                     // Reposition the card if it's in humdrum

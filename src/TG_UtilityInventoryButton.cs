@@ -32,7 +32,7 @@ public class TG_UtilityInventoryButton : TG_ItemInventoryButton
     }
     #endregion
 
-    public void Init(TG_SO_UtilityCardData utilityData, TG_InventoryMiscData inventoryMiscData)
+    public void Init(TG_SO_UtilityCardData utilityData, TG_InventoryMiscData inventoryMiscData = null)
     {
         AssignedUtilityData = utilityData;
         AssignedMiscData = inventoryMiscData;
@@ -41,7 +41,7 @@ public class TG_UtilityInventoryButton : TG_ItemInventoryButton
     #region Updaters
     public override void UpdateButtonWithAssignedData()
     {
-        CardComponents.CardIcon.sprite = m_AssignedUtilityData.CardIcon;
+        ((Image)CardComponents.CardIcon).sprite = m_AssignedUtilityData.CardIcon;
         UpdateButtonNameAndDesc();
         CardComponents.CostText.text = m_AssignedUtilityData.UsageCost.ToString();
 

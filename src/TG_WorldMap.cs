@@ -2081,7 +2081,7 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
         });
     }
 
-    public void AddSoulsFlat(int soulsAmount, bool isReward, bool forced = false)
+    public void AddSoulsFlat(int soulsAmount, bool isReward = false, bool forced = false)
     {
         if(soulsAmount >= 0)
         {
@@ -2277,7 +2277,7 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
         }
     }
 
-    public void AddHealthRatio(bool byMaxHealth, int ratio, bool isReward, bool forced = false)
+    public void AddHealthRatio(bool byMaxHealth, int ratio, bool isReward = false, bool forced = false)
     {
         int baseHealth;
         if (byMaxHealth)

@@ -497,7 +497,7 @@ public class TG_WorldMapRewardUI : MonoBehaviour
     {
         TG_ConfirmationUI.Instance.SetVisibility(true);
         TG_ConfirmationUI.Instance.AssignContentText(TG_Localizer.GetTranslation("GeneralUI/confirmationtext"));
-        TG_ConfirmationUI.Instance.AssignButtonsAction(action: () =>
+        TG_ConfirmationUI.Instance.AssignButtonsAction(() =>
         {
             SkipReward();
         });

@@ -1,0 +1,6 @@
+public enum CardOwnership
+{
+    ALL,
+    COMM_SPECIFIC,
+    COMM_INDEPENDED = ALL
+}

@@ -1,0 +1,9 @@
+public enum PoolTypes
+{
+    BASIC,
+    UNLOCKABLE,
+    CURSE,
+    GENERATED,
+    FILLER,
+    ALWAYS_AVAILABLE = BASIC
+}

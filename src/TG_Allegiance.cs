@@ -1,0 +1,7 @@
+public enum TG_Allegiance
+{
+	NONE,
+	PLAYER,
+	ENEMY,
+	NEUTRAL
+}

@@ -1,0 +1,6 @@
+public enum TG_BuidingBehaviorType
+{
+    DEFAULT,
+    RECAPTURE,
+    ENEMY_CANNOT_RECAPTURE
+}

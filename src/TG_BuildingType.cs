@@ -1,0 +1,7 @@
+public enum TG_BuildingType
+{
+	NONE,
+	PLAYER_BASE,
+	ENEMY_BASE,
+	VILLAGE
+}

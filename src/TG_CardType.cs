@@ -1,0 +1,8 @@
+public enum TG_CardType
+{
+    ALL,
+    SQUAD,
+    SPELL,
+    UTILITY,
+    COMMON = ALL
+}

@@ -1,0 +1,15 @@
+public enum TG_EventType
+{
+    NONE,
+    ALL,
+    RANDOM,
+    BATTLE,
+    SHOP,
+    STORY,
+    BOSS,
+    CAMPFIRE_REST,
+    CAMPFIRE_TRAIN,
+    CAMPFIRE_STUDY,
+    CAMPFIRE_GATHER,
+    CAMPFIRE_SCAVENGE
+}

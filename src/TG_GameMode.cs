@@ -1,0 +1,6 @@
+public enum TG_GameMode
+{
+    CAMPAIGN,
+    ENDLESS,
+    Tutorial
+}

@@ -1,0 +1,6 @@
+public interface TG_IHaveWorldObjectUI
+{
+	bool HaveWorldUI();
+	string GetObjectName();
+	void SetWorldUI(TG_WorldObjectUI worldObjectUI);
+}

@@ -1,0 +1,7 @@
+public enum TG_PauseStates
+{
+    NONE,
+    PAUSED,
+    SETTING,
+    INVENTORY
+}

@@ -1,0 +1,5 @@
+public enum TG_StatsModifierCalculationType
+{
+	INCREASE,
+	MULTIPLY
+}

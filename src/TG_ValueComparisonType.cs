@@ -1,0 +1,8 @@
+public enum TG_ValueComparisonType
+{
+	EQUAL,
+	EQUAL_LESS,
+	EQUAL_MORE,
+	LESS_THAN,
+	MORE_THAN
+}

@@ -1,0 +1,152 @@
+// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created and updated in memory;
+// nothing is uploaded, and no item is ever subscribed. A call's result is delivered as soon as it is awaited.
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+    public enum EResult { k_EResultNone = 0, k_EResultOK = 1, k_EResultFail = 2, k_EResultNoConnection = 3, k_EResultInvalidParam = 8 }
+    public enum EWorkshopFileType { k_EWorkshopFileTypeFirst = 0, k_EWorkshopFileTypeCommunity = 0, k_EWorkshopFileTypeMicrotransaction = 1 }
+
+    public struct PublishedFileId_t
+    {
+        public ulong m_PublishedFileId;
+        public PublishedFileId_t(ulong value) { m_PublishedFileId = value; }
+        public override string ToString() { return m_PublishedFileId.ToString(); }
+    }
+
+    public struct UGCUpdateHandle_t
+    {
+        public ulong m_UGCUpdateHandle;
+        public UGCUpdateHandle_t(ulong value) { m_UGCUpdateHandle = value; }
+    }
+
+    public struct SteamAPICall_t
+    {
+        public ulong m_SteamAPICall;
+        public SteamAPICall_t(ulong value) { m_SteamAPICall = value; }
+    }
+
+    public struct CreateItemResult_t
+    {
+        public EResult m_eResult;
+        public PublishedFileId_t m_nPublishedFileId;
+        public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
+    }
+
+    public struct SubmitItemUpdateResult_t
+    {
+        public EResult m_eResult;
+        public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
+        public PublishedFileId_t m_nPublishedFileId;
+    }
+
+    public static class SteamUtils
+    {
+        // The stand-in runs under no Steam app: the invalid app id.
+        public static AppId_t GetAppID() { return new AppId_t(0); }
+    }
+
+    public static class SteamUGC
+    {
+        internal class Item { public ulong id; public AppId_t app; public string title; public string contentFolder; }
+
+        private static readonly Dictionary<ulong, Item> s_Items = new Dictionary<ulong, Item>();
+        private static readonly Dictionary<ulong, Item> s_Updates = new Dictionary<ulong, Item>();
+        private static ulong s_NextId = 1;
+
+        internal static IReadOnlyCollection<Item> Items => s_Items.Values;
+
+        public static SteamAPICall_t CreateItem(AppId_t nConsumerAppId, EWorkshopFileType eFileType)
+        {
+            var item = new Item { id = s_NextId++, app = nConsumerAppId };
+            s_Items[item.id] = item;
+            var result = new CreateItemResult_t { m_eResult = SteamManager.Initialized ? EResult.k_EResultOK : EResult.k_EResultNoConnection, m_nPublishedFileId = new PublishedFileId_t(item.id) };
+            return CallResults.Post(result);
+        }
+
+        public static UGCUpdateHandle_t StartItemUpdate(AppId_t nConsumerAppId, PublishedFileId_t nPublishedFileID)
+        {
+            s_Items.TryGetValue(nPublishedFileID.m_PublishedFileId, out Item item);
+            ulong handle = s_NextId++;
+            s_Updates[handle] = item;
+            return new UGCUpdateHandle_t(handle);
+        }
+
+        public static bool SetItemTitle(UGCUpdateHandle_t handle, string pchTitle)
+        {
+            if (!s_Updates.TryGetValue(handle.m_UGCUpdateHandle, out Item item) || item == null) return false;
+            item.title = pchTitle;
+            return true;
+        }
+
+        public static bool SetItemContent(UGCUpdateHandle_t handle, string pszContentFolder)
+        {
+            if (!s_Updates.TryGetValue(handle.m_UGCUpdateHandle, out Item item) || item == null) return false;
+            item.contentFolder = pszContentFolder;
+            return true;
+        }
+
+        public static SteamAPICall_t SubmitItemUpdate(UGCUpdateHandle_t handle, string pchChangeNote)
+        {
+            s_Updates.TryGetValue(handle.m_UGCUpdateHandle, out Item item);
+            s_Updates.Remove(handle.m_UGCUpdateHandle);
+            var result = new SubmitItemUpdateResult_t
+            {
+                m_eResult = item != null ? EResult.k_EResultOK : EResult.k_EResultInvalidParam,
+                m_nPublishedFileId = new PublishedFileId_t(item != null ? item.id : 0)
+            };
+            return CallResults.Post(result);
+        }
+
+        public static uint GetNumSubscribedItems() { return 0; }
+
+        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries) { return 0; }
+
+        public static bool GetItemInstallInfo(PublishedFileId_t nPublishedFileID, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
+        {
+            punSizeOnDisk = 0; pchFolder = null; punTimeStamp = 0;
+            return false;
+        }
+    }
+
+    // Results of asynchronous calls, kept until a CallResult asks for them.
+    internal static class CallResults
+    {
+        private static readonly Dictionary<ulong, object> s_Results = new Dictionary<ulong, object>();
+        private static ulong s_Next = 1;
+
+        internal static SteamAPICall_t Post(object result)
+        {
+            ulong id = s_Next++;
+            s_Results[id] = result;
+            return new SteamAPICall_t(id);
+        }
+
+        internal static bool Take(SteamAPICall_t call, out object result)
+        {
+            if (!s_Results.TryGetValue(call.m_SteamAPICall, out result)) return false;
+            s_Results.Remove(call.m_SteamAPICall);
+            return true;
+        }
+    }
+
+    public sealed class CallResult<T> where T : struct
+    {
+        public delegate void APIDispatchDelegate(T param, bool bIOFailure);
+
+        private readonly APIDispatchDelegate m_Func;
+
+        private CallResult(APIDispatchDelegate func) { m_Func = func; }
+
+        public static CallResult<T> Create(APIDispatchDelegate func = null) { return new CallResult<T>(func); }
+
+        public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+        {
+            var f = func ?? m_Func;
+            if (CallResults.Take(hAPICall, out object result))
+                f?.Invoke(result is T t ? t : default(T), !(result is T));
+            else
+                f?.Invoke(default(T), true);
+        }
+    }
+}
