@@ -38,7 +38,7 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
 			try { if (!Command(line)) break; }
-			catch (Exception e) { Console.WriteLine("[host] " + e.GetType().Name + ": " + e.Message); }
+			catch (Exception e) { Console.WriteLine("[host] " + e); }
 		}
 		Console.WriteLine("[host] stopped");
 		return 0;
@@ -179,19 +179,24 @@ public static class Program
 
 	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
 	{
+		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
-		foreach (FieldInfo field in SerializedFields(component.GetType()))
+		List<FieldInfo> fields = SerializedFields(component.GetType()).ToList();
+		foreach (FieldInfo field in fields)
 		{
 			Type ft = field.FieldType;
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
+			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
-				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab));
+				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
+				bool own = fields.Count(f => f.FieldType == ft) > 1;
+				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
 			{
@@ -228,6 +233,8 @@ public static class Program
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
+		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		if (type.Assembly == Game && !own) shared[type] = created;
 		Fill(created, child, shared, inPrefab);
 		return created;
@@ -290,7 +297,7 @@ public static class Program
 		string byField = bare.Length > 0 ? char.ToUpperInvariant(bare[0]) + bare.Substring(1) : bare;
 		string name = (string)Scenes["wiring"]?[key]
 			?? (File.Exists(AssetFile(byField)) ? byField : File.Exists(AssetFile(type.Name)) ? type.Name : null);
-		return name != null ? LoadAsset(name, type) : LoadAsset("#" + type.FullName, type);
+		return name != null ? LoadAsset(name, type) : type.IsAbstract ? null : LoadAsset("#" + type.FullName, type);
 	}
 
 	public static ScriptableObject LoadAsset(string name, Type expected)
@@ -305,7 +312,31 @@ public static class Program
 		if (json == null && !name.StartsWith("#")) Console.WriteLine("[host] asset " + name + " not found: a blank " + type.Name);
 		if (json?["fields"] is JObject fields)
 			using (JsonReader reader = fields.CreateReader()) AssetSerializer.Populate(reader, asset);
+		SerializedDefaults(asset, 0);
 		return asset;
+	}
+
+	// Unity's serializer never leaves a serialized string, list, array or [Serializable] class null.
+	static void SerializedDefaults(object target, int depth)
+	{
+		if (depth > 6) return;
+		for (Type t = target.GetType(); t != null && t.Namespace != "UnityEngine" && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsInitOnly) continue;
+				Type ft = f.FieldType;
+				object value = f.GetValue(target);
+				if (value == null)
+				{
+					if (ft == typeof(string)) value = "";
+					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+					else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft != target.GetType()) value = Activator.CreateInstance(ft);
+					if (value == null) continue;
+					f.SetValue(target, value);
+				}
+				if (ft.IsClass && ft.IsSerializable && ft != typeof(string) && !(value is IEnumerable) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)) SerializedDefaults(value, depth + 1);
+			}
 	}
 
 	static readonly JsonSerializer AssetSerializer = JsonSerializer.Create(new JsonSerializerSettings
