@@ -105,8 +105,10 @@ public static class Program
 
 	static GameObject Find(string name)
 	{
+		int nth = 1, hash = name.LastIndexOf('#');
+		if (hash > 0) { nth = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
 		List<GameObject> live = StandInPlayer.AllGameObjects().Where(g => g != null).ToList();
-		GameObject found = live.FirstOrDefault(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform).EndsWith("/" + name)))
+		GameObject found = live.Where(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault()
 			?? live.FirstOrDefault(g => g.name == name);
 		if (found == null) throw new ArgumentException("no object named " + name);
 		return found;
@@ -154,6 +156,8 @@ public static class Program
 			GameObject go = new GameObject(typeName);
 			go.SetActive(false);
 			shared[type] = go.AddComponent(type);
+			// a scene's own singletons are set to go with their scene; only the init scene's persist
+			if (sceneName != TG_SceneNames.INITSCENE) type.GetField("singletonDestroyOnLoad")?.SetValue(shared[type], true);
 			built.Add(go);
 		}
 		if (sceneName != TG_SceneNames.INITSCENE)
@@ -264,6 +268,8 @@ public static class Program
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
 		if (type != typeof(GameObject)) types.Add(type);
+		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_')) is Type named && typeof(Component).IsAssignableFrom(named))
+			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton
 		foreach (string extra in (Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			types.Add(Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra));
 		foreach (Type t in types)
