@@ -268,7 +268,7 @@ public static class Program
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
 		if (type != typeof(GameObject)) types.Add(type);
-		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_')) is Type named && typeof(Component).IsAssignableFrom(named))
+		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_'), false, true) is Type named && typeof(Component).IsAssignableFrom(named))
 			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton
 		foreach (string extra in (Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			types.Add(Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra));
