@@ -147,7 +147,7 @@ public static class Program
 	{
 		JArray roots = Scenes["scenes"]?[sceneName] as JArray;
 		if (roots == null) { Console.WriteLine("[host] no scene named " + sceneName); return; }
-		List<GameObject> built = new List<GameObject>();
+		List<Component> built = new List<Component>();
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		foreach (string typeName in roots.Values<string>())
 		{
@@ -158,7 +158,7 @@ public static class Program
 			shared[type] = go.AddComponent(type);
 			// a scene's own singletons are set to go with their scene; only the init scene's persist
 			if (sceneName != TG_SceneNames.INITSCENE) type.GetField("singletonDestroyOnLoad")?.SetValue(shared[type], true);
-			built.Add(go);
+			built.Add(shared[type]);
 		}
 		if (sceneName != TG_SceneNames.INITSCENE)
 		{
@@ -166,8 +166,8 @@ public static class Program
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 		}
-		foreach (GameObject go in built) Fill(go.GetComponents<Component>().Last(), go, shared, false);
-		foreach (GameObject go in built) go.SetActive(true);
+		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
+		foreach (Component root in built) root.gameObject.SetActive(true);
 		Console.WriteLine("[host] scene " + sceneName + " built");
 	}
 
@@ -326,22 +326,20 @@ public static class Program
 	static void SerializedDefaults(object target, int depth)
 	{
 		if (depth > 6) return;
-		for (Type t = target.GetType(); t != null && t.Namespace != "UnityEngine" && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		foreach (FieldInfo f in SerializedFields(target.GetType()))
+		{
+			Type ft = f.FieldType;
+			object value = f.GetValue(target);
+			if (value == null)
 			{
-				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsInitOnly) continue;
-				Type ft = f.FieldType;
-				object value = f.GetValue(target);
-				if (value == null)
-				{
-					if (ft == typeof(string)) value = "";
-					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
-					else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft != target.GetType()) value = Activator.CreateInstance(ft);
-					if (value == null) continue;
-					f.SetValue(target, value);
-				}
-				if (ft.IsClass && ft.IsSerializable && ft != typeof(string) && !(value is IEnumerable) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)) SerializedDefaults(value, depth + 1);
+				if (ft == typeof(string)) value = "";
+				else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+				else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft != target.GetType()) value = Activator.CreateInstance(ft);
+				if (value == null) continue;
+				f.SetValue(target, value);
+			}
+			if (ft.IsClass && ft.IsSerializable && ft != typeof(string) && !(value is IEnumerable) && !typeof(UnityEngine.Object).IsAssignableFrom(ft)) SerializedDefaults(value, depth + 1);
 			}
 	}
 
@@ -354,14 +352,7 @@ public static class Program
 
 	class FieldResolver : DefaultContractResolver
 	{
-		protected override List<MemberInfo> GetSerializableMembers(Type objectType)
-		{
-			List<MemberInfo> members = new List<MemberInfo>();
-			for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized) members.Add(f);
-			return members;
-		}
+		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => SerializedFields(objectType).Cast<MemberInfo>().ToList();
 
 		protected override JsonObjectContract CreateObjectContract(Type objectType)
 		{

@@ -8,8 +8,6 @@ namespace UnityEngine.Audio
 		private readonly Dictionary<string, float> m_Parameters = new Dictionary<string, float>();
 
 		public bool SetFloat(string name, float value) { m_Parameters[name] = value; return true; }
-
-		public bool GetFloat(string name, out float value) => m_Parameters.TryGetValue(name, out value);
 	}
 
 	public class AudioMixerSnapshot : Object
