@@ -224,7 +224,7 @@ public static class Program
 	{
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
-		if (!inPrefab && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
+		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
 		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
@@ -252,11 +252,14 @@ public static class Program
 	}
 
 	static GameObject PrefabHolder;
+	static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
 	// A prefab: a hierarchy under an inactive holder kept across scenes (not updated, not found) that the game instantiates; it holds the
 	// component its field names, or the components data/scenes.json lists for it, with their own references inside.
+	// One prefab per field, as a prefab is one asset (a prefab that refers to itself gets itself).
 	static object Prefab(Type type, string key, string name)
 	{
+		if (Prefabs.TryGetValue(key, out GameObject known)) return type == typeof(GameObject) ? known : known.GetComponent(type);
 		if (PrefabHolder == null)
 		{
 			PrefabHolder = new GameObject("[prefabs]");
@@ -265,11 +268,13 @@ public static class Program
 		}
 		GameObject prefab = new GameObject(name);
 		prefab.transform.SetParent(PrefabHolder.transform, false);
+		Prefabs[key] = prefab;
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
 		if (type != typeof(GameObject)) types.Add(type);
-		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_'), false, true) is Type named && typeof(Component).IsAssignableFrom(named))
-			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton
+		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_'), false, true) is Type named && typeof(Component).IsAssignableFrom(named)
+			&& !key.StartsWith(named.Name + "."))
+			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not)
 		foreach (string extra in (Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			types.Add(Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra));
 		foreach (Type t in types)
