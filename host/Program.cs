@@ -24,13 +24,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		DataDir = FindDataDir();
-		Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
-		CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
-		StandInPlayer.SceneBuilder = BuildScene;
-		BuildScene(TG_SceneNames.INITSCENE);
-		StandInPlayer.LoadFirstScene(args.Length > 0 ? args[0] : TG_SceneNames.SPLASHSCENE);
-		StandInPlayer.RunFrames(FramesPerCommand);
+		Start(args.Length > 0 ? args[0] : TG_SceneNames.SPLASHSCENE);
 		string line;
 		while (!StandInPlayer.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -42,6 +36,21 @@ public static class Program
 		}
 		Console.WriteLine("[host] stopped");
 		return 0;
+	}
+
+	// The player's start: the init scene once, then the first scene (tests start here too).
+	public static void Start(string firstScene)
+	{
+		if (DataDir == null)
+		{
+			DataDir = FindDataDir();
+			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
+			StandInPlayer.SceneBuilder = BuildScene;
+			CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
+			BuildScene(TG_SceneNames.INITSCENE);
+		}
+		StandInPlayer.LoadFirstScene(firstScene);
+		StandInPlayer.RunFrames(FramesPerCommand);
 	}
 
 	static string FindDataDir()
@@ -68,7 +77,7 @@ public static class Program
 
 	#region Commands
 
-	static bool Command(string line)
+	public static bool Command(string line)
 	{
 		string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		string arg = parts.Length > 1 ? parts[1] : null;
@@ -103,7 +112,7 @@ public static class Program
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-	static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		int nth = 1, hash = name.LastIndexOf('#');
 		if (hash > 0) { nth = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
