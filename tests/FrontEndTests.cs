@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -18,6 +19,20 @@ public class FrontEndTests
 		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
 		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
 			"type seedInputField 42", "click StartGameButton", "frames 300");
+	}
+
+	// a workshop mod the player subscribed to: Steam installs it as a folder (the stand-in reads <root>/SteamWorkshop/<id>)
+	static string SubscribeMod(string name)
+	{
+		string folder = Path.Combine(Play.Root, "SteamWorkshop", "1001");
+		Directory.CreateDirectory(Path.Combine(folder, "json"));
+		Directory.CreateDirectory(Path.Combine(folder, "images", "charaPortrait"));
+		Directory.CreateDirectory(Path.Combine(folder, "images", "eventBG"));
+		foreach (string file in new[] { "event_content", "event_title", "scenario_base", "text_content" })
+			File.WriteAllText(Path.Combine(folder, "json", file + ".json"), file == "event_title" ? "{\"data\":{\"RANDOM_EVENT_STARTERS\":[]}}" : "{\"data\":{}}");
+		File.WriteAllText(Path.Combine(folder, "mod_data.json"), "{\"data\":{\"mod_name\":\"" + name + "\",\"mandatory_files\":{\"content\":[\"event_content\"]," +
+			"\"scenario\":[\"scenario_base\"],\"title\":[\"event_title\"],\"dialog\":[\"text_content\"]}}}");
+		return folder;
 	}
 
 	[Fact]
@@ -73,5 +88,43 @@ public class FrontEndTests
 		Assert.False(Play.Get<Toggle>("SendAnonymousDataToggle").isOn);
 		Assert.Equal(0, PlayerPrefs.GetInt("analytics", 1));
 		Play.Type("toggle SendAnonymousDataToggle on", "click GraphicQualitySC/NextButton", "click FullscreenSC/NextButton", "key Escape");
+	}
+
+	[Fact]
+	public void A_save_whose_mod_is_gone_asks_before_it_continues()
+	{
+		string mod = SubscribeMod("undead_tales");
+		Play.From(TG_SceneNames.MAINMENU);
+		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60");
+		Assert.True(Play.Get<Toggle>("ModModuleHolder/undead_tales").isOn);
+		Play.Type("click ConfirmButton", "frames 60", "click ContinueButton", "type seedInputField 7", "click StartGameButton", "frames 300");
+		Directory.Delete(mod, true);                    // unsubscribed
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click newGameButton", "click MainButton#1");
+		Assert.Equal(TG_Localizer.GetTranslation("GeneralUI/modMissing"), Text("ContentText"));
+		Play.Type("click YesButton", "frames 300");
+		Assert.Equal(TG_SceneNames.WORLDMAP, Scene);
+		Assert.Equal(new[] { "undead_tales" }, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.GetModModuleList());
+	}
+
+	[Fact]
+	public void A_save_shows_its_modules_and_can_be_deleted()
+	{
+		string mod = SubscribeMod("undead_tales");
+		Play.From(TG_SceneNames.MAINMENU);
+		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ConfirmButton", "frames 60", "click ContinueButton",
+			"type seedInputField 7", "click StartGameButton", "frames 300");
+		Directory.Delete(mod, true);
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click newGameButton", "click ModButton");
+		Toggle shown = Play.Get<Toggle>("ModModuleHolder/undead_tales");
+		Assert.False(shown.isOn || shown.interactable);          // the save's mod, shown as missing
+		Play.Type("click modPickerUI/BackButton", "click DeleteButton", "click NoButton");
+		Assert.NotNull(TG_SaveDataManager.LoadGameData(1));       // refused: kept
+		Play.Type("click DeleteButton", "click YesButton");
+		Assert.Null(TG_SaveDataManager.LoadGameData(1));
+		Assert.False(Program.Find("DeleteButton").activeInHierarchy);
 	}
 }

@@ -1,5 +1,7 @@
 // Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created and updated in memory;
-// nothing is uploaded, and no item is ever subscribed. A call's result is delivered as soon as it is awaited.
+// nothing is uploaded. Subscribed items are the folders installed under <player root>/SteamWorkshop/<item id>/ (as Steam installs
+// them under steamapps/workshop/content), so a player subscribes or unsubscribes by adding or removing such a folder.
+// A call's result is delivered as soon as it is awaited.
 using System.Collections.Generic;
 
 namespace Steamworks
@@ -98,14 +100,35 @@ namespace Steamworks
             return CallResults.Post(result);
         }
 
-        public static uint GetNumSubscribedItems() { return 0; }
+        private static string InstallFolder => System.IO.Path.Combine(UnityEngine.Application.RootFolder, "SteamWorkshop");
 
-        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries) { return 0; }
+        private static List<ulong> Installed()
+        {
+            var ids = new List<ulong>();
+            if (!SteamManager.Initialized || !System.IO.Directory.Exists(InstallFolder)) return ids;
+            foreach (string dir in System.IO.Directory.GetDirectories(InstallFolder))
+                if (ulong.TryParse(System.IO.Path.GetFileName(dir), out ulong id)) ids.Add(id);
+            ids.Sort();
+            return ids;
+        }
+
+        public static uint GetNumSubscribedItems() { return (uint)Installed().Count; }
+
+        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
+        {
+            List<ulong> ids = Installed();
+            uint n = 0;
+            for (; n < cMaxEntries && n < ids.Count && n < pvecPublishedFileID.Length; n++) pvecPublishedFileID[n] = new PublishedFileId_t(ids[(int)n]);
+            return n;
+        }
 
         public static bool GetItemInstallInfo(PublishedFileId_t nPublishedFileID, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
         {
             punSizeOnDisk = 0; pchFolder = null; punTimeStamp = 0;
-            return false;
+            string folder = System.IO.Path.Combine(InstallFolder, nPublishedFileID.m_PublishedFileId.ToString());
+            if (!System.IO.Directory.Exists(folder)) return false;
+            pchFolder = folder;
+            return true;
         }
     }
 
