@@ -127,4 +127,19 @@ public class FrontEndTests
 		Assert.Null(TG_SaveDataManager.LoadGameData(1));
 		Assert.False(Program.Find("DeleteButton").activeInHierarchy);
 	}
+
+	[Fact]
+	public void Switching_language_changes_the_texts()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click settingButton", "click LanguageSC/PrevButton");        // before the first: wraps to the last
+		Assert.Equal("PORTUGUÊS (BRASIL)", Text("LanguageSC/ValueText"));
+		Play.Type("click LanguageSC/NextButton", "click LanguageSC/NextButton", "click LanguageSC/NextButton");
+		Assert.Equal("DEUTSCH", Text("LanguageSC/ValueText"));
+		Assert.Equal("JA", Text("FullscreenSC/ValueText"));
+		Play.Type("key Escape", "click newGameButton", "click MainButton#" + (TG_SaveDataManager.LoadGameData(1) == null ? 1 : 2), "frames 60");
+		Assert.Equal("Befehligt Skelette und Seelen.", Text("CommanderDescText"));
+		Play.Type("click commanderSelectionUI/BackButton", "click saveSlotUI/BackButton", "click settingButton", "click LanguageSC/PrevButton", "click LanguageSC/PrevButton");
+		Assert.Equal("ENGLISH", Text("LanguageSC/ValueText"));
+	}
 }
