@@ -243,7 +243,7 @@ public static class Program
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
 		{
@@ -255,11 +255,18 @@ public static class Program
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
+		AddListed(child, key);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		Fill(created, child, shared, inPrefab, key);
 		return created;
+	}
+
+	// the other components data/scenes.json "components" lists for the object a field holds
+	static GameObject AddListed(GameObject go, string key)
+	{
+		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+			go.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
+		return go;
 	}
 
 	static Transform Child(GameObject owner, string name)

@@ -21,6 +21,15 @@ public class TG_MainMenuUI : MonoBehaviour
     public TG_BannerTextInfoUI bannerTextInfoUI;
     public TG_CreditUI creditUI;
 
+    [Header("Early Access")]
+    public Button earlyAccessButton;
+    public Button patchNotesButton;
+    public Button roadmapButton;
+
+    [Header("External Links")]
+    public TG_OpenLink discordLink;
+    public TG_OpenLink storePageLink;
+
     private void Start()
     {
         newGameButton.onClick.AddListener(TG_AudioManager.Instance.PlayGenericButton);
@@ -31,5 +40,19 @@ public class TG_MainMenuUI : MonoBehaviour
         exitButton.onClick.AddListener(TG_AudioManager.Instance.PlayGenericButton);
 
         creditsButton.onClick.AddListener(creditUI._ShowCredit);
+
+        earlyAccessButton.onClick.AddListener(TG_AudioManager.Instance.PlayGenericButton);
+        earlyAccessButton.onClick.AddListener(bannerTextInfoUI.ShowEarlyAccessDisclaimer);
+        patchNotesButton.onClick.AddListener(TG_AudioManager.Instance.PlayGenericButton);
+        patchNotesButton.onClick.AddListener(bannerTextInfoUI.ShowPatchNotes);
+        roadmapButton.onClick.AddListener(TG_AudioManager.Instance.PlayGenericButton);
+        roadmapButton.onClick.AddListener(bannerTextInfoUI.ShowRoadmap);
+
+        foreach (TG_OpenLink link in new[] { discordLink, storePageLink })
+        {
+            Button linkButton = link.GetComponent<Button>();
+            linkButton.onClick.AddListener(link.PlayButtonAudio);
+            linkButton.onClick.AddListener(link._OpenLink);
+        }
     }
 }

@@ -142,4 +142,23 @@ public class FrontEndTests
 		Play.Type("click commanderSelectionUI/BackButton", "click saveSlotUI/BackButton", "click settingButton", "click LanguageSC/PrevButton", "click LanguageSC/PrevButton");
 		Assert.Equal("ENGLISH", Text("LanguageSC/ValueText"));
 	}
+
+	[Fact]
+	public void Credits_roll_links_open_and_the_early_access_banner_shows()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click creditsButton", "frames 10");
+		Assert.Equal("Game Design", Text("CreditContentUIPrefab/TitleText"));   // no translation for its term: the plain title
+		RectTransform panel = Play.Get<RectTransform>("creditUI/ContentContainer");
+		float y = panel.anchoredPosition.y;
+		Play.Type("frames 20");
+		Assert.True(panel.anchoredPosition.y > y);
+		Play.Type("key Escape", "click discordLink", "click storePageLink");
+		Assert.False(Program.Find("creditUI").activeSelf);
+		Assert.Equal(new[] { "https://discord.com/", "https://store.steampowered.com/" }, Application.OpenedURLs.GetRange(Application.OpenedURLs.Count - 2, 2));
+		Play.Type("click earlyAccessButton");
+		Assert.Equal("This game is in Early Access.", Text("bannerTextInfoUI/descTextUI"));
+		Play.Type("click okButton");
+		Assert.False(Program.Find("bannerTextInfoUI").activeSelf);
+	}
 }
