@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -160,5 +161,38 @@ public class FrontEndTests
 		Assert.Equal("This game is in Early Access.", Text("bannerTextInfoUI/descTextUI"));
 		Play.Type("click okButton");
 		Assert.False(Program.Find("bannerTextInfoUI").activeSelf);
+	}
+
+	[Fact]
+	public void Expo_end_screen_saves_a_typed_email_and_the_expo_build_goes()
+	{
+		Play.From("TG_EndExpoScene");
+		Assert.Null(Object.FindObjectOfType<TG_ExpoBuild>());
+		string file = Path.Combine(Application.persistentDataPath, "Email", "email.txt");
+		if (File.Exists(file)) File.Delete(file);
+		Play.Type("click submitButton");                              // nothing typed: nothing saved
+		Assert.False(File.Exists(file));
+		Play.Type("type emailInputField player@example.com", "click submitButton");
+		Assert.Equal("player@example.com", File.ReadAllText(file).Trim());
+	}
+
+	[Fact]
+	public void A_run_ending_records_its_analytics_unless_the_player_opted_out()
+	{
+		var events = DeltaDNA.DDNA.Instance.RecordedEvents;
+		NewRun();
+		int before = events.Count;
+		Play.From(TG_SceneNames.GAMEOVER);                              // the run's end screen
+		Assert.Equal(before + 1, events.Count);
+		Assert.Equal("gameSession", events[before].Name);
+		Assert.Contains(events[before].Params, p => p.Key == "chosenRelicIDStart");
+
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click settingButton", "toggle SendAnonymousDataToggle off", "key Escape");
+		NewRun();
+		Play.From(TG_SceneNames.GAMEOVER);
+		Assert.Equal(before + 1, events.Count);
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click settingButton", "toggle SendAnonymousDataToggle on", "key Escape");
 	}
 }
