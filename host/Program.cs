@@ -190,7 +190,7 @@ public static class Program
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
-	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
+	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, string ownerKey = null)
 	{
 		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
@@ -201,6 +201,12 @@ public static class Program
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
 			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
+			// plain values the scene sets on this field (data/scenes.json "values": "<owner field key>/<Class.field>" or "<Class.field>")
+			if ((Scenes["values"]?[ownerKey + "/" + key] ?? Scenes["values"]?[key]) is JToken set)
+			{
+				using (JsonReader reader = set.CreateReader()) field.SetValue(component, AssetSerializer.Deserialize(reader, ft));
+				continue;
+			}
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
@@ -210,6 +216,9 @@ public static class Program
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
 				bool own = fields.Count(f => f.FieldType == ft) > 1;
 				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
+				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
+				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
+					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
 			{
@@ -233,7 +242,8 @@ public static class Program
 	{
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
-		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
+		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
+		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
 		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
@@ -249,7 +259,7 @@ public static class Program
 		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		if (type.Assembly == Game && !own) shared[type] = created;
-		Fill(created, child, shared, inPrefab);
+		Fill(created, child, shared, inPrefab, key);
 		return created;
 	}
 
