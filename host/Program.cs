@@ -215,7 +215,9 @@ public static class Program
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
 				bool own = fields.Count(f => f.FieldType == ft) > 1;
-				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
+				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it ("<owner field key>/<Class.field>" or "<Class.field>")
+				Type concrete = (Scenes["types"]?[ownerKey + "/" + key] ?? Scenes["types"]?[key]) is JToken named ? Type.GetType((string)named, true) : ft;
+				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
 					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
