@@ -46,6 +46,7 @@ public static class Program
 			DataDir = FindDataDir();
 			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
 			StandInPlayer.SceneBuilder = BuildScene;
+			AssetBundle.Loader = LoadBundle;
 			CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
 			BuildScene(TG_SceneNames.INITSCENE);
 		}
@@ -89,6 +90,9 @@ public static class Program
 			case "frames": frames = int.Parse(arg); break;
 			case "show": Show(); return true;
 			case "key": StandInPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+			case "hold": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), true); break;
+			case "release": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), false); break;
+			case "mouse": StandInPlayer.SetMousePosition(new Vector3(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture), 0f)); break;
 			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
 			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
@@ -101,7 +105,7 @@ public static class Program
 			case "toggle": Find(arg).GetComponent<Toggle>().isOn = rest == "on"; break;
 			case "select": Find(arg).GetComponent<Dropdown>().value = int.Parse(rest); break;
 			case "slide": Find(arg).GetComponent<Slider>().value = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
+			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key|hold|release KEYCODE (Mouse0 = left button), mouse X Y (screen pixels), frames N, show, quit"); return true;
 		}
 		StandInPlayer.RunFrames(frames);
 		return true;
@@ -173,7 +177,15 @@ public static class Program
 		{
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			Camera cam = camera.AddComponent<Camera>();
+			// the scene's camera pose where data/scenes.json "cameras" gives one
+			if (Scenes["cameras"]?[sceneName] is JObject pose)
+			{
+				camera.transform.position = Vector(pose["position"]);
+				camera.transform.eulerAngles = Vector(pose["eulerAngles"]);
+				cam.orthographic = (bool?)pose["orthographic"] ?? false;
+				cam.orthographicSize = (float?)pose["orthographicSize"] ?? cam.orthographicSize;
+			}
 		}
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
 		foreach (Component root in built) root.gameObject.SetActive(true);
@@ -188,9 +200,17 @@ public static class Program
 					yield return f;
 	}
 
+	static Vector3 Vector(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
+
+	// What data/scenes.json's section gives a field: by the name of the object that holds it ("object.field"), else by
+	// "Class.field" for every object of that class.
+	static JToken Given(string section, GameObject owner, FieldInfo field, string key) => Scenes[section]?[owner.name + "." + field.Name] ?? Scenes[section]?[key];
+
+	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Contains(key);
+
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
-	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, string ownerKey = null)
+	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
 	{
 		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
@@ -200,24 +220,32 @@ public static class Program
 			Type ft = field.FieldType;
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
-			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
-			// plain values the scene sets on this field (data/scenes.json "values": "<owner field key>/<Class.field>" or "<Class.field>")
-			if ((Scenes["values"]?[ownerKey + "/" + key] ?? Scenes["values"]?[key]) is JToken set)
+			if (Listed("empty", key)) continue;
+			// a value the scene sets on the field (numbers, names, lists, asset names), written as in asset files
+			if (Given("values", owner, field, key) is JToken given)
 			{
-				using (JsonReader reader = set.CreateReader()) field.SetValue(component, AssetSerializer.Deserialize(reader, ft));
+				field.SetValue(component, ft == typeof(LayerMask) ? (LayerMask)(int)given : given.ToObject(ft, AssetSerializer));
 				continue;
 			}
+			string wired = (string)Given("wiring", owner, field, key);
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
-				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
+				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, wired, field.Name));
+			}
+			else if (ft == typeof(GameObject) && Listed("self", key))
+			{
+				field.SetValue(component, owner); // the object itself (a panel that is its own UI)
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
-				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
-				bool own = fields.Count(f => f.FieldType == ft) > 1;
-				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
+				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows),
+				// as is a part data/scenes.json "own" names though it is alone of its type
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key);
+				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it
+				Type concrete = Given("types", owner, field, key) is JToken named ? Type.GetType((string)named, true) : ft;
+				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
-				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
+				if (Listed("inactive", key) && field.GetValue(component) is object held)
 					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
@@ -231,7 +259,8 @@ public static class Program
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(ft) && !ft.IsAbstract && IsMissing(value))
 			{
-				field.SetValue(component, Blank(ft, field.Name));
+				// a wiring entry names what the field holds as an asset file does (a TextAsset by its path under data/)
+				field.SetValue(component, wired != null ? Referenced(ft, wired) : Blank(ft, field.Name));
 			}
 		}
 	}
@@ -242,7 +271,8 @@ public static class Program
 	{
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
-		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
+		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
+		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
 		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
@@ -251,13 +281,17 @@ public static class Program
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
 		if (type == typeof(Transform)) return Child(owner, name);
-		if (type == typeof(RectTransform)) return Child(owner, name).gameObject.AddComponent<RectTransform>();
+		if (type == typeof(RectTransform)) return Child(owner, name);
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
 		AddListed(child, key);
 		if (type.Assembly == Game && !own) shared[type] = created;
-		Fill(created, child, shared, inPrefab, key);
+		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
+		if (Scenes["animations"]?[key] is JObject clip)
+			child.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip {
+				events = clip.Properties().Select(p => new AnimationEvent { functionName = p.Name, time = (float)p.Value }).ToArray() } } };
+		Fill(created, child, shared, inPrefab);
 		return created;
 	}
 
@@ -269,11 +303,19 @@ public static class Program
 		return go;
 	}
 
-	static Transform Child(GameObject owner, string name)
+	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have, and sits where
+	// data/scenes.json "layout" places an object of that name (its local position, scale, layer).
+	static RectTransform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
-		return child.transform;
+		if (Scenes["layout"]?[name] is JObject at)
+		{
+			if (at["localPosition"] != null) child.transform.localPosition = Vector(at["localPosition"]);
+			if (at["localScale"] != null) child.transform.localScale = Vector(at["localScale"]);
+			if (at["layer"] != null) child.layer = (int)at["layer"];
+		}
+		return child.AddComponent<RectTransform>();
 	}
 
 	static GameObject PrefabHolder;
@@ -323,15 +365,23 @@ public static class Program
 
 	#region Assets
 
+	// An asset bundle file (under data/player/...) lists the names of the assets it holds, one a line.
+	static Dictionary<string, UnityEngine.Object> LoadBundle(string path)
+	{
+		if (!File.Exists(path)) return null;
+		return File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0)
+			.ToDictionary(n => n, n => (UnityEngine.Object)LoadAsset(n, typeof(ScriptableObject)));
+	}
+
 	static string AssetFile(string name) => Path.Combine(DataDir, "assets", name + ".json");
 
 	// Which asset a scene field gets: the wiring entry, else the asset named after the field, else after its type,
 	// else one fresh instance per type shared by every scene.
-	static ScriptableObject SceneAsset(Type type, string key, string fieldName)
+	static ScriptableObject SceneAsset(Type type, string wired, string fieldName)
 	{
 		string bare = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		string byField = bare.Length > 0 ? char.ToUpperInvariant(bare[0]) + bare.Substring(1) : bare;
-		string name = (string)Scenes["wiring"]?[key]
+		string name = wired
 			?? (File.Exists(AssetFile(byField)) ? byField : File.Exists(AssetFile(type.Name)) ? type.Name : null);
 		return name != null ? LoadAsset(name, type) : type.IsAbstract ? null : LoadAsset("#" + type.FullName, type);
 	}
@@ -341,7 +391,7 @@ public static class Program
 		if (Assets.TryGetValue(name, out ScriptableObject cached)) return cached;
 		string file = AssetFile(name);
 		JObject json = name.StartsWith("#") || !File.Exists(file) ? null : JObject.Parse(File.ReadAllText(file));
-		Type type = json?["type"] != null ? (Game.GetType((string)json["type"]) ?? throw new TypeLoadException((string)json["type"])) : expected;
+		Type type = json?["type"] != null ? (Game.GetType((string)json["type"]) ?? typeof(GameObject).Assembly.GetType((string)json["type"]) ?? throw new TypeLoadException((string)json["type"])) : expected;
 		ScriptableObject asset = ScriptableObject.CreateInstance(type);
 		asset.name = name.TrimStart('#');
 		Assets[name] = asset;
@@ -401,18 +451,21 @@ public static class Program
 	}
 
 	// Asset files name other assets by their file name, TextAssets by a path under data/, art by any name (a blank).
+	static object Referenced(Type type, string name)
+	{
+		if (typeof(ScriptableObject).IsAssignableFrom(type)) return LoadAsset(name, type);
+		if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(Path.Combine(DataDir, name)));
+		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return Prefab(type, name, name);
+		return Blank(type, name);
+	}
+
 	class AssetReferenceConverter : JsonConverter
 	{
 		public override bool CanConvert(Type objectType) => typeof(UnityEngine.Object).IsAssignableFrom(objectType);
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			if (reader.TokenType == JsonToken.Null) return null;
-			string name = (string)reader.Value;
-			if (typeof(ScriptableObject).IsAssignableFrom(objectType)) return LoadAsset(name, objectType);
-			if (objectType == typeof(TextAsset)) return new TextAsset(File.ReadAllText(Path.Combine(DataDir, name)));
-			if (objectType == typeof(GameObject) || typeof(Component).IsAssignableFrom(objectType)) return Prefab(objectType, name, name);
-			return Blank(objectType, name);
+			return reader.TokenType == JsonToken.Null ? null : Referenced(objectType, (string)reader.Value);
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
