@@ -46,6 +46,7 @@ public static class Program
 			DataDir = FindDataDir();
 			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
 			StandInPlayer.SceneBuilder = BuildScene;
+			AssetBundle.Loader = LoadBundle;
 			CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
 			BuildScene(TG_SceneNames.INITSCENE);
 		}
@@ -165,6 +166,7 @@ public static class Program
 			GameObject go = new GameObject(typeName);
 			go.SetActive(false);
 			shared[type] = go.AddComponent(type);
+			Values(typeName, shared[type]);
 			// a scene's own singletons are set to go with their scene; only the init scene's persist
 			if (sceneName != TG_SceneNames.INITSCENE) type.GetField("singletonDestroyOnLoad")?.SetValue(shared[type], true);
 			built.Add(shared[type]);
@@ -178,6 +180,14 @@ public static class Program
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
 		foreach (Component root in built) root.gameObject.SetActive(true);
 		Console.WriteLine("[host] scene " + sceneName + " built");
+	}
+
+	// An object's own serialized values: data/scenes.json "values" -> key (a scene's class, "Class.field" of a scene object,
+	// or a prefab's key) -> component class -> fields, written as in asset files.
+	static void Values(string key, Component component)
+	{
+		if (Scenes["values"]?[key]?[component.GetType().Name] is JObject values)
+			using (JsonReader reader = values.CreateReader()) AssetSerializer.Populate(reader, component);
 	}
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -204,6 +214,10 @@ public static class Program
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
+			}
+			else if (ft == typeof(GameObject) && Scenes["self"] is JArray self && self.Values<string>().Contains(key))
+			{
+				field.SetValue(component, owner); // the object itself (a panel that is its own UI)
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
@@ -234,7 +248,13 @@ public static class Program
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
+		if (type == typeof(GameObject))
+		{
+			GameObject plain = Child(owner, name).gameObject;
+			foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+				plain.AddComponent(ComponentType(extra));
+			return plain;
+		}
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
 		{
@@ -242,22 +262,31 @@ public static class Program
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
 		if (type == typeof(Transform)) return Child(owner, name);
-		if (type == typeof(RectTransform)) return Child(owner, name).gameObject.AddComponent<RectTransform>();
+		if (type == typeof(RectTransform)) return Child(owner, name);
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
 		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
+			child.AddComponent(ComponentType(extra));
 		if (type.Assembly == Game && !own) shared[type] = created;
+		Values(key, created);
+		if (Scenes["inactive"] is JArray inactive && inactive.Values<string>().Contains(key)) child.SetActive(false); // saved inactive
+		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
+		if (Scenes["animations"]?[key] is JObject clip)
+			child.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip {
+				events = clip.Properties().Select(p => new AnimationEvent { functionName = p.Name, time = (float)p.Value }).ToArray() } } };
 		Fill(created, child, shared, inPrefab);
 		return created;
 	}
+
+	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have.
+	static Type ComponentType(string name) => Game.GetType(name) ?? typeof(GameObject).Assembly.GetType(name) ?? typeof(Button).Assembly.GetType(name);
 
 	static Transform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
-		return child.transform;
+		return child.AddComponent<RectTransform>();
 	}
 
 	static GameObject PrefabHolder;
@@ -289,6 +318,7 @@ public static class Program
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
+			Values(key, c);
 			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true); }
 		}
 		return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
@@ -306,6 +336,14 @@ public static class Program
 	#endregion
 
 	#region Assets
+
+	// An asset bundle file (under data/player/...) lists the names of the assets it holds, one a line.
+	static Dictionary<string, UnityEngine.Object> LoadBundle(string path)
+	{
+		if (!File.Exists(path)) return null;
+		return File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0)
+			.ToDictionary(n => n, n => (UnityEngine.Object)LoadAsset(n, typeof(ScriptableObject)));
+	}
 
 	static string AssetFile(string name) => Path.Combine(DataDir, "assets", name + ".json");
 
@@ -325,7 +363,7 @@ public static class Program
 		if (Assets.TryGetValue(name, out ScriptableObject cached)) return cached;
 		string file = AssetFile(name);
 		JObject json = name.StartsWith("#") || !File.Exists(file) ? null : JObject.Parse(File.ReadAllText(file));
-		Type type = json?["type"] != null ? (Game.GetType((string)json["type"]) ?? throw new TypeLoadException((string)json["type"])) : expected;
+		Type type = json?["type"] != null ? (Game.GetType((string)json["type"]) ?? typeof(GameObject).Assembly.GetType((string)json["type"]) ?? throw new TypeLoadException((string)json["type"])) : expected;
 		ScriptableObject asset = ScriptableObject.CreateInstance(type);
 		asset.name = name.TrimStart('#');
 		Assets[name] = asset;

@@ -103,7 +103,21 @@ namespace UnityEngine
 		public override string ToString() => text;
 	}
 
-	public class RuntimeAnimatorController : Object { }
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+	}
+
+	public class AnimationClip : Object
+	{
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+	}
+
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+	}
 
 	public class AssetBundle : Object
 	{

@@ -67,6 +67,13 @@ namespace UnityEngine
 			else if (was && !now) Engine.DeactivateTree(this);
 		}
 
+		// Calls the named method (no arguments) on every MonoBehaviour of this object that has it.
+		public void SendMessage(string methodName)
+		{
+			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+				mb.GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(mb, null);
+		}
+
 		// ---- components ----
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)

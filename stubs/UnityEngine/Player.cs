@@ -198,6 +198,7 @@ namespace UnityEngine
 				Time.s_InFixed = false;
 			}
 			Each(Msg.Update);
+			Animator.TickAll();
 			Resume(Coroutine.Wait.Frame);
 			foreach (var kv in s_DelayedDestroy.ToArray())
 				if (Time.time >= kv.Value - 1e-6f) { s_DelayedDestroy.Remove(kv); Object.Destroy(kv.Key); }

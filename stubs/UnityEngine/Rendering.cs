@@ -89,7 +89,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material[] m_Materials = new Material[0];
+		Material[] m_Materials = { new Material { name = "Default-Material" } }; // a renderer is made with the default material
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
@@ -135,13 +135,40 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { m_Playing = false; m_Paused = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(false); }
 	}
 
+	// Plays its controller's first clip from the moment its object is active and enabled, and sends the clip's
+	// animation events (function names) to its object at their times; nothing is drawn.
 	public class Animator : Behaviour
 	{
+		static readonly List<Animator> s_All = new List<Animator>();
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
+		bool m_Playing;
+		float m_Time;
+		public Animator() { s_All.Add(this); }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public AnimatorUpdateMode updateMode { get; set; }
 		public void SetBool(string name, bool value) => m_Params[name] = value;
 		public void Rebind() => m_Params.Clear();
+
+		internal static void TickAll()
+		{
+			foreach (Animator a in s_All.ToArray())
+			{
+				if (a.m_Destroyed) { s_All.Remove(a); continue; }
+				a.Tick(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+			}
+		}
+
+		void Tick(float deltaTime)
+		{
+			if (!enabled || gameObject == null || !gameObject.activeInHierarchy) { m_Playing = false; return; }
+			AnimationClip clip = runtimeAnimatorController != null && runtimeAnimatorController.animationClips.Length > 0 ? runtimeAnimatorController.animationClips[0] : null;
+			float from = m_Playing ? m_Time : -1f;
+			if (!m_Playing) { m_Playing = true; m_Time = 0f; }
+			m_Time += deltaTime;
+			if (clip == null) return;
+			foreach (AnimationEvent e in clip.events)
+				if (e.time > from && e.time <= m_Time) gameObject.SendMessage(e.functionName);
+		}
 	}
 
 	public class Canvas : Behaviour
