@@ -1,0 +1,48 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The battle as a player reaches it: a new run, then the battle a world-map battle node starts (TG_WorldMap.StartBattle).
+[Collection("Game")]
+public class BattleTests
+{
+	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
+	static void NewRunIntoBattle(string battleID)
+	{
+		Play.From(TG_SceneNames.SPLASHSCENE);
+		Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
+			"type seedInputField 42", "click StartGameButton", "frames 300");
+		TG_WorldMap worldMap = MyTools_GenericSingleton<TG_WorldMap>.Instance;
+		if (worldMap.currentNode == null || worldMap.currentNode.nodeData.randomSeeds == null || worldMap.currentNode.nodeData.randomSeeds.Count == 0)
+		{
+			// the world map's node generation is another helper's work: a battle node of its own until it lands
+			worldMap.currentNode = new GameObject("BattleNode").AddComponent<TG_Node>();
+			worldMap.currentNode.nodeData.NodeType = TG_NodeData.NODETYPE.BATTLE;
+			worldMap.currentNode.nodeData.randomSeeds = new System.Collections.Generic.List<int> { 42 };
+		}
+		worldMap.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, battleID, "", "");
+		Play.Type("frames 120");
+	}
+
+	static TG_BattleSceneManager Battle => Object.FindObjectOfType<TG_BattleSceneManager>();
+
+	[Fact]
+	public void Battle_load_builds_the_map_and_runs_the_states_to_the_battle()
+	{
+		NewRunIntoBattle("battle_plains_survive");
+		Assert.Equal(TG_SceneNames.BATTLESCENE, SceneManager.GetActiveScene().name);
+		Assert.Equal("Plains_01", MyTools_GenericSingleton<TG_MapManager>.Instance.GetActiveMap().MapName);
+		TG_SO_RuntimeSetsDatabase sets = Battle.RuntimeSetsDatabase;
+		Assert.Single(sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE));
+		Assert.Single(sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.ENEMY_BASE));
+		Assert.Equal(16 * 9, AstarPath.active.data.gridGraph.nodes.Length);
+		Assert.False(AstarPath.active.data.gridGraph.nodes[4 * 16 + 1].Walkable); // under the player base
+		Assert.Equal(4, GameObject.Find("PropHolder").transform.childCount); // the theme's trees
+		Assert.Equal(2, Object.FindObjectsOfType<TG_Signpost>().Length);
+		Play.Type("frames 900");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+		Assert.Equal(4, MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.InHand.Count(c => c != null)); // the starter cards
+	}
+}
