@@ -222,7 +222,8 @@ public static class Program
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(ft) && !ft.IsAbstract && IsMissing(value))
 			{
-				field.SetValue(component, Blank(ft, field.Name));
+				// a wiring entry names what the field holds as an asset file does (a TextAsset by its path under data/)
+				field.SetValue(component, Scenes["wiring"]?[key] is JToken wired ? Referenced(ft, (string)wired) : Blank(ft, field.Name));
 			}
 		}
 	}
@@ -385,18 +386,21 @@ public static class Program
 	}
 
 	// Asset files name other assets by their file name, TextAssets by a path under data/, art by any name (a blank).
+	static object Referenced(Type type, string name)
+	{
+		if (typeof(ScriptableObject).IsAssignableFrom(type)) return LoadAsset(name, type);
+		if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(Path.Combine(DataDir, name)));
+		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return Prefab(type, name, name);
+		return Blank(type, name);
+	}
+
 	class AssetReferenceConverter : JsonConverter
 	{
 		public override bool CanConvert(Type objectType) => typeof(UnityEngine.Object).IsAssignableFrom(objectType);
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			if (reader.TokenType == JsonToken.Null) return null;
-			string name = (string)reader.Value;
-			if (typeof(ScriptableObject).IsAssignableFrom(objectType)) return LoadAsset(name, objectType);
-			if (objectType == typeof(TextAsset)) return new TextAsset(File.ReadAllText(Path.Combine(DataDir, name)));
-			if (objectType == typeof(GameObject) || typeof(Component).IsAssignableFrom(objectType)) return Prefab(objectType, name, name);
-			return Blank(objectType, name);
+			return reader.TokenType == JsonToken.Null ? null : Referenced(objectType, (string)reader.Value);
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
