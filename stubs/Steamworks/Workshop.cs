@@ -1,6 +1,8 @@
-// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created and updated in memory;
-// nothing is uploaded, and no item is ever subscribed. A call's result is delivered as soon as it is awaited.
+// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created in memory; a submitted item's
+// content folder is copied to a local folder (Workshop/<item id> under the player folder) instead of being uploaded;
+// no item is ever subscribed. A call's result is delivered as soon as it is awaited.
 using System.Collections.Generic;
+using System.IO;
 
 namespace Steamworks
 {
@@ -90,12 +92,27 @@ namespace Steamworks
         {
             s_Updates.TryGetValue(handle.m_UGCUpdateHandle, out Item item);
             s_Updates.Remove(handle.m_UGCUpdateHandle);
+            if (item != null && Directory.Exists(item.contentFolder)) CopyFolder(item.contentFolder, LocalFolder(item.id));
             var result = new SubmitItemUpdateResult_t
             {
                 m_eResult = item != null ? EResult.k_EResultOK : EResult.k_EResultInvalidParam,
                 m_nPublishedFileId = new PublishedFileId_t(item != null ? item.id : 0)
             };
             return CallResults.Post(result);
+        }
+
+        // Where a submitted item's content lands.
+        internal static string LocalFolder(ulong id) => Path.Combine(UnityEngine.Application.RootFolder, "Workshop", id.ToString());
+
+        private static void CopyFolder(string from, string to)
+        {
+            if (Directory.Exists(to)) Directory.Delete(to, true);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
         }
 
         public static uint GetNumSubscribedItems() { return 0; }
