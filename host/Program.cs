@@ -208,7 +208,8 @@ public static class Program
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
-				bool own = fields.Count(f => f.FieldType == ft) > 1;
+				// (data/scenes.json "own" names a part that is the object's own though it is alone of its type)
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || (Scenes["own"] is JArray owned && owned.Values<string>().Contains(key));
 				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
