@@ -1,6 +1,6 @@
-// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created in memory; a submitted item's
-// content folder is copied to a local folder (Workshop/<item id> under the player folder) instead of being uploaded;
-// no item is ever subscribed. A call's result is delivered as soon as it is awaited.
+// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: the Workshop is a local folder (Workshop/ under the
+// player folder); a submitted item's content folder is copied to Workshop/<item id> instead of being uploaded, and the items
+// in that folder are the subscribed, installed ones. A call's result is delivered as soon as it is awaited.
 using System.Collections.Generic;
 using System.IO;
 
@@ -60,6 +60,7 @@ namespace Steamworks
 
         public static SteamAPICall_t CreateItem(AppId_t nConsumerAppId, EWorkshopFileType eFileType)
         {
+            foreach (ulong published in LocalItems()) if (published >= s_NextId) s_NextId = published + 1;
             var item = new Item { id = s_NextId++, app = nConsumerAppId };
             s_Items[item.id] = item;
             var result = new CreateItemResult_t { m_eResult = SteamManager.Initialized ? EResult.k_EResultOK : EResult.k_EResultNoConnection, m_nPublishedFileId = new PublishedFileId_t(item.id) };
@@ -115,14 +116,37 @@ namespace Steamworks
             }
         }
 
-        public static uint GetNumSubscribedItems() { return 0; }
+        // The items in the local Workshop folder, by id.
+        private static List<ulong> LocalItems()
+        {
+            var ids = new List<ulong>();
+            string root = Path.Combine(UnityEngine.Application.RootFolder, "Workshop");
+            if (Directory.Exists(root))
+                foreach (string dir in Directory.GetDirectories(root))
+                    if (ulong.TryParse(Path.GetFileName(dir), out ulong id)) ids.Add(id);
+            ids.Sort();
+            return ids;
+        }
 
-        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries) { return 0; }
+        public static uint GetNumSubscribedItems() { return (uint)LocalItems().Count; }
+
+        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
+        {
+            List<ulong> ids = LocalItems();
+            uint count = 0;
+            for (; count < ids.Count && count < cMaxEntries && count < pvecPublishedFileID.Length; count++)
+                pvecPublishedFileID[count] = new PublishedFileId_t(ids[(int)count]);
+            return count;
+        }
 
         public static bool GetItemInstallInfo(PublishedFileId_t nPublishedFileID, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
         {
             punSizeOnDisk = 0; pchFolder = null; punTimeStamp = 0;
-            return false;
+            string folder = LocalFolder(nPublishedFileID.m_PublishedFileId);
+            if (!Directory.Exists(folder)) return false;
+            pchFolder = folder;
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)) punSizeOnDisk += (ulong)new FileInfo(file).Length;
+            return true;
         }
     }
 
