@@ -1,8 +1,15 @@
+<<<<<<< HEAD
 // Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: items are created and updated in memory;
 // nothing is uploaded. Subscribed items are the folders installed under <player root>/SteamWorkshop/<item id>/ (as Steam installs
 // them under steamapps/workshop/content), so a player subscribes or unsubscribes by adding or removing such a folder.
 // A call's result is delivered as soon as it is awaited.
+=======
+// Stand-in for Steamworks.NET's Workshop API (SteamUGC) and call results: the Workshop is a local folder (Workshop/ under the
+// player folder); a submitted item's content folder is copied to Workshop/<item id> instead of being uploaded, and the items
+// in that folder are the subscribed, installed ones. A call's result is delivered as soon as it is awaited.
+>>>>>>> editors
 using System.Collections.Generic;
+using System.IO;
 
 namespace Steamworks
 {
@@ -60,6 +67,7 @@ namespace Steamworks
 
         public static SteamAPICall_t CreateItem(AppId_t nConsumerAppId, EWorkshopFileType eFileType)
         {
+            foreach (ulong published in LocalItems()) if (published >= s_NextId) s_NextId = published + 1;
             var item = new Item { id = s_NextId++, app = nConsumerAppId };
             s_Items[item.id] = item;
             var result = new CreateItemResult_t { m_eResult = SteamManager.Initialized ? EResult.k_EResultOK : EResult.k_EResultNoConnection, m_nPublishedFileId = new PublishedFileId_t(item.id) };
@@ -92,6 +100,7 @@ namespace Steamworks
         {
             s_Updates.TryGetValue(handle.m_UGCUpdateHandle, out Item item);
             s_Updates.Remove(handle.m_UGCUpdateHandle);
+            if (item != null && Directory.Exists(item.contentFolder)) CopyFolder(item.contentFolder, LocalFolder(item.id));
             var result = new SubmitItemUpdateResult_t
             {
                 m_eResult = item != null ? EResult.k_EResultOK : EResult.k_EResultInvalidParam,
@@ -100,6 +109,7 @@ namespace Steamworks
             return CallResults.Post(result);
         }
 
+<<<<<<< HEAD
         private static string InstallFolder => System.IO.Path.Combine(UnityEngine.Application.RootFolder, "SteamWorkshop");
 
         private static List<ulong> Installed()
@@ -108,10 +118,35 @@ namespace Steamworks
             if (!SteamManager.Initialized || !System.IO.Directory.Exists(InstallFolder)) return ids;
             foreach (string dir in System.IO.Directory.GetDirectories(InstallFolder))
                 if (ulong.TryParse(System.IO.Path.GetFileName(dir), out ulong id)) ids.Add(id);
+=======
+        // Where a submitted item's content lands.
+        internal static string LocalFolder(ulong id) => Path.Combine(UnityEngine.Application.RootFolder, "Workshop", id.ToString());
+
+        private static void CopyFolder(string from, string to)
+        {
+            if (Directory.Exists(to)) Directory.Delete(to, true);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+
+        // The items in the local Workshop folder, by id.
+        private static List<ulong> LocalItems()
+        {
+            var ids = new List<ulong>();
+            string root = Path.Combine(UnityEngine.Application.RootFolder, "Workshop");
+            if (Directory.Exists(root))
+                foreach (string dir in Directory.GetDirectories(root))
+                    if (ulong.TryParse(Path.GetFileName(dir), out ulong id)) ids.Add(id);
+>>>>>>> editors
             ids.Sort();
             return ids;
         }
 
+<<<<<<< HEAD
         public static uint GetNumSubscribedItems() { return (uint)Installed().Count; }
 
         public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
@@ -120,14 +155,32 @@ namespace Steamworks
             uint n = 0;
             for (; n < cMaxEntries && n < ids.Count && n < pvecPublishedFileID.Length; n++) pvecPublishedFileID[n] = new PublishedFileId_t(ids[(int)n]);
             return n;
+=======
+        public static uint GetNumSubscribedItems() { return (uint)LocalItems().Count; }
+
+        public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
+        {
+            List<ulong> ids = LocalItems();
+            uint count = 0;
+            for (; count < ids.Count && count < cMaxEntries && count < pvecPublishedFileID.Length; count++)
+                pvecPublishedFileID[count] = new PublishedFileId_t(ids[(int)count]);
+            return count;
+>>>>>>> editors
         }
 
         public static bool GetItemInstallInfo(PublishedFileId_t nPublishedFileID, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
         {
             punSizeOnDisk = 0; pchFolder = null; punTimeStamp = 0;
+<<<<<<< HEAD
             string folder = System.IO.Path.Combine(InstallFolder, nPublishedFileID.m_PublishedFileId.ToString());
             if (!System.IO.Directory.Exists(folder)) return false;
             pchFolder = folder;
+=======
+            string folder = LocalFolder(nPublishedFileID.m_PublishedFileId);
+            if (!Directory.Exists(folder)) return false;
+            pchFolder = folder;
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)) punSizeOnDisk += (ulong)new FileInfo(file).Length;
+>>>>>>> editors
             return true;
         }
     }
