@@ -89,6 +89,9 @@ public static class Program
 			case "frames": frames = int.Parse(arg); break;
 			case "show": Show(); return true;
 			case "key": StandInPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+			case "hold": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), true); break;
+			case "release": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), false); break;
+			case "mouse": StandInPlayer.SetMousePosition(new Vector3(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture), 0f)); break;
 			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
 			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
@@ -101,7 +104,7 @@ public static class Program
 			case "toggle": Find(arg).GetComponent<Toggle>().isOn = rest == "on"; break;
 			case "select": Find(arg).GetComponent<Dropdown>().value = int.Parse(rest); break;
 			case "slide": Find(arg).GetComponent<Slider>().value = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
+			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key|hold|release KEYCODE (Mouse0 = left button), mouse X Y (screen pixels), frames N, show, quit"); return true;
 		}
 		StandInPlayer.RunFrames(frames);
 		return true;
@@ -173,7 +176,16 @@ public static class Program
 		{
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			Camera cam = camera.AddComponent<Camera>();
+			// the scene's camera pose where data/scenes.json "cameras" gives one
+			if (Scenes["cameras"]?[sceneName] is JObject pose)
+			{
+				Vector3 V(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
+				camera.transform.position = V(pose["position"]);
+				camera.transform.eulerAngles = V(pose["eulerAngles"]);
+				cam.orthographic = (bool?)pose["orthographic"] ?? false;
+				cam.orthographicSize = (float?)pose["orthographicSize"] ?? cam.orthographicSize;
+			}
 		}
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
 		foreach (Component root in built) root.gameObject.SetActive(true);
@@ -201,9 +213,12 @@ public static class Program
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
 			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
+			// a scene object's own serialized values (numbers, masks, names, arrays), as set in its scene
+			if ((Scenes["values"]?[owner.name + "." + field.Name] ?? Scenes["values"]?[key]) is JToken given) { field.SetValue(component, ft == typeof(LayerMask) ? (LayerMask)(int)given : given.ToObject(ft, AssetSerializer)); continue; }
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
-				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
+				// several objects of one class may each have their own asset: wiring by object name first
+				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, Scenes["wiring"]?[owner.name + "." + field.Name] != null ? owner.name + "." + field.Name : key, field.Name));
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
@@ -257,6 +272,14 @@ public static class Program
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
+		// where data/scenes.json "layout" places an object of that name (its local position, scale, layer)
+		if (Scenes["layout"]?[name] is JObject at)
+		{
+			Vector3 V(JToken v) => new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
+			if (at["localPosition"] != null) child.transform.localPosition = V(at["localPosition"]);
+			if (at["localScale"] != null) child.transform.localScale = V(at["localScale"]);
+			if (at["layer"] != null) child.layer = (int)at["layer"];
+		}
 		return child.transform;
 	}
 

@@ -93,7 +93,8 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
-		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+		// as in Unity, .material gives the renderer its own material (a default one where none is set)
+		public Material material { get => sharedMaterial ?? (sharedMaterial = new Material { name = "Default-Material" }); set => sharedMaterial = value; }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer
