@@ -1,0 +1,103 @@
+using System.IO;
+using System.Linq;
+using Rensarex.FFT.LevelEditor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The level editor as a player uses it from the start: the mouse over the grid (the camera looks straight down,
+// one screen pixel per world unit, so "mouse X Z" points at the grid's X, Z; a cell is 60 units).
+[Collection("Game")]
+public class LevelEditorTests : System.IDisposable
+{
+	// the editor's objects (and the previewer it keeps across scenes) go with each test
+	public void Dispose()
+	{
+		foreach (MonoBehaviour m in new MonoBehaviour[] { Editor, Object.FindObjectOfType<TG_GridManager>(), Object.FindObjectOfType<TG_AIEditorManager>(), MyTools_GenericSingleton<TG_MapPreviewer>.Instance })
+			if (m != null) Object.DestroyImmediate(m.transform.root.gameObject);
+	}
+
+	static TG_LevelEditorManager Editor => MyTools_GenericSingleton<TG_LevelEditorManager>.Instance;
+	static TG_GridManager Grid => Editor.GridManager;
+	static float HeightAt(float x, float z) => Grid.Vertices.Where(v => v.x == x && v.z == z).Max(v => v.y);
+
+	static void NewMap(string x, string z)
+	{
+		Play.From("LevelEditorScene");
+		Play.Type("click NewMapUI/OpenWindowButton", "type MapWidthXInputField " + x, "type MapWidthZInputField " + z, "click CreateButton");
+	}
+
+	[Fact]
+	public void A_map_is_sculpted_painted_furnished_routed_saved_loaded_and_test_played()
+	{
+		NewMap("6", "5");
+		Assert.Equal(30, Grid.GridDataList.Count);
+		Play.Type(
+			"mouse 118 62", "key Mouse0",                                  // slope: the vertex at (120, 60) goes up half a cell
+			"key Alpha4", "toggle Toggle#3 on", "mouse 30 30", "key Mouse0", // paint cell 0 with the third top paint
+			"key Alpha5", "mouse 270 30", "key Mouse0",                    // a rock on cell 4
+			"key Alpha7", "mouse 330 270", "key Mouse0",                   // a spawn point on cell 29
+			"click AIEditorButton", "mouse 90 90", "key Mouse0", "mouse 270 210", "key Mouse0", // signposts on cells 7 and 22
+			"click EditSignPostButton", "mouse 90 110", "key Mouse0",     // the first one's NORTH arm
+			"mouse 90 210", "key Mouse0", "mouse 150 210", "key Mouse0",   // two waypoints
+			"mouse 270 210", "key Mouse1",                                 // it leads to the second signpost
+			"click OpenSaveWindowButton", "type MapNameInputField Hills", "click SaveButton");
+
+		string json = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Map", "Hills.map"));
+		TG_MapData saved = JsonUtility.FromJson<TG_MapData>(json);
+		Assert.Equal(90f, saved.Vertices.Where(v => v.x == 120 && v.z == 60).Max(v => v.y));
+		Assert.Equal(2, saved.GridDataList[0].TopPaintIndex);
+		Assert.Equal("PROP_ROCK", saved.PlacedProps.Single().ID);
+		Assert.Equal(new[] { 29 }, saved.PlacedAddEntities.Single().PlacedGridIndex);
+		TG_DirectionData north = saved.PlacedSignPostDataList[0].DirectionDataList.Single(d => d.ID == "NORTH");
+		Assert.Equal(new[] { 19, 20 }, north.WaypointList.Select(w => w.m_GridIndexes[0]));
+		Assert.Equal(new[] { 22 }, north.NextSignpostGridIndexes);
+
+		// a fresh map, then the saved one loaded back
+		Play.Type("click NewMapUI/OpenWindowButton", "type MapWidthXInputField 3", "type MapWidthZInputField 3", "click CreateButton",
+			"click OpenLoadWindowButton", "select MapListDropdown 0", "click LoadButton");
+		Assert.Equal("Hills", Editor.LastMapName);
+		Assert.Equal(90f, HeightAt(120, 60));
+
+		// test-play: the battle scene gets the editor's latest map; quitting the preview comes back to it
+		Play.Type("click TestMapButton");
+		Assert.Equal(TG_SceneNames.BATTLESCENE, SceneManager.GetActiveScene().name);
+		TG_MapData tested = MyTools_GenericSingleton<TG_MapPreviewer>.Instance.MapToTest;
+		Assert.Equal(6, tested.MapWidthX);
+		Assert.Single(tested.PlacedProps);
+		Play.Type("click QuitPreviewButton");
+		Assert.Equal("LevelEditorScene", SceneManager.GetActiveScene().name);
+		Assert.False(Editor.NewMapUI.IsOpen);
+		Assert.Equal(90f, HeightAt(120, 60));
+	}
+
+	[Fact]
+	public void Sculpting_raises_lowers_to_the_floor_extrudes_and_flattens_a_dragged_range()
+	{
+		NewMap("4", "4");
+		Play.Type("mouse 62 62", "key Mouse0", "key Mouse0");   // slope up twice: +30 each
+		Assert.Equal(120f, HeightAt(60, 60));
+		Play.Type("key Mouse1", "key Mouse1", "key Mouse1");     // down three times: never under the floor (one cell)
+		Assert.Equal(60f, HeightAt(60, 60));
+		Play.Type("key Alpha2", "mouse 150 150", "key Mouse0");  // extrude the vertex nearest (150, 150)
+		Assert.Equal(90f, Grid.Vertices.Max(v => v.y));
+		Play.Type("key Alpha1", "mouse 2 2", "key Mouse0");      // corner (0, 0) up to 90, then flatten from it across to (180, 0)
+		Play.Type("key Alpha3", "mouse 2 2", "hold Mouse0", "mouse 178 2", "release Mouse0");
+		Assert.All(new[] { 0f, 60f, 120f, 180f }, x => Assert.Equal(90f, HeightAt(x, 0)));
+	}
+
+	[Fact]
+	public void Undo_brings_back_the_state_before_the_last_change_and_stops_at_the_first()
+	{
+		NewMap("4", "4");
+		Play.Type("key Z");                                      // nothing before the new map
+		Assert.Equal(60f, Grid.Vertices.Max(v => v.y));
+		Play.Type("key Alpha5", "mouse 30 30", "key Mouse0", "key Alpha6", "key Mouse0"); // place a rock, delete it
+		Assert.Empty(Editor.GetLatestMapData().PlacedProps);
+		Play.Type("key Z");
+		Assert.Equal("PROP_ROCK", Editor.GetLatestMapData().PlacedProps.Single().ID);
+		Assert.False(Grid.GridDataList[0].IsAvailable);       // the cell is taken again
+		Play.Type("key Alpha5", "mouse 30 30", "key Mouse0");  // a second rock on a taken cell is refused
+		Assert.Single(Editor.GetLatestMapData().PlacedProps);
+	}
+}
