@@ -46,6 +46,9 @@ public static class Program
 			DataDir = FindDataDir();
 			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
 			StandInPlayer.SceneBuilder = BuildScene;
+			// an asset bundle file is a JSON list of the data/assets names it holds
+			AssetBundle.Loader = path => File.Exists(path) ? JArray.Parse(File.ReadAllText(path)).Values<string>()
+				.ToDictionary(n => n, n => (UnityEngine.Object)LoadAsset(n, typeof(ScriptableObject))) : null;
 			CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
 			BuildScene(TG_SceneNames.INITSCENE);
 		}
