@@ -183,9 +183,8 @@ public static class Program
 			// the scene's camera pose where data/scenes.json "cameras" gives one
 			if (Scenes["cameras"]?[sceneName] is JObject pose)
 			{
-				Vector3 V(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
-				camera.transform.position = V(pose["position"]);
-				camera.transform.eulerAngles = V(pose["eulerAngles"]);
+				camera.transform.position = Vec(pose["position"]);
+				camera.transform.eulerAngles = Vec(pose["eulerAngles"]);
 				cam.orthographic = (bool?)pose["orthographic"] ?? false;
 				cam.orthographicSize = (float?)pose["orthographicSize"] ?? cam.orthographicSize;
 			}
@@ -271,6 +270,8 @@ public static class Program
 		return created;
 	}
 
+	static Vector3 Vec(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
+
 	static Transform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -278,9 +279,8 @@ public static class Program
 		// where data/scenes.json "layout" places an object of that name (its local position, scale, layer)
 		if (Scenes["layout"]?[name] is JObject at)
 		{
-			Vector3 V(JToken v) => new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
-			if (at["localPosition"] != null) child.transform.localPosition = V(at["localPosition"]);
-			if (at["localScale"] != null) child.transform.localScale = V(at["localScale"]);
+			if (at["localPosition"] != null) child.transform.localPosition = Vec(at["localPosition"]);
+			if (at["localScale"] != null) child.transform.localScale = Vec(at["localScale"]);
 			if (at["layer"] != null) child.layer = (int)at["layer"];
 		}
 		return child.transform;

@@ -83,13 +83,20 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
+		Vector3[] m_Local, m_World; Vector3 m_Pos, m_Scale; Quaternion m_Rot;
 		// nearest triangle of the mesh (both sides), Moller-Trumbore
 		internal override float Hit(Ray ray)
 		{
 			if (sharedMesh == null) return -1f;
 			Vector3[] v = sharedMesh.vertices; int[] tris = sharedMesh.triangles;
-			Vector3[] w = new Vector3[v.Length];
-			for (int i = 0; i < v.Length; i++) w[i] = transform.TransformPoint(v[i]);
+			// world-space vertices kept until the mesh or the transform changes
+			if (!ReferenceEquals(v, m_Local) || transform.position != m_Pos || transform.rotation != m_Rot || transform.lossyScale != m_Scale)
+			{
+				m_Local = v; m_Pos = transform.position; m_Rot = transform.rotation; m_Scale = transform.lossyScale;
+				m_World = new Vector3[v.Length];
+				for (int i = 0; i < v.Length; i++) m_World[i] = transform.TransformPoint(v[i]);
+			}
+			Vector3[] w = m_World;
 			float best = -1f;
 			for (int i = 0; i + 2 < tris.Length; i += 3)
 			{
