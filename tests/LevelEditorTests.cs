@@ -23,7 +23,7 @@ public class LevelEditorTests : System.IDisposable
 
 	static void NewMap(string x, string z)
 	{
-		Play.From("LevelEditorScene");
+		Play.From(TG_SceneNames.LEVELEDITOR);
 		Play.Type("click NewMapUI/OpenWindowButton", "type MapWidthXInputField " + x, "type MapWidthZInputField " + z, "click CreateButton");
 	}
 
@@ -66,7 +66,7 @@ public class LevelEditorTests : System.IDisposable
 		Assert.Equal(6, tested.MapWidthX);
 		Assert.Single(tested.PlacedProps);
 		Play.Type("click QuitPreviewButton");
-		Assert.Equal("LevelEditorScene", SceneManager.GetActiveScene().name);
+		Assert.Equal(TG_SceneNames.LEVELEDITOR, SceneManager.GetActiveScene().name);
 		Assert.False(Editor.NewMapUI.IsOpen);
 		Assert.Equal(90f, HeightAt(120, 60));
 	}
