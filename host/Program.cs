@@ -282,12 +282,13 @@ public static class Program
 		Prefabs[key] = prefab;
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
+		List<Type> listed = ((Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+			.Select(extra => Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra)).ToList();
 		if (type != typeof(GameObject)) types.Add(type);
 		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_'), false, true) is Type named && typeof(Component).IsAssignableFrom(named)
-			&& !key.StartsWith(named.Name + "."))
-			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not)
-		foreach (string extra in (Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			types.Add(Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra));
+			&& !key.StartsWith(named.Name + ".") && !listed.Any(named.IsAssignableFrom))
+			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not; a listed subclass stands for it)
+		types.AddRange(listed);
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);

@@ -146,6 +146,39 @@ public class EditorTests
 		finally { CleanUp("RuleMod"); }
 	}
 
+	// a PNG put in the mod's image folders is imported when the module loads (TG_ImageImporter) and can be chosen for an event
+	[Fact]
+	public void Mod_images_are_imported_and_chosen_as_portrait_and_background()
+	{
+		try
+		{
+			Play.From(TG_SceneNames.EDITOR_MAINMENU);
+			Play.Type("click eventEditorButton", "frames 100",
+				"click addNewButton", "type moduleTitleInputField ImageMod", "click createModuleButton", "frames 30",
+				"click " + ListButton + "#2", "click addNewButton", "type titleInputField hermit",
+				"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on", "click createButton");
+			Texture2D image = new Texture2D(4, 4);
+			File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_charaPortraitPath, "hermit.png"), image.EncodeToPNG());
+			File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_eventBGPath, "cave.png"), image.EncodeToPNG());
+
+			Play.From(TG_SceneNames.EDITOR_MAINMENU);
+			Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
+				"click " + ListButton + "#2", "click " + ListButton, "click editButton");
+			TG_SO_ImageDatabase images = UnityEngine.Object.FindObjectOfType<TG_EventEditor_UIGroup_EventImgContent>().imageDatabase;
+			int portraits = images.GetAllPortraitSpriteGroupList().FindIndex(g => g.ID == "hermit") + 1;
+			int backgrounds = images.GetAllEventSpriteGroupList().FindIndex(g => g.ID == "cave") + 1;
+			Play.Type("click portraitEditorUI/imagePickerButtonsHolder/imagePickerStaticButtonPrefab(Clone)/button#" + portraits,
+				"click eventImageEditorUI/imagePickerButtonsHolder/imagePickerButtonPrefab(Clone)/button#" + backgrounds,
+				"click eventEditorUI/saveButton");
+
+			JSONNode ev = Json("ImageMod", "event_content.json")["data"]["hermit"];
+			Assert.Equal("hermit", (string)ev["portrait"]["image_id"]);
+			Assert.Equal("static", (string)ev["portrait"]["type"]);
+			Assert.Equal("cave", (string)ev["eventImg"]);
+		}
+		finally { CleanUp("ImageMod"); }
+	}
+
 	// mod JSON is written pretty-printed and read back the same; the base module's JSON stays as it is
 	[Fact]
 	public void Mod_json_is_saved_pretty_and_base_json_is_left_alone()
