@@ -22,10 +22,10 @@ public class FrontEndTests
 			"type seedInputField 42", "click StartGameButton", "frames 300");
 	}
 
-	// a workshop mod the player subscribed to: Steam installs it as a folder (the stand-in reads <root>/SteamWorkshop/<id>)
+	// a workshop mod the player subscribed to: Steam installs it as a folder (the stand-in reads <root>/Workshop/<id>)
 	static string SubscribeMod(string name)
 	{
-		string folder = Path.Combine(Play.Root, "SteamWorkshop", "1001");
+		string folder = Path.Combine(Play.Root, "Workshop", "1001");
 		Directory.CreateDirectory(Path.Combine(folder, "json"));
 		Directory.CreateDirectory(Path.Combine(folder, "images", "charaPortrait"));
 		Directory.CreateDirectory(Path.Combine(folder, "images", "eventBG"));
