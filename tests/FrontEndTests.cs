@@ -195,4 +195,23 @@ public class FrontEndTests
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton", "toggle SendAnonymousDataToggle on", "key Escape");
 	}
+
+	[Fact]
+	public void Starting_runs_unlocks_achievements_in_Steam()
+	{
+		Steamworks.SteamUserStats.ClearAchievement("START_GAME");
+		Steamworks.SteamUserStats.ClearAchievement("LOAD_MOD");
+		SteamManager.SetClientUpForTest(false);             // Steam not running: nothing is set
+		try { NewRun(); } finally { SteamManager.SetClientUpForTest(true); }
+		Assert.DoesNotContain("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
+
+		string mod = SubscribeMod("undead_tales");
+		Play.From(TG_SceneNames.MAINMENU);
+		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ConfirmButton", "frames 60", "click ContinueButton",
+			"type seedInputField 7", "click StartGameButton", "frames 300");
+		Directory.Delete(mod, true);
+		Assert.Contains("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
+		Assert.Contains("LOAD_MOD", Steamworks.SteamUserStats.UnlockedAchievements);
+	}
 }
