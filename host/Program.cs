@@ -214,8 +214,9 @@ public static class Program
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
-				bool own = fields.Count(f => f.FieldType == ft) > 1;
-				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own));
+				// and a game type data/scenes.json "parts" lists (a card's components) belongs to each owner
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || (Scenes["parts"] as JArray)?.Values<string>().Contains(ft.Name) == true;
+				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own, ownerKey));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
 					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
@@ -238,33 +239,37 @@ public static class Program
 
 	// A GameObject or component a scene object refers to: the game's own managers are shared within a scene (and with
 	// the persistent ones), UI controls and plain objects are children named after the field, prefabs are kept apart.
-	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false)
+	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false, string ownerKey = null)
 	{
-		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
+		// an abstract field type (a Graphic) holds the concrete component data/scenes.json "components" lists for it, if any
+		if (type.IsAbstract || type.IsInterface)
+			return Listed(key, ownerKey) != null ? AddListed(Child(owner, name).gameObject, key, ownerKey).GetComponent(type) : null;
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, ownerKey);
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return Child(owner, name);
+		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key, ownerKey).transform;
 		if (type == typeof(RectTransform)) return Child(owner, name).gameObject.AddComponent<RectTransform>();
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		AddListed(child, key);
+		AddListed(child, key, ownerKey);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		Fill(created, child, shared, inPrefab, key);
 		return created;
 	}
 
-	// the other components data/scenes.json "components" lists for the object a field holds
-	static GameObject AddListed(GameObject go, string key)
+	// the other components data/scenes.json "components" lists for the object a field holds ("<owner field key>/<Class.field>" or "<Class.field>")
+	static JArray Listed(string key, string ownerKey) => (Scenes["components"]?[ownerKey + "/" + key] ?? Scenes["components"]?[key]) as JArray;
+
+	static GameObject AddListed(GameObject go, string key, string ownerKey)
 	{
-		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+		foreach (string extra in Listed(key, ownerKey)?.Values<string>() ?? Enumerable.Empty<string>())
 			go.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		return go;
 	}

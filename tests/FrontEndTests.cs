@@ -214,4 +214,24 @@ public class FrontEndTests
 		Assert.Contains("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
 		Assert.Contains("LOAD_MOD", Steamworks.SteamUserStats.UnlockedAchievements);
 	}
+
+	[Fact]
+	public void Almanac_lists_every_card_and_shows_its_upgrade_tree()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click almanacButton");
+		foreach (string card in new[] { "Skeletons", "Fireball", "Meditate" })
+			Assert.True(Program.Find("deckGroup/" + card).activeInHierarchy);
+		Play.Type("click Fireball/ItemInventoryUI/cardButton");
+		Assert.Equal("Fireball+", Text("upgradeChoiceHolderTransform/Fireball+/CardComponents/NameText"));
+		Play.Type("click Fireball+/ItemInventoryUI/cardButton");            // the upgrade shown as the card in detail
+		Assert.True(Program.Find("previewButtonHolder/Fireball+").activeInHierarchy);
+		Play.Type("click infoPanel/backButton", "click Skeletons/ItemInventoryUI/cardButton");
+		Assert.Equal("Skeleton Archers", Text("upgradeChoiceHolderTransform/Skeleton Archers/CardComponents/NameText"));
+		Assert.Throws<System.ArgumentException>(() => Program.Find("deckGroup/Skeleton Archers"));   // upgrades are not listed as cards
+		Play.Type("click infoPanel/backButton", "toggle RelicTabButton on");
+		Assert.Equal("Bone Charm", Text("relicGroup/Bone Charm/CardComponents/NameText"));
+		Play.Type("click playerInventoryUI/backButton");
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+	}
 }
