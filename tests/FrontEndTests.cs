@@ -234,4 +234,22 @@ public class FrontEndTests
 		Play.Type("click playerInventoryUI/backButton");
 		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void Commander_selection_shows_the_starter_deck()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click StarterDeckButton");
+		Assert.Equal("Bones and Fire", Text("DeckNameText"));
+		Assert.Equal(2, Play.Get<Transform>("slotPanel/deckGroup").GetComponentsInChildren<TG_SquadInventoryButton>().Length);
+		Assert.True(Program.Find("deckGroup/Fireball").activeInHierarchy);
+		Play.Type("toggle RelicTabButton on");
+		Assert.Equal("Soul Jar", Text("relicGroup/Soul Jar/CardComponents/NameText"));
+		Play.Type("toggle RelicTabButton off", "click playerInventoryUI/backButton", "toggle Togggle#2 on");      // the locked Warlock: no deck to view
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+		Assert.False(Play.Get<Button>("StarterDeckButton").interactable);
+		Play.Type("click StarterDeckButton");
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+	}
 }
