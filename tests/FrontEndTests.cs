@@ -252,4 +252,22 @@ public class FrontEndTests
 		Play.Type("click StarterDeckButton");
 		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void Without_a_pad_the_menus_run_on_keyboard_and_mouse()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		TG_ControllerInputManager input = MyTools_GenericSingleton<TG_ControllerInputManager>.Instance;
+		Assert.Equal(TG_ControllerInputManager.ControllerType.KEYBOARD, input.CurrentTypeControllerState);
+		Assert.Equal(TG_ControllerInputManager.State.MAIN_MENU, input.currentState);
+		Play.Type("key Space");
+		Assert.False(input.ListenControllers());                          // no pad attached: nothing to switch to
+		Play.Type("click settingButton");
+		Assert.Equal(TG_ControllerInputManager.State.SETTINGS_MAIN_MENU, input.currentState);
+		Play.Type("key Escape", "click newGameButton");
+		Assert.Equal(TG_ControllerInputManager.State.SELECT_SAVE_DATA, input.currentState);
+		Play.Type("click MainButton#" + (TG_SaveDataManager.LoadGameData(1) == null ? 1 : 2), "frames 60");
+		Assert.Equal(TG_ControllerInputManager.State.SELECT_COMMANDER, input.currentState);
+		Assert.Equal(TG_ControllerInputManager.ControllerType.KEYBOARD, input.CurrentTypeControllerState);
+	}
 }
