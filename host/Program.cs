@@ -235,6 +235,15 @@ public static class Program
 				field.SetValue(component, Blank(ft, field.Name));
 			}
 		}
+		// toggles of this object that the scene puts in one ToggleGroup (data/scenes.json "groups": lists of "<Class.field>")
+		foreach (JArray group in (Scenes["groups"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
+		{
+			List<Toggle> toggles = group.Values<string>().Where(k => k.StartsWith(cls + "."))
+				.Select(k => fields.FirstOrDefault(f => cls + "." + f.Name == k)?.GetValue(component) as Toggle).Where(t => t != null).ToList();
+			if (toggles.Count == 0) continue;
+			ToggleGroup toggleGroup = Child(owner, toggles[0].name + "Group").gameObject.AddComponent<ToggleGroup>();
+			foreach (Toggle toggle in toggles) toggle.group = toggleGroup;
+		}
 	}
 
 	// A GameObject or component a scene object refers to: the game's own managers are shared within a scene (and with

@@ -222,11 +222,13 @@ public class FrontEndTests
 		Play.Type("click almanacButton");
 		foreach (string card in new[] { "Skeletons", "Fireball", "Meditate" })
 			Assert.True(Program.Find("deckGroup/" + card).activeInHierarchy);
+		Play.Type("toggle SpellCardFilter on");
+		Assert.Throws<System.ArgumentException>(() => Program.Find("deckGroup/Skeletons"));   // filtered out
 		Play.Type("click Fireball/ItemInventoryUI/cardButton");
 		Assert.Equal("Fireball+", Text("upgradeChoiceHolderTransform/Fireball+/CardComponents/NameText"));
 		Play.Type("click Fireball+/ItemInventoryUI/cardButton");            // the upgrade shown as the card in detail
 		Assert.True(Program.Find("previewButtonHolder/Fireball+").activeInHierarchy);
-		Play.Type("click infoPanel/backButton", "click Skeletons/ItemInventoryUI/cardButton");
+		Play.Type("click infoPanel/backButton", "toggle AllCardFilter on", "click Skeletons/ItemInventoryUI/cardButton");
 		Assert.Equal("Skeleton Archers", Text("upgradeChoiceHolderTransform/Skeleton Archers/CardComponents/NameText"));
 		Assert.Throws<System.ArgumentException>(() => Program.Find("deckGroup/Skeleton Archers"));   // upgrades are not listed as cards
 		Play.Type("click infoPanel/backButton", "toggle RelicTabButton on");
@@ -246,7 +248,7 @@ public class FrontEndTests
 		Assert.True(Program.Find("deckGroup/Fireball").activeInHierarchy);
 		Play.Type("toggle RelicTabButton on");
 		Assert.Equal("Soul Jar", Text("relicGroup/Soul Jar/CardComponents/NameText"));
-		Play.Type("toggle RelicTabButton off", "click playerInventoryUI/backButton", "toggle Togggle#2 on");      // the locked Warlock: no deck to view
+		Play.Type("click playerInventoryUI/backButton", "toggle Togggle#2 on");      // the locked Warlock: no deck to view
 		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
 		Assert.False(Play.Get<Button>("StarterDeckButton").interactable);
 		Play.Type("click StarterDeckButton");
