@@ -77,18 +77,21 @@ public class FrontEndTests
 	{
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton", "click GraphicQualitySC/PrevButton", "click GraphicQualitySC/PrevButton",
-			"click FullscreenSC/NextButton", "slide MusicSC/Slider 0.5", "slide SfxSC/Slider 0.25",
+			"click ScreenResolutionSC/PrevButton", "click FullscreenSC/NextButton", "slide MusicSC/Slider 0.5", "slide SfxSC/Slider 0.25",
 			"toggle SendAnonymousDataToggle off", "key Escape");
 		Assert.False(Program.Find("settingsUI").activeSelf);
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton");
 		Assert.Equal("HIGH", Text("GraphicQualitySC/ValueText"));   // Low, Prev wraps round to High
 		Assert.Equal("NO", Text("FullscreenSC/ValueText"));
+		Assert.Equal("1920 x 886", Text("ScreenResolutionSC/ValueText"));
+		Assert.Equal((886, FullScreenMode.Windowed, 2), (Screen.height, Screen.fullScreenMode, QualitySettings.GetQualityLevel()));
 		Assert.Equal("50", Text("MusicSC/ValueText"));
 		Assert.Equal("25", Text("SfxSC/ValueText"));
 		Assert.False(Play.Get<Toggle>("SendAnonymousDataToggle").isOn);
 		Assert.Equal(0, PlayerPrefs.GetInt("analytics", 1));
-		Play.Type("toggle SendAnonymousDataToggle on", "click GraphicQualitySC/NextButton", "click FullscreenSC/NextButton", "key Escape");
+		Play.Type("toggle SendAnonymousDataToggle on", "click GraphicQualitySC/NextButton", "click FullscreenSC/NextButton",
+			"click ScreenResolutionSC/NextButton", "key Escape");
 	}
 
 	[Fact]
