@@ -13,13 +13,14 @@ public class FrontEndTests
 
 	static string Text(string name) => Play.Get<Text>(name).text;
 
-	// main menu -> new game in slot 1 (emptied first) -> commander -> seed 42 -> world map
-	static void NewRun()
+	// main menu -> new game in slot 1 (emptied first) -> [module picker: confirm] -> commander -> seed 42 -> world map
+	static void NewRun(bool modPicker = false)
 	{
 		Play.From(TG_SceneNames.MAINMENU);
 		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
-			"type seedInputField 42", "click StartGameButton", "frames 300");
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60");
+		if (modPicker) Play.Type("click ConfirmButton", "frames 60");
+		Play.Type("click ContinueButton", "type seedInputField 42", "click StartGameButton", "frames 300");
 	}
 
 	// a workshop mod the player subscribed to: Steam installs it as a folder (the stand-in reads <root>/SteamWorkshop/<id>)
@@ -98,28 +99,22 @@ public class FrontEndTests
 	public void A_save_whose_mod_is_gone_asks_before_it_continues()
 	{
 		string mod = SubscribeMod("undead_tales");
-		Play.From(TG_SceneNames.MAINMENU);
-		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60");
-		Assert.True(Play.Get<Toggle>("ModModuleHolder/undead_tales").isOn);
-		Play.Type("click ConfirmButton", "frames 60", "click ContinueButton", "type seedInputField 7", "click StartGameButton", "frames 300");
+		NewRun(modPicker: true);
+		Assert.Equal(new[] { "undead_tales" }, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.GetModModuleList());
 		Directory.Delete(mod, true);                    // unsubscribed
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click newGameButton", "click MainButton#1");
 		Assert.Equal(TG_Localizer.GetTranslation("GeneralUI/modMissing"), Text("ContentText"));
 		Play.Type("click YesButton", "frames 300");
 		Assert.Equal(TG_SceneNames.WORLDMAP, Scene);
-		Assert.Equal(new[] { "undead_tales" }, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.GetModModuleList());
+		Assert.Equal(42, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.randomSeed);
 	}
 
 	[Fact]
 	public void A_save_shows_its_modules_and_can_be_deleted()
 	{
 		string mod = SubscribeMod("undead_tales");
-		Play.From(TG_SceneNames.MAINMENU);
-		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ConfirmButton", "frames 60", "click ContinueButton",
-			"type seedInputField 7", "click StartGameButton", "frames 300");
+		NewRun(modPicker: true);
 		Directory.Delete(mod, true);
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click newGameButton", "click ModButton");
@@ -209,10 +204,7 @@ public class FrontEndTests
 		Assert.DoesNotContain("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
 
 		string mod = SubscribeMod("undead_tales");
-		Play.From(TG_SceneNames.MAINMENU);
-		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ConfirmButton", "frames 60", "click ContinueButton",
-			"type seedInputField 7", "click StartGameButton", "frames 300");
+		NewRun(modPicker: true);
 		Directory.Delete(mod, true);
 		Assert.Contains("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
 		Assert.Contains("LOAD_MOD", Steamworks.SteamUserStats.UnlockedAchievements);
