@@ -202,15 +202,16 @@ public static class Program
 
 	static Vector3 Vector(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
 
-	// What data/scenes.json's section gives a field: by the name of the object that holds it ("object.field"), else by
-	// "Class.field" for every object of that class.
-	static JToken Given(string section, GameObject owner, FieldInfo field, string key) => Scenes[section]?[owner.name + "." + field.Name] ?? Scenes[section]?[key];
+	// What data/scenes.json's section gives a field: by the field that holds its object ("Owner.field/Class.field"), by the
+	// name of that object ("object.field"), else by "Class.field" for every object of that class.
+	static JToken Given(string section, string ownerKey, string objectField, string key) =>
+		Scenes[section]?[ownerKey + "/" + key] ?? Scenes[section]?[objectField] ?? Scenes[section]?[key];
 
 	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Contains(key);
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
-	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
+	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, string ownerKey = null)
 	{
 		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
@@ -220,14 +221,15 @@ public static class Program
 			Type ft = field.FieldType;
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
+			string objectField = owner.name + "." + field.Name;
 			if (Listed("empty", key)) continue;
 			// a value the scene sets on the field (numbers, names, lists, asset names), written as in asset files
-			if (Given("values", owner, field, key) is JToken given)
+			if (Given("values", ownerKey, objectField, key) is JToken given)
 			{
 				field.SetValue(component, ft == typeof(LayerMask) ? (LayerMask)(int)given : given.ToObject(ft, AssetSerializer));
 				continue;
 			}
-			string wired = (string)Given("wiring", owner, field, key);
+			string wired = (string)Given("wiring", ownerKey, objectField, key);
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, wired, field.Name));
@@ -239,11 +241,11 @@ public static class Program
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows),
-				// as is a part data/scenes.json "own" names though it is alone of its type
-				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key);
+				// as is a part data/scenes.json "own" names (a field, or a game type such as a card's components)
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key) || Listed("own", ft.Name);
 				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it
-				Type concrete = Given("types", owner, field, key) is JToken named ? Type.GetType((string)named, true) : ft;
-				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
+				Type concrete = Given("types", ownerKey, objectField, key) is JToken named ? Type.GetType((string)named, true) : ft;
+				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own, ownerKey));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Listed("inactive", key) && field.GetValue(component) is object held)
 					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
@@ -263,42 +265,51 @@ public static class Program
 				field.SetValue(component, wired != null ? Referenced(ft, wired) : Blank(ft, field.Name));
 			}
 		}
+		// toggles of this object that the scene puts in one ToggleGroup (data/scenes.json "groups": lists of "<Class.field>")
+		foreach (JArray group in (Scenes["groups"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
+		{
+			List<Toggle> toggles = group.Values<string>().Where(k => k.StartsWith(cls + "."))
+				.Select(k => fields.FirstOrDefault(f => cls + "." + f.Name == k)?.GetValue(component) as Toggle).Where(t => t != null).ToList();
+			if (toggles.Count == 0) continue;
+			ToggleGroup toggleGroup = Child(owner, toggles[0].name + "Group").gameObject.AddComponent<ToggleGroup>();
+			foreach (Toggle toggle in toggles) toggle.group = toggleGroup;
+		}
 	}
 
 	// A GameObject or component a scene object refers to: the game's own managers are shared within a scene (and with
 	// the persistent ones), UI controls and plain objects are children named after the field, prefabs are kept apart.
-	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false)
+	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false, string ownerKey = null)
 	{
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, ownerKey);
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return Child(owner, name);
+		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key, ownerKey).transform;
 		if (type == typeof(RectTransform)) return Child(owner, name);
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		AddListed(child, key);
+		AddListed(child, key, ownerKey);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
 		if (Scenes["animations"]?[key] is JObject clip)
 			child.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip {
 				events = clip.Properties().Select(p => new AnimationEvent { functionName = p.Name, time = (float)p.Value }).ToArray() } } };
-		Fill(created, child, shared, inPrefab);
+		Fill(created, child, shared, inPrefab, key);
 		return created;
 	}
 
 	// the other components data/scenes.json "components" lists for the object a field holds
-	static GameObject AddListed(GameObject go, string key)
+	static GameObject AddListed(GameObject go, string key, string ownerKey)
 	{
-		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+		foreach (string extra in (Given("components", ownerKey, "", key) as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			go.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		return go;
 	}
@@ -348,7 +359,7 @@ public static class Program
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
-			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true); }
+			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true, key); }
 		}
 		return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
 	}

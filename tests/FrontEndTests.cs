@@ -13,13 +13,14 @@ public class FrontEndTests
 
 	static string Text(string name) => Play.Get<Text>(name).text;
 
-	// main menu -> new game in slot 1 (emptied first) -> commander -> seed 42 -> world map
-	static void NewRun()
+	// main menu -> new game in slot 1 (emptied first) -> [module picker: confirm] -> commander -> seed 42 -> world map
+	static void NewRun(bool modPicker = false)
 	{
 		Play.From(TG_SceneNames.MAINMENU);
 		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
-			"type seedInputField 42", "click StartGameButton", "frames 300");
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60");
+		if (modPicker) Play.Type("click ConfirmButton", "frames 60");
+		Play.Type("click ContinueButton", "type seedInputField 42", "click StartGameButton", "frames 300");
 	}
 
 	// a workshop mod the player subscribed to: Steam installs it as a folder (the stand-in reads <root>/Workshop/<id>)
@@ -77,46 +78,43 @@ public class FrontEndTests
 	{
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton", "click GraphicQualitySC/PrevButton", "click GraphicQualitySC/PrevButton",
-			"click FullscreenSC/NextButton", "slide MusicSC/Slider 0.5", "slide SfxSC/Slider 0.25",
+			"click ScreenResolutionSC/PrevButton", "click FullscreenSC/NextButton", "slide MusicSC/Slider 0.5", "slide SfxSC/Slider 0.25",
 			"toggle SendAnonymousDataToggle off", "key Escape");
 		Assert.False(Program.Find("settingsUI").activeSelf);
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton");
 		Assert.Equal("HIGH", Text("GraphicQualitySC/ValueText"));   // Low, Prev wraps round to High
 		Assert.Equal("NO", Text("FullscreenSC/ValueText"));
+		Assert.Equal("1920 x 886", Text("ScreenResolutionSC/ValueText"));
+		Assert.Equal((886, FullScreenMode.Windowed, 2), (Screen.height, Screen.fullScreenMode, QualitySettings.GetQualityLevel()));
 		Assert.Equal("50", Text("MusicSC/ValueText"));
 		Assert.Equal("25", Text("SfxSC/ValueText"));
 		Assert.False(Play.Get<Toggle>("SendAnonymousDataToggle").isOn);
 		Assert.Equal(0, PlayerPrefs.GetInt("analytics", 1));
-		Play.Type("toggle SendAnonymousDataToggle on", "click GraphicQualitySC/NextButton", "click FullscreenSC/NextButton", "key Escape");
+		Play.Type("toggle SendAnonymousDataToggle on", "click GraphicQualitySC/NextButton", "click FullscreenSC/NextButton",
+			"click ScreenResolutionSC/NextButton", "key Escape");
 	}
 
 	[Fact]
 	public void A_save_whose_mod_is_gone_asks_before_it_continues()
 	{
 		string mod = SubscribeMod("undead_tales");
-		Play.From(TG_SceneNames.MAINMENU);
-		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60");
-		Assert.True(Play.Get<Toggle>("ModModuleHolder/undead_tales").isOn);
-		Play.Type("click ConfirmButton", "frames 60", "click ContinueButton", "type seedInputField 7", "click StartGameButton", "frames 300");
+		NewRun(modPicker: true);
+		Assert.Equal(new[] { "undead_tales" }, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.GetModModuleList());
 		Directory.Delete(mod, true);                    // unsubscribed
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click newGameButton", "click MainButton#1");
 		Assert.Equal(TG_Localizer.GetTranslation("GeneralUI/modMissing"), Text("ContentText"));
 		Play.Type("click YesButton", "frames 300");
 		Assert.Equal(TG_SceneNames.WORLDMAP, Scene);
-		Assert.Equal(new[] { "undead_tales" }, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.GetModModuleList());
+		Assert.Equal(42, MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.randomSeed);
 	}
 
 	[Fact]
 	public void A_save_shows_its_modules_and_can_be_deleted()
 	{
 		string mod = SubscribeMod("undead_tales");
-		Play.From(TG_SceneNames.MAINMENU);
-		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ConfirmButton", "frames 60", "click ContinueButton",
-			"type seedInputField 7", "click StartGameButton", "frames 300");
+		NewRun(modPicker: true);
 		Directory.Delete(mod, true);
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click newGameButton", "click ModButton");
@@ -194,5 +192,79 @@ public class FrontEndTests
 		Assert.Equal(before + 1, events.Count);
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton", "toggle SendAnonymousDataToggle on", "key Escape");
+	}
+
+	[Fact]
+	public void Starting_runs_unlocks_achievements_in_Steam()
+	{
+		Steamworks.SteamUserStats.ClearAchievement("START_GAME");
+		Steamworks.SteamUserStats.ClearAchievement("LOAD_MOD");
+		SteamManager.SetClientUpForTest(false);             // Steam not running: nothing is set
+		try { NewRun(); } finally { SteamManager.SetClientUpForTest(true); }
+		Assert.DoesNotContain("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
+
+		string mod = SubscribeMod("undead_tales");
+		NewRun(modPicker: true);
+		Directory.Delete(mod, true);
+		Assert.Contains("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
+		Assert.Contains("LOAD_MOD", Steamworks.SteamUserStats.UnlockedAchievements);
+	}
+
+	[Fact]
+	public void Almanac_lists_every_card_and_shows_its_upgrade_tree()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		Play.Type("click almanacButton");
+		foreach (string card in new[] { "Skeletons", "Fireball", "Meditate" })
+			Assert.True(Program.Find("deckGroup/" + card).activeInHierarchy);
+		Play.Type("toggle SpellCardFilter on");
+		Assert.Throws<System.ArgumentException>(() => Program.Find("deckGroup/Skeletons"));   // filtered out
+		Play.Type("click Fireball/ItemInventoryUI/cardButton");
+		Assert.Equal("Fireball+", Text("upgradeChoiceHolderTransform/Fireball+/CardComponents/NameText"));
+		Play.Type("click Fireball+/ItemInventoryUI/cardButton");            // the upgrade shown as the card in detail
+		Assert.True(Program.Find("previewButtonHolder/Fireball+").activeInHierarchy);
+		Play.Type("click infoPanel/backButton", "toggle AllCardFilter on", "click Skeletons/ItemInventoryUI/cardButton");
+		Assert.Equal("Skeleton Archers", Text("upgradeChoiceHolderTransform/Skeleton Archers/CardComponents/NameText"));
+		Assert.Throws<System.ArgumentException>(() => Program.Find("deckGroup/Skeleton Archers"));   // upgrades are not listed as cards
+		Play.Type("click infoPanel/backButton", "toggle RelicTabButton on");
+		Assert.Equal("Bone Charm", Text("relicGroup/Bone Charm/CardComponents/NameText"));
+		Play.Type("click playerInventoryUI/backButton");
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Commander_selection_shows_the_starter_deck()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click StarterDeckButton");
+		Assert.Equal("Bones and Fire", Text("DeckNameText"));
+		Assert.Equal(2, Play.Get<Transform>("slotPanel/deckGroup").GetComponentsInChildren<TG_SquadInventoryButton>().Length);
+		Assert.True(Program.Find("deckGroup/Fireball").activeInHierarchy);
+		Play.Type("toggle RelicTabButton on");
+		Assert.Equal("Soul Jar", Text("relicGroup/Soul Jar/CardComponents/NameText"));
+		Play.Type("click playerInventoryUI/backButton", "toggle Togggle#2 on");      // the locked Warlock: no deck to view
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+		Assert.False(Play.Get<Button>("StarterDeckButton").interactable);
+		Play.Type("click StarterDeckButton");
+		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Without_a_pad_the_menus_run_on_keyboard_and_mouse()
+	{
+		Play.From(TG_SceneNames.MAINMENU);
+		TG_ControllerInputManager input = MyTools_GenericSingleton<TG_ControllerInputManager>.Instance;
+		Assert.Equal(TG_ControllerInputManager.ControllerType.KEYBOARD, input.CurrentTypeControllerState);
+		Assert.Equal(TG_ControllerInputManager.State.MAIN_MENU, input.currentState);
+		Play.Type("key Space");
+		Assert.False(input.ListenControllers());                          // no pad attached: nothing to switch to
+		Play.Type("click settingButton");
+		Assert.Equal(TG_ControllerInputManager.State.SETTINGS_MAIN_MENU, input.currentState);
+		Play.Type("key Escape", "click newGameButton");
+		Assert.Equal(TG_ControllerInputManager.State.SELECT_SAVE_DATA, input.currentState);
+		Play.Type("click MainButton#" + (TG_SaveDataManager.LoadGameData(1) == null ? 1 : 2), "frames 60");
+		Assert.Equal(TG_ControllerInputManager.State.SELECT_COMMANDER, input.currentState);
+		Assert.Equal(TG_ControllerInputManager.ControllerType.KEYBOARD, input.CurrentTypeControllerState);
 	}
 }
