@@ -38,18 +38,19 @@ public static class Program
 		return 0;
 	}
 
-	// The player's start: the init scene once, then the first scene (tests start here too).
+	// The player's start: the player folder's files, the init scene once, then the first scene (tests start here too).
 	public static void Start(string firstScene)
 	{
-		if (DataDir == null)
+		bool first = DataDir == null;
+		if (first)
 		{
 			DataDir = FindDataDir();
 			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
 			StandInPlayer.SceneBuilder = BuildScene;
 			AssetBundle.Loader = LoadBundle;
-			CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
-			BuildScene(TG_SceneNames.INITSCENE);
 		}
+		CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
+		if (first) BuildScene(TG_SceneNames.INITSCENE);
 		StandInPlayer.LoadFirstScene(firstScene);
 		StandInPlayer.RunFrames(FramesPerCommand);
 	}

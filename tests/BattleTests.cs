@@ -8,6 +8,8 @@ using Xunit;
 [Collection("Game")]
 public class BattleTests
 {
+	public BattleTests() => Play.NewPlayer();
+
 	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
 	static void NewRunIntoBattle(string battleID)
 	{

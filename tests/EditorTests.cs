@@ -9,6 +9,8 @@ using Xunit;
 [Collection("Game")]
 public class EditorTests
 {
+	public EditorTests() => Play.NewPlayer();
+
 	const string ListButton = "editorButtonListTransform/eventEditorButtonPrefab(Clone)/button";
 
 	static string ModFolder(string module) => Path.Combine(Application.dataPath, TG_FileDirectoryManager.module_ModPath, module);

@@ -9,6 +9,8 @@ using Xunit;
 [Collection("Game")]
 public class FrontEndTests
 {
+	public FrontEndTests() => Play.NewPlayer();
+
 	static string Scene => SceneManager.GetActiveScene().name;
 
 	static string Text(string name) => Play.Get<Text>(name).text;

@@ -10,6 +10,8 @@ using Xunit;
 [Collection("Game")]
 public class LevelEditorTests : System.IDisposable
 {
+	public LevelEditorTests() => Play.NewPlayer();
+
 	// the editor's objects (and the previewer it keeps across scenes) go with each test
 	public void Dispose()
 	{

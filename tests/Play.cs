@@ -2,10 +2,13 @@ using System;
 using System.IO;
 using UnityEngine;
 
-// Starts the game as host/ does (init scene, then a scene) on a fresh player folder, and types host commands into it.
+// Starts the game as host/ does (init scene, then a scene) and types host commands into it. Each test that plays
+// starts on a fresh player folder (no saves, settings or mods): its class's constructor calls NewPlayer.
 static class Play
 {
-	public static readonly string Root = Path.Combine(Path.GetTempPath(), "tg-play-" + Guid.NewGuid().ToString("N"));
+	public static string Root { get; private set; }
+
+	public static void NewPlayer() => Root = Path.Combine(Path.GetTempPath(), "tg-play-" + Guid.NewGuid().ToString("N"));
 
 	public static void From(string scene)
 	{

@@ -9,12 +9,14 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, JToken> s_Values;
+		static string s_File;
 		static string FilePath => Path.Combine(Application.RootFolder, "PlayerPrefs.json");
 		static Dictionary<string, JToken> Values
 		{
 			get
 			{
-				if (s_Values != null) return s_Values;
+				if (s_Values != null && s_File == FilePath) return s_Values; // read again when the player folder changes
+				s_File = FilePath;
 				s_Values = new Dictionary<string, JToken>();
 				try { if (File.Exists(FilePath)) s_Values = JsonConvert.DeserializeObject<Dictionary<string, JToken>>(File.ReadAllText(FilePath)) ?? s_Values; }
 				catch (JsonException) { }
