@@ -214,7 +214,8 @@ public static class Program
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
-				bool own = fields.Count(f => f.FieldType == ft) > 1;
+				// (and a field data/scenes.json "own" lists: a panel's own copy of a piece other panels have too)
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || (Scenes["own"] is JArray owned && owned.Values<string>().Contains(key));
 				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it ("<owner field key>/<Class.field>" or "<Class.field>")
 				Type concrete = (Scenes["types"]?[ownerKey + "/" + key] ?? Scenes["types"]?[key]) is JToken named ? Type.GetType((string)named, true) : ft;
 				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
@@ -247,7 +248,7 @@ public static class Program
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
 		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
-		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
+		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
