@@ -89,9 +89,10 @@ public static class Program
 			case "frames": frames = int.Parse(arg); break;
 			case "show": Show(); return true;
 			case "key": StandInPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
-			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
-			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
-			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
+			// a name may hold spaces (a card or relic named after its data: "click Soul Jar/ItemInventoryUI/cardButton")
+			case "click": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerClickHandler); break;
+			case "hover": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerEnterHandler); break;
+			case "unhover": Send(Find(line.Substring(8).Trim()), ExecuteEvents.pointerExitHandler); break;
 			case "type":
 				GameObject target = Find(arg);
 				EventSystem.current.SetSelectedGameObject(target);
