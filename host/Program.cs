@@ -248,29 +248,30 @@ public static class Program
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return Child(owner, name).gameObject;
+		if (type == typeof(GameObject)) return Child(owner, name, key).gameObject;
 		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return Child(owner, name);
-		if (type == typeof(RectTransform)) return Child(owner, name).gameObject.AddComponent<RectTransform>();
-		GameObject child = Child(owner, name).gameObject;
+		if (type == typeof(Transform)) return Child(owner, name, key);
+		if (type == typeof(RectTransform)) return Child(owner, name, key).gameObject.AddComponent<RectTransform>();
+		GameObject child = Child(owner, name, key).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		if (type.Assembly == Game && !own) shared[type] = created;
 		Fill(created, child, shared, inPrefab, key);
 		return created;
 	}
 
-	static Transform Child(GameObject owner, string name)
+	// a child named after its field, with the components data/scenes.json "components" lists for that field
+	static Transform Child(GameObject owner, string name, string key = null)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
+		foreach (string extra in (Scenes["components"]?[key ?? ""] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		return child.transform;
 	}
 
