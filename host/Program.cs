@@ -177,7 +177,7 @@ public static class Program
 			camera.AddComponent<Camera>();
 		}
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
-		foreach (Component root in built) root.gameObject.SetActive(true);
+		foreach (Component root in built) if (!Hidden.Contains(root.gameObject)) root.gameObject.SetActive(true); // a root panel the scene keeps hidden stays so
 		Console.WriteLine("[host] scene " + sceneName + " built");
 	}
 
@@ -188,6 +188,8 @@ public static class Program
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized)
 					yield return f;
 	}
+
+	static readonly HashSet<GameObject> Hidden = new HashSet<GameObject>();
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
@@ -222,7 +224,11 @@ public static class Program
 				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
-					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
+				{
+					GameObject panel = held as GameObject ?? ((Component)held).gameObject;
+					panel.SetActive(false);
+					Hidden.Add(panel);
+				}
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
 			{
