@@ -35,6 +35,7 @@ public class TG_GameOverScreen : MonoBehaviour
     void Start()
     {
         mainMenuButton.onClick.AddListener(ReturnToMainMenu);
+        m_CommanderLevelUp.CalculateCommanderExp();
 
         UpdateAnalyticsData();
     }
