@@ -93,7 +93,7 @@ public class TG_CommanderLevelUp : MonoBehaviour
             while (IsMaxLevel(CurrentLevel) == false && CurrentExp >= _expNeededForNextLevel)
             {
                 CurrentExp -= _expNeededForNextLevel;
-                CurrentLevel++;
+                _expNeededForNextLevel = GetExpNeededForNextLevel(++CurrentLevel);
                 OnLevelChanged?.Invoke(this, EventArgs.Empty);
 
                 string _commanderName = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.CommanderID;
