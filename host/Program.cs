@@ -94,9 +94,10 @@ public static class Program
 			case "hold": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), true); break;
 			case "release": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), false); break;
 			case "mouse": StandInPlayer.SetMousePosition(new Vector3(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture), 0f)); break;
-			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
-			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
-			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
+			// a name may hold spaces (a card or relic named after its data: "click Soul Jar/ItemInventoryUI/cardButton")
+			case "click": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerClickHandler); break;
+			case "hover": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerEnterHandler); break;
+			case "unhover": Send(Find(line.Substring(8).Trim()), ExecuteEvents.pointerExitHandler); break;
 			case "type":
 				GameObject target = Find(arg);
 				EventSystem.current.SetSelectedGameObject(target);
@@ -189,7 +190,7 @@ public static class Program
 			}
 		}
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
-		foreach (Component root in built) root.gameObject.SetActive(true);
+		foreach (Component root in built) if (!Hidden.Contains(root.gameObject)) root.gameObject.SetActive(true); // a root panel the scene keeps hidden stays so
 		Console.WriteLine("[host] scene " + sceneName + " built");
 	}
 
@@ -209,6 +210,8 @@ public static class Program
 		Scenes[section]?[ownerKey + "/" + key] ?? Scenes[section]?[objectField] ?? Scenes[section]?[key];
 
 	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Contains(key);
+
+	static readonly HashSet<GameObject> Hidden = new HashSet<GameObject>();
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
@@ -249,7 +252,11 @@ public static class Program
 				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own, ownerKey));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Listed("inactive", key) && field.GetValue(component) is object held)
-					(held as GameObject ?? ((Component)held).gameObject).SetActive(false);
+				{
+					GameObject panel = held as GameObject ?? ((Component)held).gameObject;
+					panel.SetActive(false);
+					Hidden.Add(panel);
+				}
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
 			{
@@ -286,7 +293,7 @@ public static class Program
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
 		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, ownerKey);
-		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
+		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
