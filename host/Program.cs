@@ -253,6 +253,7 @@ public static class Program
 			GameObject plain = Child(owner, name).gameObject;
 			foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 				plain.AddComponent(ComponentType(extra));
+			if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key)) plain.SetActive(false); // saved inactive
 			return plain;
 		}
 		if (type == typeof(Camera) && Camera.main != null) return Camera.main;
