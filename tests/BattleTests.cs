@@ -14,6 +14,9 @@ public class BattleTests
 	static bool s_RunStarted;
 	static void NewRunIntoBattle(string battleID)
 	{
+		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
+		foreach (Rensarex.FFT.LevelEditor.TG_MapPreviewer previewer in Object.FindObjectsOfType<Rensarex.FFT.LevelEditor.TG_MapPreviewer>())
+			Object.DestroyImmediate(previewer.transform.root.gameObject);
 		if (!s_RunStarted)
 		{
 			Play.From(TG_SceneNames.SPLASHSCENE);
