@@ -198,6 +198,21 @@ public static class Program
 					yield return f;
 	}
 
+	static readonly Stack<string> PrefabScope = new Stack<string>();
+	static readonly string[] Sections = { "wiring", "lists", "prefabs", "empty", "components", "values", "self", "inactive", "animations", "types" };
+
+	// A field's key in data/scenes.json: "<prefab key>/<Class.field>" when a rule is written for it inside the prefab it is in
+	// (a squad prefab's unit prefab), else "<Class.field>".
+	static string RuleKey(string key)
+	{
+		foreach (string scope in PrefabScope)
+		{
+			string scoped = scope + "/" + key;
+			if (Sections.Any(s => Scenes[s] is JObject o ? o[scoped] != null : Scenes[s] is JArray a && a.Values<string>().Contains(scoped))) return scoped;
+		}
+		return key;
+	}
+
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
 	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
@@ -208,7 +223,7 @@ public static class Program
 		foreach (FieldInfo field in fields)
 		{
 			Type ft = field.FieldType;
-			string key = cls + "." + field.Name;
+			string key = RuleKey(cls + "." + field.Name);
 			object value = field.GetValue(component);
 			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
@@ -218,6 +233,10 @@ public static class Program
 			else if (ft == typeof(GameObject) && Scenes["self"] is JArray self && self.Values<string>().Contains(key))
 			{
 				field.SetValue(component, owner); // the object itself (a panel that is its own UI)
+			}
+			else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && field.IsDefined(typeof(Sirenix.OdinInspector.ReadOnlyAttribute)))
+			{
+				// shown read-only in the inspector: runtime state (the enemy base found, a squad's leader), empty in a scene
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
@@ -245,6 +264,7 @@ public static class Program
 	// the persistent ones), UI controls and plain objects are children named after the field, prefabs are kept apart.
 	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false)
 	{
+		if (Scenes["types"]?[key] != null) type = ComponentType((string)Scenes["types"][key]); // a concrete control for an abstract field
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0) return Prefab(type, key, name);
@@ -307,6 +327,7 @@ public static class Program
 		}
 		GameObject prefab = new GameObject(name);
 		prefab.transform.SetParent(PrefabHolder.transform, false);
+		prefab.AddComponent<RectTransform>(); // (a Transform all the same for 3D prefabs)
 		Prefabs[key] = prefab;
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
@@ -316,12 +337,14 @@ public static class Program
 			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not)
 		foreach (string extra in (Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			types.Add(Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra));
+		PrefabScope.Push(key);
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
 			Values(key, c);
 			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true); }
 		}
+		PrefabScope.Pop();
 		return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
 	}
 
@@ -405,7 +428,9 @@ public static class Program
 
 	class FieldResolver : DefaultContractResolver
 	{
-		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => SerializedFields(objectType).Cast<MemberInfo>().ToList();
+		// Unity's own value types (Vector3, Quaternion, Color...) are written as their public fields
+		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => (objectType.IsValueType && objectType.Namespace == "UnityEngine"
+			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public) : SerializedFields(objectType)).Cast<MemberInfo>().ToList();
 
 		protected override JsonObjectContract CreateObjectContract(Type objectType)
 		{
