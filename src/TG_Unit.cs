@@ -517,7 +517,10 @@ public class TG_Unit : TG_StateController, TG_IDamageable, TG_ITargetable, TG_IA
         Vector3 position = m_MyTransform.position;
         Vector3 destination = m_MoveTarget.position;
         destination.y = position.y;
-        m_MyTransform.position = Vector3.MoveTowards(position, destination, GetMoveSpeed() * elapsedTime);
+        position = Vector3.MoveTowards(position, destination, GetMoveSpeed() * elapsedTime);
+        // the unit walks on the map's ground (where its rigidbody would rest)
+        position.y = Rensarex.FFT.LevelEditor.TG_GridHelper.GetGridHeightAtPoint(position);
+        m_MyTransform.position = position;
     }
 
     /// <summary>
