@@ -92,6 +92,7 @@ public static class Program
 			case "key": StandInPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
+			case "drag": Drag(Find(arg), rest); break;
 			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
 			case "type":
 				GameObject target = Find(arg);
@@ -102,7 +103,7 @@ public static class Program
 			case "toggle": Find(arg).GetComponent<Toggle>().isOn = rest == "on"; break;
 			case "select": Find(arg).GetComponent<Dropdown>().value = int.Parse(rest); break;
 			case "slide": Find(arg).GetComponent<Slider>().value = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
+			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, drag NAME X Y, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
 		}
 		StandInPlayer.RunFrames(frames);
 		return true;
@@ -110,6 +111,21 @@ public static class Program
 
 	static void Send<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
 		=> ExecuteEvents.ExecuteHierarchy(go, new PointerEventData(EventSystem.current), handler);
+
+	// The mouse presses on an object, drags it to a screen point (X Y) and lets go there.
+	static void Drag(GameObject go, string to)
+	{
+		string[] xy = to.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		Vector2 point = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
+		Send(go, ExecuteEvents.pointerEnterHandler);
+		Send(go, ExecuteEvents.pointerDownHandler);
+		StandInPlayer.RunFrames(1);
+		StandInPlayer.SetMousePosition(point);
+		PointerEventData data = new PointerEventData(EventSystem.current) { position = point };
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+		StandInPlayer.RunFrames(1);
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 

@@ -94,4 +94,81 @@ public class BattleTests
 		Assert.True(Program.Find("YouLoseImage").activeInHierarchy);
 		Assert.True(MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.isSurrendered);
 	}
+
+	static TG_SO_BattleResources Mana => (TG_SO_BattleResources)Program.LoadAsset("TG_SO_BattleResources", typeof(TG_SO_BattleResources));
+	static TG_SO_RuntimeSetsDatabase Sets => Battle.RuntimeSetsDatabase;
+
+	[Fact]
+	public void A_squad_card_dragged_up_spawns_its_squad_at_the_player_base_and_costs_its_mana()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_SquadCardUI card = Object.FindObjectsOfType<TG_SquadCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		float cost = float.Parse(card.CardComponents.CostText.text);
+		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 2");
+		Assert.False(card.Interactable); // refused: not enough mana
+		Play.Type("drag " + card.name + " 0 600", "frames 60");
+		Assert.Equal(0, Sets.playerUnitRuntimeSets.Count);
+		Mana.AddMana(cost);
+		Play.Type("frames 2");
+		Play.Type("drag " + card.name + " 0 600", "frames 10");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		Assert.Equal(3, Sets.playerUnitRuntimeSets.Count);
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		Assert.True(Vector3.Distance(Sets.playerUnitRuntimeSets.GetObject(0).GetPosition(), playerBase.GetPosition()) < 4f);
+	}
+
+	[Fact]
+	public void Mulligan_redraws_the_hand_for_its_price_then_cools_down()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "frames 600"); // past the first cooldown
+		TG_MulliganButton mulligan = MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.MulliganButton;
+		Assert.Equal(0f, mulligan.CooldownCounter);
+		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
+		Mana.AddMana(10);
+		float before = Mana.GetCurrentMana();
+		Play.Type("click MulliganButton/MainButton", "frames 10");
+		Assert.Equal(before - 1, Mana.GetCurrentMana(), 0); // the normal price
+		Play.Type("frames 120");
+		Assert.True(mulligan.CooldownCounter > 0);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 2");
+		Assert.False(Play.Get<Button>("MulliganButton/MainButton").interactable); // the cooldown price is not at hand
+	}
+
+	[Fact]
+	public void Clicking_a_signpost_turns_the_route_and_waits_its_delay_shortcuts_and_keys_move_the_camera()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_Signpost signpost = Object.FindObjectsOfType<TG_Signpost>().First(s => s.waypointController.playerDirectionWaypointList.Count > 1);
+		TG_WaypointGroup route = signpost.waypointController.currentWaypointGroup;
+		Play.Type("click " + signpost.name);
+		Assert.NotSame(route, signpost.waypointController.currentWaypointGroup);
+		TG_WaypointGroup turned = signpost.waypointController.currentWaypointGroup;
+		Play.Type("click " + signpost.name);
+		Assert.Same(turned, signpost.waypointController.currentWaypointGroup); // not before the delay
+		Play.Type("frames 120", "click " + signpost.name);
+		Assert.Same(route, signpost.waypointController.currentWaypointGroup);
+
+		Transform camera = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.transform.Find("CamHolder");
+		Vector3 at = camera.position;
+		Play.Type("click ShortcutButton", "frames 120");
+		Assert.NotEqual(at, camera.position);
+	}
+
+	[Fact]
+	public void Enemy_waves_march_along_the_waypoints_and_attack_the_player_base()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "frames 1500");
+		Assert.True(Sets.enemyUnitRuntimeSets.Count >= 3); // the army's squad, by the spawn pattern
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		int health = playerBase.GetCurrentHealth();
+		Play.Type("frames 1800");
+		Assert.True(playerBase.GetCurrentHealth() < health);
+	}
 }
