@@ -158,6 +158,15 @@ public class BattleTests
 		Vector3 at = camera.position;
 		Play.Type("click ShortcutButton", "frames 120");
 		Assert.NotEqual(at, camera.position);
+		at = camera.position;
+		Play.Type("key W", "frames 30");
+		Assert.NotEqual(at, camera.position); // pan
+		Quaternion facing = camera.rotation;
+		Play.Type("key Q", "frames 60");
+		Assert.NotEqual(facing, camera.rotation); // rotate
+		float zoom = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio();
+		Play.Type("key Equals", "frames 60");
+		Assert.NotEqual(zoom, MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio()); // zoom
 	}
 
 	[Fact]

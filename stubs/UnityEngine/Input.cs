@@ -7,7 +7,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>(), s_Release = new HashSet<KeyCode>();
-		internal static Vector3 s_MousePosition;
+		internal static Vector3 s_MousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0); // the pointer rests mid-screen until moved
 		internal static Vector2 s_Scroll;
 
 		internal static void Press(KeyCode k) { Set(k, true); s_Release.Add(k); }
