@@ -99,7 +99,7 @@ public class BattleTests
 	static TG_SO_RuntimeSetsDatabase Sets => Battle.RuntimeSetsDatabase;
 
 	[Fact]
-	public void A_squad_card_dragged_up_spawns_its_squad_at_the_player_base_and_costs_its_mana()
+	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects()
 	{
 		NewRunIntoBattle("battle_plains_01");
 		Play.Type("frames 900");
@@ -118,6 +118,11 @@ public class BattleTests
 		Assert.Equal(3, Sets.playerUnitRuntimeSets.Count);
 		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
 		Assert.True(Vector3.Distance(Sets.playerUnitRuntimeSets.GetObject(0).GetPosition(), playerBase.GetPosition()) < 4f);
+
+		TG_UtilityCardUI meditate = Object.FindObjectsOfType<TG_UtilityCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		Mana.AddMana(1);
+		Play.Type("frames 2", "drag " + meditate.name + " 0 600", "frames 60");
+		Assert.Equal(2f, Mana.GetCurrentMana()); // 1 paid, 2 gained
 	}
 
 	[Fact]
