@@ -185,4 +185,45 @@ public class BattleTests
 		Play.Type("frames 1800");
 		Assert.True(playerBase.GetCurrentHealth() < health);
 	}
+
+	static T Asset<T>(string name) where T : ScriptableObject => (T)Program.LoadAsset(name, typeof(T));
+
+	[Fact]
+	public void Each_objective_kind_is_reached_by_its_own_condition_and_destroying_the_base_wins()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_BattleSceneManager battle = Battle;
+
+		// capture: a village is taken by the player's attacks only (the enemy's leave it)
+		var capture = Asset<TG_SO_BO_CaptureEnemyVillages>("Objective_CaptureVillages");
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		Assert.False(capture.IsObjectiveCompleted(battle));
+		village.TakeDamage(1000, TG_Allegiance.ENEMY, false, true);
+		Assert.Equal(TG_Allegiance.ENEMY, village.CurrentAllegiance);
+		village.TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Assert.Equal(TG_Allegiance.PLAYER, village.CurrentAllegiance);
+		Assert.True(capture.IsObjectiveCompleted(battle));
+
+		// kill the boss: only a boss unit's death counts
+		var killBoss = Asset<TG_SO_BO_KillBossUnit>("Objective_KillBoss");
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_LordOfThePlains"), new Vector3(25, 2, 9), false);
+		Play.Type("frames 10");
+		TG_Unit boss = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).First(u => u.UnitData.IsBoss);
+		Assert.False(killBoss.IsObjectiveCompleted(battle));
+		boss.TakeDamage(10000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5"); // its dead state counts it
+		Assert.True(killBoss.IsObjectiveCompleted(battle));
+
+		// survive: the time elapsed in battle
+		var survive = Asset<TG_SO_BO_SurviveForPeriod>("Objective_Survive");
+		Assert.Equal(MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.BattleElapsedTime >= 60, survive.IsObjectiveCompleted(battle));
+
+		// destroy the base: this battle's objective, so the battle is won
+		TG_Building enemyBase = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.ENEMY_BASE)[0];
+		enemyBase.TakeDamage(enemyBase.GetMaxHealth() + 10, TG_Allegiance.PLAYER, false, false); // armor taken off
+		Assert.True(enemyBase.IsDisabled());
+		Play.Type("frames 10");
+		Assert.Equal("BS_Victory", Battle.CurrentState.name);
+	}
 }
