@@ -93,6 +93,7 @@ public static class Program
 			case "click": Send(Find(arg), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(arg), ExecuteEvents.pointerEnterHandler); break;
 			case "drag": Drag(Find(arg), rest); break;
+			case "mouse": StandInPlayer.SetMousePosition(Point(arg + " " + rest)); break;
 			case "unhover": Send(Find(arg), ExecuteEvents.pointerExitHandler); break;
 			case "type":
 				GameObject target = Find(arg);
@@ -103,7 +104,7 @@ public static class Program
 			case "toggle": Find(arg).GetComponent<Toggle>().isOn = rest == "on"; break;
 			case "select": Find(arg).GetComponent<Dropdown>().value = int.Parse(rest); break;
 			case "slide": Find(arg).GetComponent<Slider>().value = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, drag NAME X Y, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
+			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, drag NAME X Y, mouse X Y, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key KEYCODE, frames N, show, quit"); return true;
 		}
 		StandInPlayer.RunFrames(frames);
 		return true;
@@ -112,11 +113,16 @@ public static class Program
 	static void Send<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
 		=> ExecuteEvents.ExecuteHierarchy(go, new PointerEventData(EventSystem.current), handler);
 
+	static Vector2 Point(string xy)
+	{
+		string[] p = xy.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		return new Vector2(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
+	}
+
 	// The mouse presses on an object, drags it to a screen point (X Y) and lets go there.
 	static void Drag(GameObject go, string to)
 	{
-		string[] xy = to.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		Vector2 point = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
+		Vector2 point = Point(to);
 		Send(go, ExecuteEvents.pointerEnterHandler);
 		Send(go, ExecuteEvents.pointerDownHandler);
 		StandInPlayer.RunFrames(1);

@@ -159,6 +159,7 @@ public class BattleTests
 		Play.Type("frames 120", "click " + signpost.name);
 		Assert.Same(route, signpost.waypointController.currentWaypointGroup);
 
+		Play.Type("mouse " + Screen.width / 2 + " " + Screen.height / 2); // the pointer off the screen's edges
 		Transform camera = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.transform.Find("CamHolder");
 		Vector3 at = camera.position;
 		Play.Type("click ShortcutButton", "frames 120");
