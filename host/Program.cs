@@ -188,7 +188,6 @@ public static class Program
 			GameObject go = new GameObject(typeName);
 			go.SetActive(false);
 			shared[type] = go.AddComponent(type);
-			Values(typeName, shared[type]);
 			// a scene's own singletons are set to go with their scene; only the init scene's persist
 			if (sceneName != TG_SceneNames.INITSCENE) type.GetField("singletonDestroyOnLoad")?.SetValue(shared[type], true);
 			built.Add(shared[type]);
@@ -202,14 +201,6 @@ public static class Program
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
 		foreach (Component root in built) root.gameObject.SetActive(true);
 		Console.WriteLine("[host] scene " + sceneName + " built");
-	}
-
-	// An object's own serialized values: data/scenes.json "values" -> key (a scene's class, "Class.field" of a scene object,
-	// or a prefab's key) -> component class -> fields, written as in asset files.
-	static void Values(string key, Component component)
-	{
-		if (Scenes["values"]?[key]?[component.GetType().Name] is JObject values)
-			using (JsonReader reader = values.CreateReader()) AssetSerializer.Populate(reader, component);
 	}
 
 	static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -248,6 +239,12 @@ public static class Program
 			string key = RuleKey(cls + "." + field.Name);
 			object value = field.GetValue(component);
 			if (Scenes["empty"] is JArray empty && empty.Values<string>().Contains(key)) continue;
+			// plain values the scene or prefab sets on this field (data/scenes.json "values": "<Class.field>" or "<prefab key>/<Class.field>")
+			if (Scenes["values"]?[key] is JToken set)
+			{
+				using (JsonReader reader = set.CreateReader()) field.SetValue(component, AssetSerializer.Deserialize(reader, ft));
+				continue;
+			}
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
@@ -312,7 +309,6 @@ public static class Program
 		foreach (string extra in (Scenes["components"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			child.AddComponent(ComponentType(extra));
 		if (type.Assembly == Game && !own) shared[type] = created;
-		Values(key, created);
 		if (Scenes["inactive"] is JArray inactive && inactive.Values<string>().Contains(key)) child.SetActive(false); // saved inactive
 		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
 		if (Scenes["animations"]?[key] is JObject clip)
@@ -363,7 +359,6 @@ public static class Program
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
-			Values(key, c);
 			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true); }
 		}
 		PrefabScope.Pop();

@@ -227,4 +227,23 @@ public class BattleTests
 		Play.Type("frames 10");
 		Assert.Equal("BS_Victory", Battle.CurrentState.name);
 	}
+
+	[Fact]
+	public void The_inventory_pauses_the_battle_and_debug_keys_work_only_with_the_debugger_switch_on()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "click InventoryButton", "frames 2");
+		Assert.Equal("BS_Paused", Battle.CurrentState.name);
+		Assert.Equal(TG_PauseStates.INVENTORY, Battle.PauseState);
+		Play.Type("key Escape", "frames 2");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+
+		Play.Type("key Alpha2", "frames 5");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name); // the debugger asset's switch is off
+		var debugger = Asset<TG_SO_BattleSceneDebugger>("TG_SO_BattleSceneDebugger");
+		debugger.m_ActivateShortcutCheat = true;
+		try { Play.Type("key Alpha2", "frames 5"); }
+		finally { debugger.m_ActivateShortcutCheat = false; }
+		Assert.Equal("BS_Victory", Battle.CurrentState.name);
+	}
 }
