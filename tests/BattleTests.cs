@@ -246,4 +246,23 @@ public class BattleTests
 		finally { debugger.m_ActivateShortcutCheat = false; }
 		Assert.Equal("BS_Victory", Battle.CurrentState.name);
 	}
+
+	[Fact]
+	public void Played_squads_march_fight_the_wave_and_destroy_the_enemy_base()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Mana.AddMana(50);
+		foreach (int wave in new[] { 1, 2 })
+		{
+			TG_SquadCardUI card = Object.FindObjectsOfType<TG_SquadCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+			Play.Type("frames 2", "drag " + card.name + " 0 600", "frames 400");
+		}
+		Play.Type("frames 600");
+		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter >= 3); // the wave died, then decayed:
+		Assert.True(Sets.enemyUnitRuntimeSets.Count < MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter + 3);
+		Play.Type("frames 600");
+		Assert.True(Battle.IsEnemyBaseDestroyed());
+		Assert.StartsWith("BS_Victory", Battle.CurrentState.name);
+	}
 }
