@@ -12,7 +12,7 @@ public class BattleTests
 	// (Tests share one process and its save: after the first new run, later tests go on with that run from the world map,
 	// its portal healed as a new run's.)
 	static bool s_RunStarted;
-	static void NewRunIntoBattle(string battleID)
+	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
 		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
 		foreach (Rensarex.FFT.LevelEditor.TG_MapPreviewer previewer in Object.FindObjectsOfType<Rensarex.FFT.LevelEditor.TG_MapPreviewer>())
@@ -40,6 +40,7 @@ public class BattleTests
 			worldMap.currentNode.nodeData.NodeType = TG_NodeData.NODETYPE.BATTLE;
 			worldMap.currentNode.nodeData.randomSeeds = new System.Collections.Generic.List<int> { 42 };
 		}
+		worldMap.worldMapUI.eventUI.currentPassageName = passage; // the event passage the battle comes from
 		worldMap.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, battleID, "", "");
 		Play.Type("frames 120");
 	}
@@ -264,5 +265,16 @@ public class BattleTests
 		Play.Type("frames 600");
 		Assert.True(Battle.IsEnemyBaseDestroyed());
 		Assert.StartsWith("BS_Victory", Battle.CurrentState.name);
+	}
+
+	[Fact]
+	public void The_tutorial_passage_shows_the_battle_tutorial_before_the_battle()
+	{
+		NewRunIntoBattle("battle_plains_01", "event_gamestart_tutorial_1");
+		Play.Type("frames 900");
+		Assert.Equal("BS_Tutorial", Battle.CurrentState.name);
+		Assert.Equal("1 / 2", Play.Get<Text>("PageText").text);
+		Play.Type("click NextButton", "click FinishButton", "frames 60");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
 	}
 }
