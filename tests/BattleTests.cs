@@ -277,4 +277,60 @@ public class BattleTests
 		Play.Type("click NextButton", "click FinishButton", "frames 60");
 		Assert.Equal("BS_Battling", Battle.CurrentState.name);
 	}
+
+	[Fact]
+	public void Mana_comes_from_the_players_buildings_at_the_commanders_rates_only_while_generating()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.SetBuildingManaGenerator(false);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 300");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		Battle.SetBuildingManaGenerator(true);
+		Play.Type("frames 250");
+		Assert.Equal(2f, Mana.GetCurrentMana()); // the base: 1 every 2 s
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		village.TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		village.SetManaGeneratorStatus(true);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 250");
+		Assert.Equal(3f, Mana.GetCurrentMana()); // and the captured village: 1 every 4 s
+	}
+
+	[Fact]
+	public void Units_see_buildings_of_the_other_side_within_view_and_take_their_signposts_current_route()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var scan = Asset<TG_SO_ScanBuildingWithinViewDistance>("UA_ScanBuildings");
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		TG_Unit Spawn(Vector3 at, bool player)
+		{
+			var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+			squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), at, player);
+			Play.Type("frames 40"); // (one squad every half second)
+			var set = player ? Sets.playerUnitRuntimeSets : Sets.enemyUnitRuntimeSets;
+			TG_Unit unit = set.GetObject(set.Count - 1);
+			unit.transform.position = at;
+			scan.UpdateAction(unit);
+			return unit;
+		}
+		Assert.Same(village, Spawn(village.GetPosition() + new Vector3(4, 0, 0), true).TempTargetedBuilding); // the enemy's village, in view
+		Assert.Null(Spawn(village.GetPosition() + new Vector3(4, 0, 0), false).TempTargetedBuilding); // its own side's village
+		Assert.Same(playerBase, Spawn(playerBase.GetPosition() + new Vector3(4, 0, 0), false).TempTargetedBuilding);
+		Assert.Null(Spawn(playerBase.GetPosition() + new Vector3(14, 0, 0), false).TempTargetedBuilding); // out of view
+
+		TG_Signpost first = Object.FindObjectsOfType<TG_Signpost>().First(s => s.waypointController.playerDirectionWaypointList.Count > 1);
+		var route = Asset<TG_SO_ScanNextSignpostAndWaypoint>("UA_ScanNextSignpostAndWaypoint");
+		TG_Unit walker = Spawn(first.GetPosition() + new Vector3(0, 0, 1), true);
+		walker.NextSignpost = null;
+		route.StartAction(walker);
+		Assert.Same(first.waypointController.currentWaypointGroup, walker.CurrentWaypointGroup);
+		first.waypointController.ChangeCurrentWaypoint();
+		route.StartAction(walker); // near its last signpost: the turned route
+		Assert.Same(first.waypointController.currentWaypointGroup, walker.CurrentWaypointGroup);
+		Assert.Same(walker.CurrentWaypointGroup.waypointList[0], walker.NextWaypoint);
+	}
 }
