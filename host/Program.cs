@@ -249,9 +249,10 @@ public static class Program
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, key, field.Name));
 			}
-			else if (ft == typeof(GameObject) && Scenes["self"] is JArray self && self.Values<string>().Contains(key))
+			else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && Scenes["self"] is JArray self && self.Values<string>().Contains(key))
 			{
-				field.SetValue(component, owner); // the object itself (a panel that is its own UI)
+				// the object itself (a panel that is its own UI), or a component on it (a projectile's rigidbody)
+				if (IsMissing(value)) field.SetValue(component, ft == typeof(GameObject) ? owner : (object)(owner.GetComponent(ft) ?? owner.AddComponent(ft)));
 			}
 			else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && field.IsDefined(typeof(Sirenix.OdinInspector.ReadOnlyAttribute)))
 			{

@@ -333,4 +333,28 @@ public class BattleTests
 		Assert.Same(first.waypointController.currentWaypointGroup, walker.CurrentWaypointGroup);
 		Assert.Same(walker.CurrentWaypointGroup.waypointList[0], walker.NextWaypoint);
 	}
+
+	[Fact]
+	public void Archers_shoot_arrows_that_fly_to_their_target_and_hurt_it()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_SkeletonArchers"), new Vector3(9, 2, 9), true);
+		Play.Type("frames 40");
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(21, 2, 9), false);
+		TG_Projectile arrow = null;
+		for (int i = 0; i < 60 && arrow == null; i++)
+		{
+			Play.Type("frames 5");
+			arrow = Object.FindObjectsOfType<TG_Projectile>().FirstOrDefault();
+		}
+		Assert.NotNull(arrow);
+		Vector3 shotFrom = arrow.transform.position;
+		Play.Type("frames 5");
+		Assert.NotEqual(shotFrom, arrow.transform.position); // in flight
+		Play.Type("frames 300");
+		var enemies = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).ToList();
+		Assert.True(squads.EnemyUnit_DeadCounter > 0 || enemies.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
+	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine physics (Unity engine core): colliders and rigidbodies hold values; queries find nothing (no physics scene).
+// Stand-in for UnityEngine physics (Unity engine core): colliders hold values, rigidbodies move by their velocity; queries find nothing (no physics scene).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -58,8 +58,19 @@ namespace UnityEngine
 
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
+	// Moves its object by its velocity each fixed step (no gravity, no contacts).
 	public class Rigidbody : Component
 	{
+		static readonly List<Rigidbody> s_All = new List<Rigidbody>();
+		public Rigidbody() { s_All.Add(this); }
+		internal static void StepAll(float dt)
+		{
+			foreach (Rigidbody r in s_All.ToArray())
+			{
+				if (r.m_Destroyed) { s_All.Remove(r); continue; }
+				if (!r.isKinematic && r.gameObject.activeInHierarchy && r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
+			}
+		}
 		public bool isKinematic { get; set; }
 		public float mass { get; set; } = 1f;
 		public Vector3 velocity { get; set; }

@@ -193,6 +193,7 @@ namespace UnityEngine
 				{
 					Time.s_FixedTime += Time.fixedDeltaTime;
 					Each(Msg.FixedUpdate);
+					Rigidbody.StepAll(Time.fixedDeltaTime);
 					Resume(Coroutine.Wait.FixedUpdate);
 				}
 				Time.s_InFixed = false;
