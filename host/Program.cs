@@ -93,7 +93,8 @@ public static class Program
 			case "key": StandInPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 			case "hold": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), true); break;
 			case "release": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), false); break;
-			case "mouse": StandInPlayer.SetMousePosition(new Vector3(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture), 0f)); break;
+			case "mouse": StandInPlayer.SetMousePosition(Point(arg + " " + rest)); break;
+			case "drag": Drag(Find(arg), rest); break;
 			// a name may hold spaces (a card or relic named after its data: "click Soul Jar/ItemInventoryUI/cardButton")
 			case "click": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerEnterHandler); break;
@@ -107,7 +108,7 @@ public static class Program
 			case "toggle": Find(arg).GetComponent<Toggle>().isOn = rest == "on"; break;
 			case "select": Find(arg).GetComponent<Dropdown>().value = int.Parse(rest); break;
 			case "slide": Find(arg).GetComponent<Slider>().value = float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key|hold|release KEYCODE (Mouse0 = left button), mouse X Y (screen pixels), frames N, show, quit"); return true;
+			default: Console.WriteLine("[host] commands: click|hover|unhover NAME, type NAME TEXT, toggle NAME on|off, select NAME INDEX, slide NAME VALUE, key|hold|release KEYCODE (Mouse0 = left button), mouse X Y (screen pixels), drag NAME X Y, frames N, show, quit"); return true;
 		}
 		StandInPlayer.RunFrames(frames);
 		return true;
@@ -115,6 +116,26 @@ public static class Program
 
 	static void Send<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
 		=> ExecuteEvents.ExecuteHierarchy(go, new PointerEventData(EventSystem.current), handler);
+
+	static Vector2 Point(string xy)
+	{
+		string[] p = xy.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		return new Vector2(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	// The mouse presses on an object, drags it to a screen point (X Y) and lets go there.
+	static void Drag(GameObject go, string to)
+	{
+		Vector2 point = Point(to);
+		Send(go, ExecuteEvents.pointerEnterHandler);
+		Send(go, ExecuteEvents.pointerDownHandler);
+		StandInPlayer.RunFrames(1);
+		StandInPlayer.SetMousePosition(point);
+		PointerEventData data = new PointerEventData(EventSystem.current) { position = point };
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+		StandInPlayer.RunFrames(1);
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
@@ -212,6 +233,22 @@ public static class Program
 	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Contains(key);
 
 	static readonly HashSet<GameObject> Hidden = new HashSet<GameObject>();
+	static readonly Stack<string> PrefabScope = new Stack<string>();
+	static readonly string[] Sections = { "wiring", "lists", "prefabs", "empty", "components", "values", "self", "inactive", "animations", "types", "own" };
+
+	// A field's key in data/scenes.json: "<prefab key>/<Class.field>" when a rule is written for it inside the prefab it is in
+	// (a squad prefab's unit prefab), else "<Class.field>".
+	static string RuleKey(string key)
+	{
+		foreach (string scope in PrefabScope)
+		{
+			string scoped = scope + "/" + key;
+			if (Sections.Any(s => Scenes[s] is JObject o ? o[scoped] != null : Scenes[s] is JArray a && a.Values<string>().Contains(scoped))) return scoped;
+		}
+		return key;
+	}
+
+	static Type TypeNamed(string name) => Game.GetType(name) ?? Type.GetType(name) ?? typeof(GameObject).Assembly.GetType(name) ?? typeof(Button).Assembly.GetType(name) ?? throw new TypeLoadException(name);
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
@@ -223,7 +260,7 @@ public static class Program
 		foreach (FieldInfo field in fields)
 		{
 			Type ft = field.FieldType;
-			string key = cls + "." + field.Name;
+			string key = RuleKey(cls + "." + field.Name);
 			object value = field.GetValue(component);
 			string objectField = owner.name + "." + field.Name;
 			if (Listed("empty", key)) continue;
@@ -238,9 +275,14 @@ public static class Program
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, wired, field.Name));
 			}
-			else if (ft == typeof(GameObject) && Listed("self", key))
+			else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && Listed("self", key))
 			{
-				field.SetValue(component, owner); // the object itself (a panel that is its own UI)
+				// the object itself (a panel that is its own UI), or a component on it (a projectile's rigidbody)
+				if (IsMissing(value)) field.SetValue(component, ft == typeof(GameObject) ? owner : (object)(owner.GetComponent(ft) ?? owner.AddComponent(ft)));
+			}
+			else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && field.IsDefined(typeof(Sirenix.OdinInspector.ReadOnlyAttribute)))
+			{
+				// shown read-only in the inspector: runtime state (the enemy base found, a squad's leader), empty in a scene
 			}
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
@@ -248,7 +290,7 @@ public static class Program
 				// as is a part data/scenes.json "own" names (a field, or a game type such as a card's components)
 				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key) || Listed("own", ft.Name);
 				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it
-				Type concrete = Given("types", ownerKey, objectField, key) is JToken named ? Type.GetType((string)named, true) : ft;
+				Type concrete = Given("types", ownerKey, objectField, key) is JToken named ? TypeNamed((string)named) : ft;
 				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own, ownerKey));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Listed("inactive", key) && field.GetValue(component) is object held)
@@ -318,7 +360,7 @@ public static class Program
 	static GameObject AddListed(GameObject go, string key, string ownerKey)
 	{
 		foreach (string extra in (Given("components", ownerKey, "", key) as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			go.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
+			go.AddComponent(TypeNamed(extra));
 		return go;
 	}
 
@@ -354,21 +396,24 @@ public static class Program
 		}
 		GameObject prefab = new GameObject(name);
 		prefab.transform.SetParent(PrefabHolder.transform, false);
+		prefab.AddComponent<RectTransform>(); // (a Transform all the same for 3D prefabs)
 		Prefabs[key] = prefab;
 		Dictionary<Type, Component> inner = new Dictionary<Type, Component>();
 		List<Type> types = new List<Type>();
 		List<Type> listed = ((Scenes["prefabs"]?[key] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			.Select(extra => Game.GetType(extra) ?? Type.GetType(extra) ?? throw new TypeLoadException(extra)).ToList();
+			.Select(TypeNamed).ToList();
 		if (type != typeof(GameObject)) types.Add(type);
 		else if (Game.GetType("TG_" + name.Replace("Prefab", "").Replace("prefab", "").TrimStart('_'), false, true) is Type named && typeof(Component).IsAssignableFrom(named)
 			&& !key.StartsWith(named.Name + ".") && !listed.Any(named.IsAssignableFrom))
 			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not; a listed subclass stands for it)
 		types.AddRange(listed);
+		PrefabScope.Push(key);
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
 			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true, key); }
 		}
+		PrefabScope.Pop();
 		return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
 	}
 
@@ -452,7 +497,9 @@ public static class Program
 
 	class FieldResolver : DefaultContractResolver
 	{
-		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => SerializedFields(objectType).Cast<MemberInfo>().ToList();
+		// Unity's own value types (Vector3, Quaternion, Color...) are written as their public fields
+		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => (objectType.IsValueType && objectType.Namespace == "UnityEngine"
+			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public) : SerializedFields(objectType)).Cast<MemberInfo>().ToList();
 
 		protected override JsonObjectContract CreateObjectContract(Type objectType)
 		{

@@ -11,11 +11,29 @@ public class BattleTests
 	public BattleTests() => Play.NewPlayer();
 
 	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
-	static void NewRunIntoBattle(string battleID)
+	// (Tests share one process and its save: after the first new run, later tests go on with that run from the world map,
+	// its portal healed as a new run's.)
+	static bool s_RunStarted;
+	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
-		Play.From(TG_SceneNames.SPLASHSCENE);
-		Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
-			"type seedInputField 42", "click StartGameButton", "frames 300");
+		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
+		foreach (Rensarex.FFT.LevelEditor.TG_MapPreviewer previewer in Object.FindObjectsOfType<Rensarex.FFT.LevelEditor.TG_MapPreviewer>())
+			Object.DestroyImmediate(previewer.transform.root.gameObject);
+		if (!s_RunStarted)
+		{
+			Play.From(TG_SceneNames.SPLASHSCENE);
+			Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
+				"type seedInputField 42", "click StartGameButton", "frames 300");
+			s_RunStarted = true;
+		}
+		else
+		{
+			TG_GameData run = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData;
+			run.Health = run.MaxHealth;
+			run.isSurrendered = false;
+			Play.From(TG_SceneNames.WORLDMAP);
+			Play.Type("frames 120");
+		}
 		TG_WorldMap worldMap = MyTools_GenericSingleton<TG_WorldMap>.Instance;
 		if (worldMap.currentNode == null || worldMap.currentNode.nodeData.randomSeeds == null || worldMap.currentNode.nodeData.randomSeeds.Count == 0)
 		{
@@ -24,6 +42,7 @@ public class BattleTests
 			worldMap.currentNode.nodeData.NodeType = TG_NodeData.NODETYPE.BATTLE;
 			worldMap.currentNode.nodeData.randomSeeds = new System.Collections.Generic.List<int> { 42 };
 		}
+		worldMap.worldMapUI.eventUI.currentPassageName = passage; // the event passage the battle comes from
 		worldMap.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, battleID, "", "");
 		Play.Type("frames 120");
 	}
@@ -46,5 +65,298 @@ public class BattleTests
 		Play.Type("frames 900");
 		Assert.Equal("BS_Battling", Battle.CurrentState.name);
 		Assert.Equal(4, MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.InHand.Count(c => c != null)); // the starter cards
+	}
+
+	[Fact]
+	public void Surviving_the_period_wins_and_the_end_screen_goes_back_to_the_world_map_with_the_result()
+	{
+		NewRunIntoBattle("battle_plains_survive");
+		Play.Type("frames 900", "frames 4500");
+		Assert.Equal("BS_VictoryEnd", Battle.CurrentState.name);
+		TG_SO_Persistents persistents = (TG_SO_Persistents)Program.LoadAsset("TG_SO_Persistents", typeof(TG_SO_Persistents));
+		Assert.Equal(TG_BattlePersistents.BattleResult.WIN, persistents.battlePersistents.lastBattleResult);
+		Assert.True(Program.Find("YouWinImage").activeInHierarchy);
+		Play.Type("click MapButton", "frames 300");
+		Assert.Equal(TG_SceneNames.WORLDMAP, SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void Pause_settings_and_surrender_lose_the_battle()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "key Escape");
+		Assert.Equal("BS_Paused", Battle.CurrentState.name);
+		Assert.Equal(0f, Time.timeScale);
+		Play.Type("key Escape");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+		Assert.Equal(1f, Time.timeScale);
+		Play.Type("click SettingButton");
+		Assert.True(Play.Get<Button>("SurrenderButton").gameObject.activeInHierarchy);
+		Play.Type("click SurrenderButton", "click YesButton", "frames 60");
+		Assert.Equal("BS_Defeat", Battle.CurrentState.name);
+		Assert.True(Program.Find("YouLoseImage").activeInHierarchy);
+		Assert.True(MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.isSurrendered);
+	}
+
+	static TG_SO_BattleResources Mana => (TG_SO_BattleResources)Program.LoadAsset("TG_SO_BattleResources", typeof(TG_SO_BattleResources));
+	static TG_SO_RuntimeSetsDatabase Sets => Battle.RuntimeSetsDatabase;
+
+	[Fact]
+	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_SquadCardUI card = Object.FindObjectsOfType<TG_SquadCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		float cost = float.Parse(card.CardComponents.CostText.text);
+		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 2");
+		Assert.False(card.Interactable); // refused: not enough mana
+		Play.Type("drag " + card.name + " 0 600", "frames 60");
+		Assert.Equal(0, Sets.playerUnitRuntimeSets.Count);
+		Mana.AddMana(cost);
+		Play.Type("frames 2");
+		Play.Type("drag " + card.name + " 0 600", "frames 10");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		Assert.Equal(3, Sets.playerUnitRuntimeSets.Count);
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		Assert.True(Vector3.Distance(Sets.playerUnitRuntimeSets.GetObject(0).GetPosition(), playerBase.GetPosition()) < 4f);
+
+		TG_UtilityCardUI meditate = Object.FindObjectsOfType<TG_UtilityCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		Mana.AddMana(1);
+		Play.Type("frames 2", "drag " + meditate.name + " 0 600", "frames 60");
+		Assert.Equal(2f, Mana.GetCurrentMana()); // 1 paid, 2 gained
+	}
+
+	[Fact]
+	public void Mulligan_redraws_the_hand_for_its_price_then_cools_down()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "frames 600"); // past the first cooldown
+		TG_MulliganButton mulligan = MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.MulliganButton;
+		Assert.Equal(0f, mulligan.CooldownCounter);
+		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
+		Mana.AddMana(10);
+		float before = Mana.GetCurrentMana();
+		Play.Type("click MulliganButton/MainButton", "frames 10");
+		Assert.Equal(before - 1, Mana.GetCurrentMana(), 0); // the normal price
+		Play.Type("frames 120");
+		Assert.True(mulligan.CooldownCounter > 0);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 2");
+		Assert.False(Play.Get<Button>("MulliganButton/MainButton").interactable); // the cooldown price is not at hand
+	}
+
+	[Fact]
+	public void Clicking_a_signpost_turns_the_route_and_waits_its_delay_shortcuts_and_keys_move_the_camera()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_Signpost signpost = Object.FindObjectsOfType<TG_Signpost>().First(s => s.waypointController.playerDirectionWaypointList.Count > 1);
+		TG_WaypointGroup route = signpost.waypointController.currentWaypointGroup;
+		Play.Type("click " + signpost.name);
+		Assert.NotSame(route, signpost.waypointController.currentWaypointGroup);
+		TG_WaypointGroup turned = signpost.waypointController.currentWaypointGroup;
+		Play.Type("click " + signpost.name);
+		Assert.Same(turned, signpost.waypointController.currentWaypointGroup); // not before the delay
+		Play.Type("frames 120", "click " + signpost.name);
+		Assert.Same(route, signpost.waypointController.currentWaypointGroup);
+
+		Play.Type("mouse " + Screen.width / 2 + " " + Screen.height / 2); // the pointer off the screen's edges
+		Transform camera = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.transform.Find("CamHolder");
+		Vector3 at = camera.position;
+		Play.Type("click ShortcutButton", "frames 120");
+		Assert.NotEqual(at, camera.position);
+		at = camera.position;
+		Play.Type("key W", "frames 30");
+		Assert.NotEqual(at, camera.position); // pan
+		Quaternion facing = camera.rotation;
+		Play.Type("key Q", "frames 60");
+		Assert.NotEqual(facing, camera.rotation); // rotate
+		float zoom = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio();
+		Play.Type("key Equals", "frames 60");
+		Assert.NotEqual(zoom, MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio()); // zoom
+	}
+
+	[Fact]
+	public void Enemy_waves_march_along_the_waypoints_and_attack_the_player_base()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "frames 1500");
+		Assert.True(Sets.enemyUnitRuntimeSets.Count >= 3); // the army's squad, by the spawn pattern
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		int health = playerBase.GetCurrentHealth();
+		Play.Type("frames 1800");
+		Assert.True(playerBase.GetCurrentHealth() < health);
+	}
+
+	static T Asset<T>(string name) where T : ScriptableObject => (T)Program.LoadAsset(name, typeof(T));
+
+	[Fact]
+	public void Each_objective_kind_is_reached_by_its_own_condition_and_destroying_the_base_wins()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_BattleSceneManager battle = Battle;
+
+		// capture: a village is taken by the player's attacks only (the enemy's leave it)
+		var capture = Asset<TG_SO_BO_CaptureEnemyVillages>("Objective_CaptureVillages");
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		Assert.False(capture.IsObjectiveCompleted(battle));
+		village.TakeDamage(1000, TG_Allegiance.ENEMY, false, true);
+		Assert.Equal(TG_Allegiance.ENEMY, village.CurrentAllegiance);
+		village.TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Assert.Equal(TG_Allegiance.PLAYER, village.CurrentAllegiance);
+		Assert.True(capture.IsObjectiveCompleted(battle));
+
+		// kill the boss: only a boss unit's death counts
+		var killBoss = Asset<TG_SO_BO_KillBossUnit>("Objective_KillBoss");
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_LordOfThePlains"), new Vector3(25, 2, 9), false);
+		Play.Type("frames 10");
+		TG_Unit boss = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).First(u => u.UnitData.IsBoss);
+		Assert.False(killBoss.IsObjectiveCompleted(battle));
+		boss.TakeDamage(10000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5"); // its dead state counts it
+		Assert.True(killBoss.IsObjectiveCompleted(battle));
+
+		// survive: the time elapsed in battle
+		var survive = Asset<TG_SO_BO_SurviveForPeriod>("Objective_Survive");
+		Assert.Equal(MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.BattleElapsedTime >= 60, survive.IsObjectiveCompleted(battle));
+
+		// destroy the base: this battle's objective, so the battle is won
+		TG_Building enemyBase = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.ENEMY_BASE)[0];
+		enemyBase.TakeDamage(enemyBase.GetMaxHealth() + 10, TG_Allegiance.PLAYER, false, false); // armor taken off
+		Assert.True(enemyBase.IsDisabled());
+		Play.Type("frames 10");
+		Assert.Equal("BS_Victory", Battle.CurrentState.name);
+	}
+
+	[Fact]
+	public void The_inventory_pauses_the_battle_and_debug_keys_work_only_with_the_debugger_switch_on()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900", "click InventoryButton", "frames 2");
+		Assert.Equal("BS_Paused", Battle.CurrentState.name);
+		Assert.Equal(TG_PauseStates.INVENTORY, Battle.PauseState);
+		Play.Type("key Escape", "frames 2");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+
+		Play.Type("key Alpha2", "frames 5");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name); // the debugger asset's switch is off
+		var debugger = Asset<TG_SO_BattleSceneDebugger>("TG_SO_BattleSceneDebugger");
+		debugger.m_ActivateShortcutCheat = true;
+		try { Play.Type("key Alpha2", "frames 5"); }
+		finally { debugger.m_ActivateShortcutCheat = false; }
+		Assert.Equal("BS_Victory", Battle.CurrentState.name);
+	}
+
+	[Fact]
+	public void Played_squads_march_fight_the_wave_and_destroy_the_enemy_base()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Mana.AddMana(50);
+		foreach (int wave in new[] { 1, 2 })
+		{
+			TG_SquadCardUI card = Object.FindObjectsOfType<TG_SquadCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+			Play.Type("frames 2", "drag " + card.name + " 0 600", "frames 400");
+		}
+		Play.Type("frames 600");
+		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter >= 3); // the wave died, then decayed:
+		Assert.True(Sets.enemyUnitRuntimeSets.Count < MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter + 3);
+		Play.Type("frames 600");
+		Assert.True(Battle.IsEnemyBaseDestroyed());
+		Assert.StartsWith("BS_Victory", Battle.CurrentState.name);
+	}
+
+	[Fact]
+	public void The_tutorial_passage_shows_the_battle_tutorial_before_the_battle()
+	{
+		NewRunIntoBattle("battle_plains_01", "event_gamestart_tutorial_1");
+		Play.Type("frames 900");
+		Assert.Equal("BS_Tutorial", Battle.CurrentState.name);
+		Assert.Equal("1 / 2", Play.Get<Text>("PageText").text);
+		Play.Type("click NextButton", "click FinishButton", "frames 60");
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+	}
+
+	[Fact]
+	public void Mana_comes_from_the_players_buildings_at_the_commanders_rates_only_while_generating()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.SetBuildingManaGenerator(false);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 300");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		Battle.SetBuildingManaGenerator(true);
+		Play.Type("frames 250");
+		Assert.Equal(2f, Mana.GetCurrentMana()); // the base: 1 every 2 s
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		village.TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		village.SetManaGeneratorStatus(true);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 250");
+		Assert.Equal(3f, Mana.GetCurrentMana()); // and the captured village: 1 every 4 s
+	}
+
+	[Fact]
+	public void Units_see_buildings_of_the_other_side_within_view_and_take_their_signposts_current_route()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var scan = Asset<TG_SO_ScanBuildingWithinViewDistance>("UA_ScanBuildings");
+		TG_Building village = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.VILLAGE)[0];
+		TG_Building playerBase = Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0];
+		TG_Unit Spawn(Vector3 at, bool player)
+		{
+			var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+			squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), at, player);
+			Play.Type("frames 40"); // (one squad every half second)
+			var set = player ? Sets.playerUnitRuntimeSets : Sets.enemyUnitRuntimeSets;
+			TG_Unit unit = set.GetObject(set.Count - 1);
+			unit.transform.position = at;
+			scan.UpdateAction(unit);
+			return unit;
+		}
+		Assert.Same(village, Spawn(village.GetPosition() + new Vector3(4, 0, 0), true).TempTargetedBuilding); // the enemy's village, in view
+		Assert.Null(Spawn(village.GetPosition() + new Vector3(4, 0, 0), false).TempTargetedBuilding); // its own side's village
+		Assert.Same(playerBase, Spawn(playerBase.GetPosition() + new Vector3(4, 0, 0), false).TempTargetedBuilding);
+		Assert.Null(Spawn(playerBase.GetPosition() + new Vector3(14, 0, 0), false).TempTargetedBuilding); // out of view
+
+		TG_Signpost first = Object.FindObjectsOfType<TG_Signpost>().First(s => s.waypointController.playerDirectionWaypointList.Count > 1);
+		var route = Asset<TG_SO_ScanNextSignpostAndWaypoint>("UA_ScanNextSignpostAndWaypoint");
+		TG_Unit walker = Spawn(first.GetPosition() + new Vector3(0, 0, 1), true);
+		walker.NextSignpost = null;
+		route.StartAction(walker);
+		Assert.Same(first.waypointController.currentWaypointGroup, walker.CurrentWaypointGroup);
+		first.waypointController.ChangeCurrentWaypoint();
+		route.StartAction(walker); // near its last signpost: the turned route
+		Assert.Same(first.waypointController.currentWaypointGroup, walker.CurrentWaypointGroup);
+		Assert.Same(walker.CurrentWaypointGroup.waypointList[0], walker.NextWaypoint);
+	}
+
+	[Fact]
+	public void Archers_shoot_arrows_that_fly_to_their_target_and_hurt_it()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_SkeletonArchers"), new Vector3(9, 2, 9), true);
+		Play.Type("frames 40");
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(21, 2, 9), false);
+		TG_Projectile arrow = null;
+		for (int i = 0; i < 60 && arrow == null; i++)
+		{
+			Play.Type("frames 5");
+			arrow = Object.FindObjectsOfType<TG_Projectile>().FirstOrDefault();
+		}
+		Assert.NotNull(arrow);
+		Vector3 shotFrom = arrow.transform.position;
+		Play.Type("frames 5");
+		Assert.NotEqual(shotFrom, arrow.transform.position); // in flight
+		Play.Type("frames 300");
+		var enemies = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).ToList();
+		Assert.True(squads.EnemyUnit_DeadCounter > 0 || enemies.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
 	}
 }
