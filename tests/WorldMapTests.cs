@@ -132,8 +132,8 @@ public class WorldMapTests
 		int souls = Run.Souls;
 		Play.Type("click rewardButtonPrefab(Clone)/rewardButton");
 		Assert.Equal(souls + 41, Run.Souls);
-		Play.Type("click rewardButtonPrefab(Clone)/rewardButton", "frames 60");   // draft a card: three to choose from
-		Assert.Equal(3, Object.FindObjectsOfType<TG_ItemInventoryButton>().Count(b => b.transform.parent.name == "cardHolderRectTransform"));
+		Play.Type("click rewardButtonPrefab(Clone)/rewardButton", "frames 60");   // draft a card: three different ones to choose from
+		Assert.Equal(3, Object.FindObjectsOfType<TG_ItemInventoryButton>().Where(b => b.transform.parent.name == "cardHolderRectTransform").Select(b => b.name).Distinct().Count());
 		Play.Type("click draftingUI/convertToSoulsButton/button", "click YesButton", "frames 60");
 		Assert.Equal(souls + 41 + 30, Run.Souls);
 	}
@@ -257,5 +257,89 @@ public class WorldMapTests
 		Assert.Equal((souls + 1000).ToString(), Text("worldMapUI/soulsText"));
 		Assert.Equal(Run.Health + "/" + Run.MaxHealth, Text("worldMapUI/healthText"));
 		Assert.True(Run.Health >= health);
+	}
+
+	// ---- the rules these rest on ----
+
+	[Fact]
+	public void Generated_maps_keep_their_shape_for_any_seed()
+	{
+		NewRun(55);
+		TG_MapNodeManager nodes = Map.mapNodeManager;
+		for (int seed = 1; seed <= 30; seed++)
+		{
+			nodes.GenerateNodeArrayInit(seed);
+			TG_Node[][] rows = nodes.nodeArray;
+			Assert.Single(rows[0], n => n != null);                                     // one start
+			Assert.All(rows[1].Where(n => n != null), n => Assert.Equal(TG_NodeData.NODETYPE.BATTLE, n.nodeData.NodeType));
+			Assert.All(rows[6].Where(n => n != null), n => Assert.Equal(TG_NodeData.NODETYPE.REST, n.nodeData.NodeType));
+			Assert.All(rows[6].Where(n => n != null), n => Assert.Equal(new[] { nodes.FinalNode }, n.m_NextNodes));
+			Assert.Equal(TG_NodeData.NODETYPE.BOSS, nodes.FinalNode.nodeData.NodeType);
+			for (int y = 1; y < 7; y++)
+				Assert.All(rows[y].Where(n => n != null), n => Assert.NotEmpty(n.m_PreviousNodes));  // every node is reached
+			for (int y = 0; y < 6; y++)
+				Assert.All(rows[y].Where(n => n != null), n => Assert.All(n.m_NextNodes, m => Assert.True(m.yIndex == y + 1 && System.Math.Abs(m.xIndex - n.xIndex) <= 1)));
+		}
+	}
+
+	[Fact]
+	public void Requirement_tags_compare_the_run_and_command_tags_change_it()
+	{
+		NewRun(55);
+		TG_EventTagManager tags = (TG_EventTagManager)Program.LoadAsset("TG_EventTagManager", typeof(TG_EventTagManager));
+		Run.Souls = 30;
+		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20" }));
+		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20", "HAVE_Souls_Less_25" }));
+		int health = Run.Health;
+		Map.worldMapUI.eventUI.CheckCommandTag(new System.Collections.Generic.List<string> { "GET_Health_Flat_-100" }, 0);
+		Assert.Equal(health - 100, Run.Health);
+		Assert.Equal(Run.Health + "/" + Run.MaxHealth, Text("worldMapUI/healthText"));
+	}
+
+	[Fact]
+	public void Shop_prices_follow_the_global_price_modifier()
+	{
+		NewRun(42);
+		WinBattleAt(2, 1);
+		TG_SO_GlobalStatsMod mod = (TG_SO_GlobalStatsMod)Program.LoadAsset("PlayerGlobalStatsMod", typeof(TG_SO_GlobalStatsMod));
+		mod.SaveCardPriceMod(0.5f, TG_CardType.SQUAD);                  // as a relic effect (ChangeCardShopPrice) saves it
+		try
+		{
+			Node(3, 2);
+			Play.Type("click shopButton", "frames 60");
+			Assert.Equal("90", Text("shopUI/slotPanel/deckGroup/Skeletons/ItemInventoryUI/buyPriceText"));
+			int souls = Run.Souls;
+			Play.Type("click shopUI/slotPanel/deckGroup/Skeletons/ItemInventoryUI/cardButton");
+			Assert.Equal(souls - 90, Run.Souls);
+		}
+		finally { mod.SaveCardPriceMod(-0.5f, TG_CardType.SQUAD); }
+	}
+
+	[Fact]
+	public void A_lost_battle_ends_the_run()
+	{
+		NewRun(55);
+		Node(1, 1);
+		Play.Type("click battleButton", "click startBattleButton", "frames 100");
+		BattleEnds(false);
+		Play.Type("click defaultContinueButton", "frames 300");
+		Assert.Equal(TG_SceneNames.GAMEOVER, Scene);
+	}
+
+	[Theory]
+	[InlineData(TG_GameMode.CAMPAIGN)]
+	[InlineData(TG_GameMode.ENDLESS)]
+	public void A_sector_ended_before_the_last_goes_on_to_the_next_sector(TG_GameMode mode)
+	{
+		NewRun(55);
+		Run.GameMode = mode;
+		Run.CurrentSectorDataIndex = 1;                // not the scenario's last sector data
+		Map.ChangeSector();
+		Play.Type("frames 300");
+		Assert.Equal(TG_SceneNames.WORLDMAP, Scene);
+		Assert.Equal(2, Run.CurrentSectorNum);
+		Assert.Equal("Sector #2", Text("worldMapUI/currentSectorNumText"));
+		Assert.InRange(Run.CurrentSectorDataIndex, mode == TG_GameMode.CAMPAIGN ? 2 : 1, 2);
+		Assert.Same(Map.mapNodeManager.StartingNode, Map.currentNode);
 	}
 }
