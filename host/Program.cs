@@ -217,11 +217,10 @@ public static class Program
 			else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 			{
 				// several fields of one type on one object are several objects (a menu's buttons, a panel's rows)
-				// (and a field data/scenes.json "own" lists: a panel's own copy of a piece other panels have too)
-				bool own = fields.Count(f => f.FieldType == ft) > 1 || (Scenes["own"] is JArray owned && owned.Values<string>().Contains(key));
-				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it ("<owner field key>/<Class.field>" or "<Class.field>")
-				Type concrete = (Scenes["types"]?[ownerKey + "/" + key] ?? Scenes["types"]?[key]) is JToken named ? Type.GetType((string)named, true) : ft;
-				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
+				// and a game type data/scenes.json "parts" lists (a card's components) belongs to each owner
+				// (or a field it lists: a viewer's own camera is not the main one)
+				bool own = fields.Count(f => f.FieldType == ft) > 1 || (Scenes["parts"] as JArray)?.Values<string>().Any(p => p == ft.Name || p == key) == true;
+				if (IsMissing(value)) field.SetValue(component, Reference(ft, key, field.Name, owner, shared, inPrefab, own, ownerKey));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Scenes["inactive"] is JArray hidden && hidden.Values<string>().Contains(key) && field.GetValue(component) is object held)
 				{
@@ -244,40 +243,59 @@ public static class Program
 				field.SetValue(component, Blank(ft, field.Name));
 			}
 		}
+		// toggles of this object that the scene puts in one ToggleGroup (data/scenes.json "groups": lists of "<Class.field>")
+		foreach (JArray group in (Scenes["groups"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
+		{
+			List<Toggle> toggles = group.Values<string>().Where(k => k.StartsWith(cls + "."))
+				.Select(k => fields.FirstOrDefault(f => cls + "." + f.Name == k)?.GetValue(component) as Toggle).Where(t => t != null).ToList();
+			if (toggles.Count == 0) continue;
+			ToggleGroup toggleGroup = Child(owner, toggles[0].name + "Group").gameObject.AddComponent<ToggleGroup>();
+			foreach (Toggle toggle in toggles) toggle.group = toggleGroup;
+		}
 	}
 
 	// A GameObject or component a scene object refers to: the game's own managers are shared within a scene (and with
 	// the persistent ones), UI controls and plain objects are children named after the field, prefabs are kept apart.
-	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false)
+	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false, string ownerKey = null)
 	{
-		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
+		// an abstract field type (a Graphic) holds the concrete component data/scenes.json "components" lists for it, if any
+		if (type.IsAbstract || type.IsInterface)
+			return Listed(key, ownerKey) != null ? AddListed(Child(owner, name).gameObject, key, ownerKey).GetComponent(type) : null;
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return Child(owner, name, key).gameObject;
-		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, ownerKey);
+		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main;
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return Child(owner, name, key);
-		if (type == typeof(RectTransform)) return Child(owner, name, key).gameObject.AddComponent<RectTransform>();
-		GameObject child = Child(owner, name, key).gameObject;
+		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key, ownerKey).transform;
+		if (type == typeof(RectTransform)) return Child(owner, name).gameObject.AddComponent<RectTransform>();
+		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
+		AddListed(child, key, ownerKey);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		Fill(created, child, shared, inPrefab, key);
 		return created;
 	}
 
-	// a child named after its field, with the components data/scenes.json "components" lists for that field
-	static Transform Child(GameObject owner, string name, string key = null)
+	// the other components data/scenes.json "components" lists for the object a field holds ("<owner field key>/<Class.field>" or "<Class.field>")
+	static JArray Listed(string key, string ownerKey) => (Scenes["components"]?[ownerKey + "/" + key] ?? Scenes["components"]?[key]) as JArray;
+
+	static GameObject AddListed(GameObject go, string key, string ownerKey)
+	{
+		foreach (string extra in Listed(key, ownerKey)?.Values<string>() ?? Enumerable.Empty<string>())
+			go.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
+		return go;
+	}
+
+	static Transform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
-		foreach (string extra in (Scenes["components"]?[key ?? ""] as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			child.AddComponent(Game.GetType(extra) ?? typeof(GameObject).Assembly.GetType(extra) ?? typeof(Button).Assembly.GetType(extra));
 		return child.transform;
 	}
 
