@@ -139,6 +139,20 @@ public class WorldMapTests
 	}
 
 	[Fact]
+	public void An_elite_node_opens_the_sector_bosss_elite_battle_and_its_win_adds_a_relic_draft()
+	{
+		NewRun(43);
+		WinBattleAt(3, 1);
+		Node(3, 2);
+		Assert.Equal("The Knight Captain", Text("eventUI/titleText"));
+		Play.Type("click battleButton", "click startBattleButton", "frames 100");
+		Assert.Equal(TG_EventPersistents.EVENTTYPE.ELITE_BATTLE, Persistents.eventPersistents.lastEventType);
+		BattleEnds(true);
+		Play.Type("click defaultContinueButton", "frames 30");
+		Assert.Contains("Draft a boss relic", Object.FindObjectsOfType<TG_RewardButton>().Select(b => b.rewardText.text));
+	}
+
+	[Fact]
 	public void The_shop_sells_each_kind_for_souls_refuses_when_short_and_removes_a_card_for_souls()
 	{
 		NewRun(42);
