@@ -21,11 +21,13 @@ public class WorldMapTests
 		|| Run.UtilitySaveData.Any(c => c.CardID == cardId);
 
 	// main menu -> new game in slot 1 -> commander -> seed -> world map, past the starting event (+50 souls)
-	static void NewRun(int seed)
+	static void NewRun(int seed, bool endless = false)
 	{
 		Play.From(TG_SceneNames.MAINMENU);
 		if (TG_SaveDataManager.LoadGameData(1) != null) TG_SaveDataManager.DeleteGameDataByIndex(1);
-		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton", "type seedInputField " + seed,
+		Play.Type("click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton");
+		if (endless) Play.Type("click GameModeButton/button");
+		Play.Type("type seedInputField " + seed,
 			"click StartGameButton", "frames 300", "click choiceButtonPrefab(Clone)/button", "click defaultContinueButton");
 	}
 
@@ -345,8 +347,8 @@ public class WorldMapTests
 	[InlineData(TG_GameMode.ENDLESS)]
 	public void A_sector_ended_before_the_last_goes_on_to_the_next_sector(TG_GameMode mode)
 	{
-		NewRun(55);
-		Run.GameMode = mode;
+		NewRun(55, mode == TG_GameMode.ENDLESS);
+		Assert.Equal(mode, Run.GameMode);
 		Run.CurrentSectorDataIndex = 1;                // not the scenario's last sector data
 		Map.ChangeSector();
 		Play.Type("frames 300");
