@@ -252,6 +252,8 @@ public class WorldMapTests
 	{
 		NewRun(55);
 		WinBattleAt(1, 1);
+		TG_GlobalData global = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.globalData;
+		global.AddCommanderEXP(Run.CommanderID, -global.GetCommanderEXP(Run.CommanderID));   // a commander at level 0 (other tests' runs count too)
 		int events = DeltaDNA.DDNA.Instance.RecordedEvents.Count;
 		Play.Type("click settingButton", "frames 30", "click SurrenderButton", "frames 30", "click YesButton", "frames 300");
 		Assert.Equal(TG_SceneNames.GAMEOVER, Scene);
