@@ -309,9 +309,15 @@ public class WorldMapTests
 		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20" }));
 		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20", "HAVE_Souls_Less_25" }));
 		int health = Run.Health;
-		Map.worldMapUI.eventUI.CheckCommandTag(new System.Collections.Generic.List<string> { "GET_Health_Flat_-100" }, 0);
+		Map.ResetRewardUI();                                   // as an event's start runs its commands
+		Map.worldMapUI.eventUI.CheckCommandTag(new System.Collections.Generic.List<string> { "GET_Health_Flat_-100", "GET_Souls_Flat_-20", "GET_Relic_Preset_relic_bone_charm" }, 0);
+		Map.CheckRewardUI(null);
 		Assert.Equal(health - 100, Run.Health);
 		Assert.Equal(Run.Health + "/" + Run.MaxHealth, Text("worldMapUI/healthText"));
+		Assert.Equal("10", Text("worldMapUI/soulsText"));
+		Play.Type("frames 60");                                // a single reward is taken at once: the relic's one-card draft
+		Play.Type("click Bone Charm/ItemInventoryUI/cardButton", "frames 60");
+		Assert.Contains(Run.RelicSaveData, r => r.RelicID == "relic_bone_charm");
 	}
 
 	[Fact]
