@@ -97,7 +97,7 @@ public class EditorTests
 			Play.From(TG_SceneNames.SPLASHSCENE);
 			Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60");
 			Assert.True(Play.Get<Toggle>("modPickerUI/ModModuleHolder/ScenarioMod").isOn);
-			Play.Type("click modPickerUI/ConfirmButton", "frames 120", "click ContinueButton", "click GameModeButton/button");
+			Play.Type("click modPickerUI/ConfirmButton", "frames 120", "click ContinueButton", "click GameModeButton/button", "click NextScenarioButton");
 			Assert.Equal("The Long March", Play.Get<Text>("scenarioSelectionUI/ScenarioTitleText").text);
 		}
 		finally { CleanUp("ScenarioMod"); }
