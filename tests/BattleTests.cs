@@ -262,7 +262,7 @@ public class BattleTests
 		Play.Type("frames 600");
 		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter >= 3); // the wave died, then decayed:
 		Assert.True(Sets.enemyUnitRuntimeSets.Count < MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter + 3);
-		Play.Type("frames 600");
+		Play.Type("frames 1800");
 		Assert.True(Battle.IsEnemyBaseDestroyed());
 		Assert.StartsWith("BS_Victory", Battle.CurrentState.name);
 	}
@@ -356,5 +356,20 @@ public class BattleTests
 		Play.Type("frames 300");
 		var enemies = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).ToList();
 		Assert.True(squads.EnemyUnit_DeadCounter > 0 || enemies.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
+	}
+
+	[Fact]
+	public void The_enemy_base_shoots_the_players_units_it_sees()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_Building enemyBase = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.ENEMY_BASE)[0];
+		Assert.Equal("BLD_Watch", enemyBase.CurrentState.name);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), enemyBase.GetPosition() + new Vector3(-5, 0, 0), true);
+		Play.Type("frames 10");
+		Assert.Equal("BLD_Shoot", enemyBase.CurrentState.name);
+		Play.Type("frames 180");
+		var hurt = Enumerable.Range(0, Sets.playerUnitRuntimeSets.Count).Select(Sets.playerUnitRuntimeSets.GetObject);
+		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.PlayerUnit_DeadCounter > 0 || hurt.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
 	}
 }
