@@ -127,6 +127,7 @@ public static class Program
 		Send(go, ExecuteEvents.pointerDownHandler);
 		StandInPlayer.RunFrames(1);
 		StandInPlayer.SetMousePosition(point);
+		EventSystem.current.pointerOverGameObject = null; // at the drop point the pointer is over no other UI
 		PointerEventData data = new PointerEventData(EventSystem.current) { position = point };
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
 		StandInPlayer.RunFrames(1);
@@ -196,7 +197,15 @@ public static class Program
 		{
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			Camera lens = camera.AddComponent<Camera>();
+			// where the scene places its main camera (data/scenes.json "cameras": scene -> position, eulerAngles, orthographicSize)
+			if (Scenes["cameras"]?[sceneName] is JObject placed)
+			{
+				camera.transform.position = placed["position"].ToObject<Vector3>(AssetSerializer);
+				camera.transform.eulerAngles = placed["eulerAngles"].ToObject<Vector3>(AssetSerializer);
+				lens.orthographic = placed["orthographicSize"] != null;
+				if (lens.orthographic) lens.orthographicSize = (float)placed["orthographicSize"];
+			}
 		}
 		foreach (Component root in built) Fill(root, root.gameObject, shared, false);
 		foreach (Component root in built) root.gameObject.SetActive(true);
@@ -448,7 +457,8 @@ public static class Program
 	{
 		// Unity's own value types (Vector3, Quaternion, Color...) are written as their public fields
 		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => (objectType.IsValueType && objectType.Namespace == "UnityEngine"
-			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public) : SerializedFields(objectType)).Cast<MemberInfo>().ToList();
+			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
+			: SerializedFields(objectType)).Cast<MemberInfo>().ToList();
 
 		protected override JsonObjectContract CreateObjectContract(Type objectType)
 		{

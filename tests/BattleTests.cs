@@ -372,4 +372,26 @@ public class BattleTests
 		var hurt = Enumerable.Range(0, Sets.playerUnitRuntimeSets.Count).Select(Sets.playerUnitRuntimeSets.GetObject);
 		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.PlayerUnit_DeadCounter > 0 || hurt.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
 	}
+
+	// The screen point the battle's main camera (looking down on the map) shows a map point at.
+	static string ScreenPoint(Vector3 world)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+	}
+
+	[Fact]
+	public void A_spell_card_dropped_on_the_map_hurts_the_enemies_in_its_area()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(17, 2, 9), false);
+		Play.Type("frames 5");
+		TG_Unit target = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		Mana.AddMana(10);
+		TG_SpellCardUI fireball = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		Play.Type("frames 2", "drag " + fireball.name + " " + ScreenPoint(target.GetPosition()), "frames 60");
+		Assert.True(target.GetCurrentHealth() <= target.GetMaxHealth() - 40 || target.IsDead);
+	}
 }
