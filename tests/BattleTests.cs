@@ -394,4 +394,19 @@ public class BattleTests
 		Play.Type("frames 2", "drag " + fireball.name + " " + ScreenPoint(target.GetPosition()), "frames 60");
 		Assert.True(target.GetCurrentHealth() <= target.GetMaxHealth() - 40 || target.IsDead);
 	}
+
+	[Fact]
+	public void When_the_enrage_timer_runs_out_the_waves_come_faster_for_a_while()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var enemyMods = Asset<TG_SO_GlobalStatsMod>("EnemyGlobalStatsMod");
+		float before = enemyMods.MultiplyChunkTimeMod;
+		Battle.SetBuildingManaGenerator(false);
+		Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0].SetCurrentHealth(100000); // (holds out)
+		Play.Type("frames 7260"); // 2 minutes
+		Assert.Equal(before + 1, enemyMods.MultiplyChunkTimeMod);
+		Play.Type("frames 1860"); // the enraging time
+		Assert.Equal(before, enemyMods.MultiplyChunkTimeMod);
+	}
 }
