@@ -100,7 +100,7 @@ public class BattleTests
 	static TG_SO_RuntimeSetsDatabase Sets => Battle.RuntimeSetsDatabase;
 
 	[Fact]
-	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects()
+	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects_and_perk()
 	{
 		NewRunIntoBattle("battle_plains_01");
 		Play.Type("frames 900");
@@ -124,6 +124,10 @@ public class BattleTests
 		Mana.AddMana(1);
 		Play.Type("frames 2", "drag " + meditate.name + " 0 600", "frames 60");
 		Assert.Equal(2f, Mana.GetCurrentMana()); // 1 paid, 2 gained
+		var perks = Asset<TG_SO_PerkPersistent>("PerkPersistent");
+		Assert.Contains(perks.ActivePerks, p => p.PerkData.PerkID == "perk_meditation"); // and its perk:
+		Play.Type("frames 2");
+		Assert.True(playerBase.GetManaGenerationRate() < 2f); // the base gathers mana faster
 	}
 
 	[Fact]
