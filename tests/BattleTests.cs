@@ -413,4 +413,24 @@ public class BattleTests
 		Play.Type("frames 1860"); // the enraging time
 		Assert.Equal(before, enemyMods.MultiplyChunkTimeMod);
 	}
+
+	[Fact]
+	public void A_land_mine_hurts_the_enemies_on_it_each_tick_until_its_lifetime_ends()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Vector3 at = new Vector3(21, 2, 9);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), at, false);
+		Play.Type("frames 5");
+		TG_Unit victim = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		victim.StopMovement();
+		Battle.EnemiesManager.enabled = false; // (no new wave in the way)
+		MyTools_GenericSingleton<TG_LandMineManager>.Instance.SpawnLandMine(Asset<TG_SO_LandMineData>("LandMine_Bones"), victim.GetPosition());
+		Play.Type("frames 70");
+		int health = victim.GetCurrentHealth();
+		Assert.True(health < victim.GetMaxHealth());
+		Play.Type("frames 330");
+		Assert.True(victim.GetCurrentHealth() < health || victim.IsDead);
+		Assert.Equal(0, Object.FindObjectsOfType<TG_LandMineController>().Length); // gone after its lifetime
+	}
 }
