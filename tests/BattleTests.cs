@@ -433,4 +433,21 @@ public class BattleTests
 		Assert.True(victim.GetCurrentHealth() < health || victim.IsDead);
 		Assert.Equal(0, Object.FindObjectsOfType<TG_LandMineController>().Length); // gone after its lifetime
 	}
+
+	[Fact]
+	public void The_bosss_ability_buffs_the_units_near_it_which_then_heal_while_the_buff_lasts()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.EnemiesManager.enabled = false;
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_LordOfThePlains"), new Vector3(21, 2, 9), false);
+		Play.Type("frames 5");
+		TG_Unit boss = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		boss.TakeDamage(100, TG_Allegiance.PLAYER, false, true);
+		int hurt = boss.GetCurrentHealth();
+		Play.Type("frames 60");
+		Assert.Equal(hurt, boss.GetCurrentHealth()); // not before 3 s unhurt
+		Play.Type("frames 200");
+		Assert.True(boss.GetCurrentHealth() > hurt); // mended by its buff
+	}
 }
