@@ -328,9 +328,10 @@ public static class Program
 		return created;
 	}
 
-	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have.
+	// A component type named in data/scenes.json: the game's, or a stand-in's.
 	static Type ComponentType(string name) => Game.GetType(name) ?? typeof(GameObject).Assembly.GetType(name) ?? typeof(Button).Assembly.GetType(name);
 
+	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have.
 	static Transform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -455,7 +456,7 @@ public static class Program
 
 	class FieldResolver : DefaultContractResolver
 	{
-		// Unity's own value types (Vector3, Quaternion, Color...) are written as their public fields
+		// Unity's own value types (Vector3, Quaternion, Color, LayerMask...) are written as their public and serialized fields
 		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => (objectType.IsValueType && objectType.Namespace == "UnityEngine"
 			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
 			: SerializedFields(objectType)).Cast<MemberInfo>().ToList();
