@@ -450,4 +450,24 @@ public class BattleTests
 		Play.Type("frames 200");
 		Assert.True(boss.GetCurrentHealth() > hurt); // mended by its buff
 	}
+
+	[Fact]
+	public void The_starting_relic_gives_mana_for_every_three_enemies_slain()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.EnemiesManager.enabled = false;
+		Battle.SetBuildingManaGenerator(false);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(21, 2, 9), false);
+		Play.Type("frames 5");
+		Mana.AddMana(-Mana.GetMaxMana());
+		var wave = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).Where(u => !u.IsDead).Take(3).ToList();
+		wave[0].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		wave[1].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		wave[2].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5");
+		Assert.Equal(10f, Mana.GetCurrentMana()); // the Soul Jar
+	}
 }
