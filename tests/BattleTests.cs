@@ -461,6 +461,8 @@ public class BattleTests
 		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(21, 2, 9), false);
 		Play.Type("frames 5");
 		Mana.AddMana(-Mana.GetMaxMana());
+		// the relic's kill count goes on from earlier battles of this process (and fires only on exactly three): from zero here
+		Asset<TG_SO_RelicPersistents>("PlayerRelicPersistents").ActiveRelics.First(r => r.RelicData.RelicID == "relic_soul_jar").EnemyUnit_DeadCounter = 0;
 		var wave = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).Where(u => !u.IsDead).Take(3).ToList();
 		wave[0].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
 		wave[1].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
