@@ -9,8 +9,8 @@ using Xunit;
 public class BattleTests
 {
 	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
-	// (Tests share one process and its save: after the first new run, later tests go on with that run from the world map,
-	// its portal healed as a new run's.)
+	// (Tests share one process and its save: after the first new run, later tests go on with that run, from the world map
+	// where the last one left it or else reloaded with the portal healed as a new run's.)
 	static bool s_RunStarted;
 	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
@@ -24,7 +24,7 @@ public class BattleTests
 				"type seedInputField 42", "click StartGameButton", "frames 300");
 			s_RunStarted = true;
 		}
-		else
+		if (MyTools_GenericSingleton<TG_WorldMap>.Instance == null)
 		{
 			TG_GameData run = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData;
 			run.Health = run.MaxHealth;
