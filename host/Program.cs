@@ -135,6 +135,7 @@ public static class Program
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
 		StandInPlayer.RunFrames(1);
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+		EventSystem.current.pointerOverGameObject = null; // at the drop point the pointer is over no other UI
 	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
@@ -206,7 +207,7 @@ public static class Program
 			{
 				camera.transform.position = Vector(pose["position"]);
 				camera.transform.eulerAngles = Vector(pose["eulerAngles"]);
-				cam.orthographic = (bool?)pose["orthographic"] ?? false;
+				cam.orthographic = (bool?)pose["orthographic"] ?? pose["orthographicSize"] != null;
 				cam.orthographicSize = (float?)pose["orthographicSize"] ?? cam.orthographicSize;
 			}
 		}
@@ -497,9 +498,10 @@ public static class Program
 
 	class FieldResolver : DefaultContractResolver
 	{
-		// Unity's own value types (Vector3, Quaternion, Color...) are written as their public fields
+		// Unity's own value types (Vector3, Quaternion, Color, LayerMask...) are written as their public and serialized fields
 		protected override List<MemberInfo> GetSerializableMembers(Type objectType) => (objectType.IsValueType && objectType.Namespace == "UnityEngine"
-			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public) : SerializedFields(objectType)).Cast<MemberInfo>().ToList();
+			? objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
+			: SerializedFields(objectType)).Cast<MemberInfo>().ToList();
 
 		protected override JsonObjectContract CreateObjectContract(Type objectType)
 		{

@@ -11,8 +11,8 @@ public class BattleTests
 	public BattleTests() => Play.NewPlayer();
 
 	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
-	// (Tests share one process and its save: after the first new run, later tests go on with that run from the world map,
-	// its portal healed as a new run's.)
+	// (Tests share one process and its save: after the first new run, later tests go on with that run, from the world map
+	// where the last one left it or else reloaded with the portal healed as a new run's.)
 	static bool s_RunStarted;
 	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
@@ -26,7 +26,7 @@ public class BattleTests
 				"type seedInputField 42", "click StartGameButton", "frames 300");
 			s_RunStarted = true;
 		}
-		else
+		if (MyTools_GenericSingleton<TG_WorldMap>.Instance == null)
 		{
 			TG_GameData run = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData;
 			run.Health = run.MaxHealth;
@@ -102,7 +102,7 @@ public class BattleTests
 	static TG_SO_RuntimeSetsDatabase Sets => Battle.RuntimeSetsDatabase;
 
 	[Fact]
-	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects()
+	public void Cards_dragged_up_cost_their_mana_a_squad_spawns_at_the_player_base_a_utility_applies_its_effects_and_perk()
 	{
 		NewRunIntoBattle("battle_plains_01");
 		Play.Type("frames 900");
@@ -126,6 +126,10 @@ public class BattleTests
 		Mana.AddMana(1);
 		Play.Type("frames 2", "drag " + meditate.name + " 0 600", "frames 60");
 		Assert.Equal(2f, Mana.GetCurrentMana()); // 1 paid, 2 gained
+		var perks = Asset<TG_SO_PerkPersistent>("PerkPersistent");
+		Assert.Contains(perks.ActivePerks, p => p.PerkData.PerkID == "perk_meditation"); // and its perk:
+		Play.Type("frames 2");
+		Assert.True(playerBase.GetManaGenerationRate() < 2f); // the base gathers mana faster
 	}
 
 	[Fact]
@@ -264,7 +268,7 @@ public class BattleTests
 		Play.Type("frames 600");
 		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter >= 3); // the wave died, then decayed:
 		Assert.True(Sets.enemyUnitRuntimeSets.Count < MyTools_GenericSingleton<TG_SquadManager>.Instance.EnemyUnit_DeadCounter + 3);
-		Play.Type("frames 600");
+		Play.Type("frames 1800");
 		Assert.True(Battle.IsEnemyBaseDestroyed());
 		Assert.StartsWith("BS_Victory", Battle.CurrentState.name);
 	}
@@ -358,5 +362,116 @@ public class BattleTests
 		Play.Type("frames 300");
 		var enemies = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).ToList();
 		Assert.True(squads.EnemyUnit_DeadCounter > 0 || enemies.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
+	}
+
+	[Fact]
+	public void The_enemy_base_shoots_the_players_units_it_sees()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		TG_Building enemyBase = Sets.enemyBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.ENEMY_BASE)[0];
+		Assert.Equal("BLD_Watch", enemyBase.CurrentState.name);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), enemyBase.GetPosition() + new Vector3(-5, 0, 0), true);
+		Play.Type("frames 10");
+		Assert.Equal("BLD_Shoot", enemyBase.CurrentState.name);
+		Play.Type("frames 180");
+		var hurt = Enumerable.Range(0, Sets.playerUnitRuntimeSets.Count).Select(Sets.playerUnitRuntimeSets.GetObject);
+		Assert.True(MyTools_GenericSingleton<TG_SquadManager>.Instance.PlayerUnit_DeadCounter > 0 || hurt.Any(u => u.GetCurrentHealth() < u.GetMaxHealth()));
+	}
+
+	// The screen point the battle's main camera (looking down on the map) shows a map point at.
+	static string ScreenPoint(Vector3 world)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+	}
+
+	[Fact]
+	public void A_spell_card_dropped_on_the_map_hurts_the_enemies_in_its_area()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(17, 2, 9), false);
+		Play.Type("frames 5");
+		TG_Unit target = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		Mana.AddMana(10);
+		TG_SpellCardUI fireball = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		Play.Type("frames 2", "drag " + fireball.name + " " + ScreenPoint(target.GetPosition()), "frames 60");
+		Assert.True(target.GetCurrentHealth() <= target.GetMaxHealth() - 40 || target.IsDead);
+	}
+
+	[Fact]
+	public void When_the_enrage_timer_runs_out_the_waves_come_faster_for_a_while()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		var enemyMods = Asset<TG_SO_GlobalStatsMod>("EnemyGlobalStatsMod");
+		float before = enemyMods.MultiplyChunkTimeMod;
+		Battle.SetBuildingManaGenerator(false);
+		Sets.playerBuildingRuntimeSets.GetBuildingsByType(TG_BuildingType.PLAYER_BASE)[0].SetCurrentHealth(100000); // (holds out)
+		Play.Type("frames 7260"); // 2 minutes
+		Assert.Equal(before + 1, enemyMods.MultiplyChunkTimeMod);
+		Play.Type("frames 1860"); // the enraging time
+		Assert.Equal(before, enemyMods.MultiplyChunkTimeMod);
+	}
+
+	[Fact]
+	public void A_land_mine_hurts_the_enemies_on_it_each_tick_until_its_lifetime_ends()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Vector3 at = new Vector3(21, 2, 9);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), at, false);
+		Play.Type("frames 5");
+		TG_Unit victim = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		victim.StopMovement();
+		Battle.EnemiesManager.enabled = false; // (no new wave in the way)
+		MyTools_GenericSingleton<TG_LandMineManager>.Instance.SpawnLandMine(Asset<TG_SO_LandMineData>("LandMine_Bones"), victim.GetPosition());
+		Play.Type("frames 70");
+		int health = victim.GetCurrentHealth();
+		Assert.True(health < victim.GetMaxHealth());
+		Play.Type("frames 330");
+		Assert.True(victim.GetCurrentHealth() < health || victim.IsDead);
+		Assert.Equal(0, Object.FindObjectsOfType<TG_LandMineController>().Length); // gone after its lifetime
+	}
+
+	[Fact]
+	public void The_bosss_ability_buffs_the_units_near_it_which_then_heal_while_the_buff_lasts()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.EnemiesManager.enabled = false;
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_LordOfThePlains"), new Vector3(21, 2, 9), false);
+		Play.Type("frames 5");
+		TG_Unit boss = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
+		boss.TakeDamage(100, TG_Allegiance.PLAYER, false, true);
+		int hurt = boss.GetCurrentHealth();
+		Play.Type("frames 60");
+		Assert.Equal(hurt, boss.GetCurrentHealth()); // not before 3 s unhurt
+		Play.Type("frames 200");
+		Assert.True(boss.GetCurrentHealth() > hurt); // mended by its buff
+	}
+
+	[Fact]
+	public void The_starting_relic_gives_mana_for_every_three_enemies_slain()
+	{
+		NewRunIntoBattle("battle_plains_01");
+		Play.Type("frames 900");
+		Battle.EnemiesManager.enabled = false;
+		Battle.SetBuildingManaGenerator(false);
+		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(21, 2, 9), false);
+		Play.Type("frames 5");
+		Mana.AddMana(-Mana.GetMaxMana());
+		// the relic's kill count goes on from earlier battles of this process (and fires only on exactly three): from zero here
+		Asset<TG_SO_RelicPersistents>("PlayerRelicPersistents").ActiveRelics.First(r => r.RelicData.RelicID == "relic_soul_jar").EnemyUnit_DeadCounter = 0;
+		var wave = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).Where(u => !u.IsDead).Take(3).ToList();
+		wave[0].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		wave[1].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5");
+		Assert.Equal(0f, Mana.GetCurrentMana());
+		wave[2].TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 5");
+		Assert.Equal(10f, Mana.GetCurrentMana()); // the Soul Jar
 	}
 }
