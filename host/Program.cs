@@ -131,11 +131,11 @@ public static class Program
 		Send(go, ExecuteEvents.pointerDownHandler);
 		StandInPlayer.RunFrames(1);
 		StandInPlayer.SetMousePosition(point);
+		EventSystem.current.pointerOverGameObject = null; // at the drop point the pointer is over no other UI
 		PointerEventData data = new PointerEventData(EventSystem.current) { position = point };
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
 		StandInPlayer.RunFrames(1);
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-		EventSystem.current.pointerOverGameObject = null; // at the drop point the pointer is over no other UI
 	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

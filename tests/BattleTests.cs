@@ -11,29 +11,14 @@ public class BattleTests
 	public BattleTests() => Play.NewPlayer();
 
 	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
-	// (Tests share one process and its save: after the first new run, later tests go on with that run, from the world map
-	// where the last one left it or else reloaded with the portal healed as a new run's.)
-	static bool s_RunStarted;
 	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
 		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
 		foreach (Rensarex.FFT.LevelEditor.TG_MapPreviewer previewer in Object.FindObjectsOfType<Rensarex.FFT.LevelEditor.TG_MapPreviewer>())
 			Object.DestroyImmediate(previewer.transform.root.gameObject);
-		if (!s_RunStarted)
-		{
-			Play.From(TG_SceneNames.SPLASHSCENE);
-			Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
-				"type seedInputField 42", "click StartGameButton", "frames 300");
-			s_RunStarted = true;
-		}
-		if (MyTools_GenericSingleton<TG_WorldMap>.Instance == null)
-		{
-			TG_GameData run = MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData;
-			run.Health = run.MaxHealth;
-			run.isSurrendered = false;
-			Play.From(TG_SceneNames.WORLDMAP);
-			Play.Type("frames 120");
-		}
+		Play.From(TG_SceneNames.SPLASHSCENE);
+		Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
+			"type seedInputField 42", "click StartGameButton", "frames 300");
 		TG_WorldMap worldMap = MyTools_GenericSingleton<TG_WorldMap>.Instance;
 		if (worldMap.currentNode == null || worldMap.currentNode.nodeData.randomSeeds == null || worldMap.currentNode.nodeData.randomSeeds.Count == 0)
 		{
