@@ -10,7 +10,7 @@ public class BattleTests
 {
 	public BattleTests() => Play.NewPlayer();
 
-	// A new run typed from the start; the world map then starts the battle of a battle node, as its node does.
+	// A new run typed from the start; the world map then starts the named battle from its current node, as a battle node does.
 	static void NewRunIntoBattle(string battleID, string passage = "")
 	{
 		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
@@ -20,13 +20,6 @@ public class BattleTests
 		Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60", "click ContinueButton",
 			"type seedInputField 42", "click StartGameButton", "frames 300");
 		TG_WorldMap worldMap = MyTools_GenericSingleton<TG_WorldMap>.Instance;
-		if (worldMap.currentNode == null || worldMap.currentNode.nodeData.randomSeeds == null || worldMap.currentNode.nodeData.randomSeeds.Count == 0)
-		{
-			// the world map's node generation is another helper's work: a battle node of its own until it lands
-			worldMap.currentNode = new GameObject("BattleNode").AddComponent<TG_Node>();
-			worldMap.currentNode.nodeData.NodeType = TG_NodeData.NODETYPE.BATTLE;
-			worldMap.currentNode.nodeData.randomSeeds = new System.Collections.Generic.List<int> { 42 };
-		}
 		worldMap.worldMapUI.eventUI.currentPassageName = passage; // the event passage the battle comes from
 		worldMap.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, battleID, "", "");
 		Play.Type("frames 120");
