@@ -35,7 +35,6 @@ public class TG_GameOverScreen : MonoBehaviour
     void Start()
     {
         mainMenuButton.onClick.AddListener(ReturnToMainMenu);
-        m_CommanderLevelUp.CalculateCommanderExp();
 
         UpdateAnalyticsData();
     }
