@@ -226,34 +226,25 @@ public static class Program
 
 	static Vector3 Vector(JToken v) => v == null ? Vector3.zero : new Vector3((float)v["x"], (float)v["y"], (float)v["z"]);
 
-	// What data/scenes.json's section gives a field: by the field that holds its object ("Owner.field/Class.field"), by the
-	// name of that object ("object.field"), else by "Class.field" for every object of that class.
-	static JToken Given(string section, string ownerKey, string objectField, string key) =>
-		Scenes[section]?[ownerKey + "/" + key] ?? Scenes[section]?[objectField] ?? Scenes[section]?[key];
+	// The keys of the fields (and prefabs) whose objects are being filled, innermost first: a rule written
+	// "<Owner.field>/<Class.field>" holds inside the object that field holds (a squad card's icon, a squad prefab's unit prefab).
+	static readonly Stack<string> Scopes = new Stack<string>();
 
-	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Contains(key);
+	static string Scoped(string section, string key) => Scopes.Select(scope => scope + "/" + key).FirstOrDefault(k => Scenes[section]?[k] != null);
+
+	// What data/scenes.json's section gives a field: inside an enclosing field ("Owner.field/Class.field"), by the name of the
+	// object that holds it ("object.field"), else by "Class.field" for every object of that class.
+	static JToken Given(string section, string objectField, string key) => Scenes[section]?[Scoped(section, key) ?? objectField] ?? Scenes[section]?[key];
+
+	static bool Listed(string section, string key) => Scenes[section] is JArray list && list.Values<string>().Any(k => k == key || Scopes.Any(scope => k == scope + "/" + key));
 
 	static readonly HashSet<GameObject> Hidden = new HashSet<GameObject>();
-	static readonly Stack<string> PrefabScope = new Stack<string>();
-	static readonly string[] Sections = { "wiring", "lists", "prefabs", "empty", "components", "values", "self", "inactive", "animations", "types", "own" };
-
-	// A field's key in data/scenes.json: "<prefab key>/<Class.field>" when a rule is written for it inside the prefab it is in
-	// (a squad prefab's unit prefab), else "<Class.field>".
-	static string RuleKey(string key)
-	{
-		foreach (string scope in PrefabScope)
-		{
-			string scoped = scope + "/" + key;
-			if (Sections.Any(s => Scenes[s] is JObject o ? o[scoped] != null : Scenes[s] is JArray a && a.Values<string>().Contains(scoped))) return scoped;
-		}
-		return key;
-	}
 
 	static Type TypeNamed(string name) => Game.GetType(name) ?? Type.GetType(name) ?? typeof(GameObject).Assembly.GetType(name) ?? typeof(Button).Assembly.GetType(name) ?? throw new TypeLoadException(name);
 
 	static bool IsMissing(object value) => value == null || (value is UnityEngine.Object o && o == null);
 
-	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, string ownerKey = null)
+	static void Fill(Component component, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab)
 	{
 		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
@@ -261,17 +252,17 @@ public static class Program
 		foreach (FieldInfo field in fields)
 		{
 			Type ft = field.FieldType;
-			string key = RuleKey(cls + "." + field.Name);
+			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
 			string objectField = owner.name + "." + field.Name;
 			if (Listed("empty", key)) continue;
 			// a value the scene sets on the field (numbers, names, lists, asset names), written as in asset files
-			if (Given("values", ownerKey, objectField, key) is JToken given)
+			if (Given("values", objectField, key) is JToken given)
 			{
 				field.SetValue(component, ft == typeof(LayerMask) ? (LayerMask)(int)given : given.ToObject(ft, AssetSerializer));
 				continue;
 			}
-			string wired = (string)Given("wiring", ownerKey, objectField, key);
+			string wired = (string)Given("wiring", objectField, key);
 			if (typeof(ScriptableObject).IsAssignableFrom(ft))
 			{
 				if (IsMissing(value)) field.SetValue(component, SceneAsset(ft, wired, field.Name));
@@ -291,8 +282,8 @@ public static class Program
 				// as is a part data/scenes.json "own" names (a field, or a game type such as a card's components)
 				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key) || Listed("own", ft.Name);
 				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it
-				Type concrete = Given("types", ownerKey, objectField, key) is JToken named ? TypeNamed((string)named) : ft;
-				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own, ownerKey));
+				Type concrete = Given("types", objectField, key) is JToken named ? TypeNamed((string)named) : ft;
+				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Listed("inactive", key) && field.GetValue(component) is object held)
 				{
@@ -301,11 +292,11 @@ public static class Program
 					Hidden.Add(panel);
 				}
 			}
-			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Scenes["lists"]?[key] != null)
+			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Given("lists", objectField, key) is JToken counted)
 			{
 				IList list = (IList)(value ?? Activator.CreateInstance(ft));
 				Type item = ft.GetGenericArguments()[0];
-				int count = (int)Scenes["lists"][key];
+				int count = (int)counted;
 				for (int i = list.Count; i < count; i++)
 					list.Add(Reference(item, key, field.Name + " " + i, owner, new Dictionary<Type, Component>(shared), inPrefab, own: true));
 				field.SetValue(component, list);
@@ -329,38 +320,40 @@ public static class Program
 
 	// A GameObject or component a scene object refers to: the game's own managers are shared within a scene (and with
 	// the persistent ones), UI controls and plain objects are children named after the field, prefabs are kept apart.
-	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false, string ownerKey = null)
+	static object Reference(Type type, string key, string fieldName, GameObject owner, Dictionary<Type, Component> shared, bool inPrefab, bool own = false)
 	{
 		if (type.IsAbstract || type.IsInterface) return null;
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
-		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Scenes["prefabs"]?[key] != null) return Prefab(type, key, name);
-		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, ownerKey);
+		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Given("prefabs", "", key) != null) return Prefab(type, Scoped("prefabs", key) ?? key, name);
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
 		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key, ownerKey).transform;
+		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key).transform;
 		if (type == typeof(RectTransform)) return Child(owner, name);
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		AddListed(child, key, ownerKey);
+		AddListed(child, key);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
-		if (Scenes["animations"]?[key] is JObject clip)
+		if (Given("animations", "", key) is JObject clip)
 			child.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip {
 				events = clip.Properties().Select(p => new AnimationEvent { functionName = p.Name, time = (float)p.Value }).ToArray() } } };
-		Fill(created, child, shared, inPrefab, key);
+		Scopes.Push(key);
+		Fill(created, child, shared, inPrefab);
+		Scopes.Pop();
 		return created;
 	}
 
 	// the other components data/scenes.json "components" lists for the object a field holds
-	static GameObject AddListed(GameObject go, string key, string ownerKey)
+	static GameObject AddListed(GameObject go, string key)
 	{
-		foreach (string extra in (Given("components", ownerKey, "", key) as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
+		foreach (string extra in (Given("components", "", key) as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
 			go.AddComponent(TypeNamed(extra));
 		return go;
 	}
@@ -408,13 +401,13 @@ public static class Program
 			&& !key.StartsWith(named.Name + ".") && !listed.Any(named.IsAssignableFrom))
 			types.Add(named); // m_CommanderButtonPrefab holds a TG_CommanderButton (TG_CardDraftingVfx's own vfx prefab does not; a listed subclass stands for it)
 		types.AddRange(listed);
-		PrefabScope.Push(key);
+		Scopes.Push(key);
 		foreach (Type t in types)
 		{
 			Component c = t == typeof(Transform) ? prefab.transform : prefab.AddComponent(t);
-			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true, key); }
+			if (t.Assembly == Game) { inner[t] = c; Fill(c, prefab, inner, true); }
 		}
-		PrefabScope.Pop();
+		Scopes.Pop();
 		return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
 	}
 
