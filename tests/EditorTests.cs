@@ -17,90 +17,75 @@ public class EditorTests
 
 	static JSONNode Json(string module, string file) => JSON.Parse(File.ReadAllText(Path.Combine(ModFolder(module), "json", file)));
 
-	static void CleanUp(string module)
-	{
-		if (Directory.Exists(ModFolder(module))) Directory.Delete(ModFolder(module), true);
-		string workshop = Path.Combine(Application.RootFolder, "Workshop");
-		if (Directory.Exists(workshop)) Directory.Delete(workshop, true);
-	}
-
 	// event editor: a new module from the template, a new RANDOM event with texts and a weighted choice, read back on the next start
 	[Fact]
 	public void Event_editor_saves_a_new_event_into_the_mod_and_reads_it_back()
 	{
-		try
-		{
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click eventEditorButton", "frames 100",
-				"click addNewButton", "type moduleTitleInputField EventMod", "click createModuleButton", "frames 30",
-				"click " + ListButton + "#2",
-				"click addNewButton", "type titleInputField shrine",
-				"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on",
-				"toggle biomeToggleHolder/biomeTogglePrefab(Clone)/toggle#4 on",
-				"click createButton", "click editButton",
-				"type eventEditorUI/titleEditorUI/editorInputField The Shrine",
-				"type eventEditorUI/dialogEditorUI/editorInputField You find an old shrine.",
-				"click addChoiceButton", "click eventChoiceButtonHolder/eventChoiceButtonPrefab(Clone)/button",
-				"type choiceTextContentEditor/textContentEditor/editorInputField Pray",
-				"type targetEventsPrefab(Clone)/searchBar/searchInput shrine",
-				"type targetEventsPrefab(Clone)/eventChanceInput 3",
-				"click saveChoiceButton");
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click eventEditorButton", "frames 100",
+			"click addNewButton", "type moduleTitleInputField EventMod", "click createModuleButton", "frames 30",
+			"click " + ListButton + "#2",
+			"click addNewButton", "type titleInputField shrine",
+			"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on",
+			"toggle biomeToggleHolder/biomeTogglePrefab(Clone)/toggle#4 on",
+			"click createButton", "click editButton",
+			"type eventEditorUI/titleEditorUI/editorInputField The Shrine",
+			"type eventEditorUI/dialogEditorUI/editorInputField You find an old shrine.",
+			"click addChoiceButton", "click eventChoiceButtonHolder/eventChoiceButtonPrefab(Clone)/button",
+			"type choiceTextContentEditor/textContentEditor/editorInputField Pray",
+			"type targetEventsPrefab(Clone)/searchBar/searchInput shrine",
+			"type targetEventsPrefab(Clone)/eventChanceInput 3",
+			"click saveChoiceButton");
 
-			JSONNode ev = Json("EventMod", "event_content.json")["data"]["shrine"];
-			Assert.Equal("plains", (string)ev["biome"][0]);
-			Assert.Equal("shrine", (string)ev["choice"][0]["target_events"][0]["target_event_id"]);
-			Assert.Equal(3, ev["choice"][0]["target_events"][0]["chance"].AsInt);
-			Assert.Equal("shrine", (string)Json("EventMod", "event_title.json")["data"]["RANDOM_EVENT_STARTERS"][0]);
-			Assert.Contains("The Shrine", File.ReadAllText(Path.Combine(ModFolder("EventMod"), "json", "text_content.json")));
+		JSONNode ev = Json("EventMod", "event_content.json")["data"]["shrine"];
+		Assert.Equal("plains", (string)ev["biome"][0]);
+		Assert.Equal("shrine", (string)ev["choice"][0]["target_events"][0]["target_event_id"]);
+		Assert.Equal(3, ev["choice"][0]["target_events"][0]["chance"].AsInt);
+		Assert.Equal("shrine", (string)Json("EventMod", "event_title.json")["data"]["RANDOM_EVENT_STARTERS"][0]);
+		Assert.Contains("The Shrine", File.ReadAllText(Path.Combine(ModFolder("EventMod"), "json", "text_content.json")));
 
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
-				"click " + ListButton + "#2", "click " + ListButton, "click editButton");
-			Assert.Equal("The Shrine", Play.Get<Text>("eventPreviewUI/titleText").text);
-			Assert.Equal("Pray", Play.Get<Text>("eventPreviewUI/buttonGroupContainer/choiceButtonPrefab(Clone)/buttonText").text);
-		}
-		finally { CleanUp("EventMod"); }
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
+			"click " + ListButton + "#2", "click " + ListButton, "click editButton");
+		Assert.Equal("The Shrine", Play.Get<Text>("eventPreviewUI/titleText").text);
+		Assert.Equal("Pray", Play.Get<Text>("eventPreviewUI/buttonGroupContainer/choiceButtonPrefab(Clone)/buttonText").text);
 	}
 
 	// scenario editor: a scenario with its sector and enemy relics, uploaded, then offered by a new run's module picker
 	[Fact]
 	public void Scenario_editor_saves_a_scenario_a_new_run_can_pick()
 	{
-		try
-		{
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click scenarioEditorButton", "frames 100",
-				"click addNewButton", "type moduleTitleInputField ScenarioMod", "click createModuleButton", "frames 30",
-				"click addNewButton", "type titleInputField long_march", "click createButton", "click editButton",
-				"type scenarioEditorUI/titleEditorUI/editorInputField The Long March",
-				"toggle gamemodeToggle_endless on", "toggle gamemodeToggle_campaign off",
-				"click sectorDataButtonPrefab(Clone)/editButton",
-				"type bossSearchBar/searchInput Lord of the Plains",
-				"type bossEventSearchBar/searchInput event_boss_plains_1",
-				"type sectorEndEventSearchBar/searchInput event_sector_end_1",
-				"type eliteEventSearchBarPrefab(Clone)/searchBar/searchInput event_elite_plains_1",
-				"click sectorDataEditorUI/saveButton",
-				"click addRelicPerSector_Button", "click relicPerSectorPrefab(Clone)/addRelicButton",
-				"type relicPerSectorPrefab(Clone)/sectorNumInputField 1",
-				"type relicDataUIPrefab(Clone)/relicSearchBar/searchInput Iron Banner",
-				"type relicDataUIPrefab(Clone)/relicAmountInputField 2",
-				"click scenarioEditorUI/saveButton");
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click scenarioEditorButton", "frames 100",
+			"click addNewButton", "type moduleTitleInputField ScenarioMod", "click createModuleButton", "frames 30",
+			"click addNewButton", "type titleInputField long_march", "click createButton", "click editButton",
+			"type scenarioEditorUI/titleEditorUI/editorInputField The Long March",
+			"toggle gamemodeToggle_endless on", "toggle gamemodeToggle_campaign off",
+			"click sectorDataButtonPrefab(Clone)/editButton",
+			"type bossSearchBar/searchInput Lord of the Plains",
+			"type bossEventSearchBar/searchInput event_boss_plains_1",
+			"type sectorEndEventSearchBar/searchInput event_sector_end_1",
+			"type eliteEventSearchBarPrefab(Clone)/searchBar/searchInput event_elite_plains_1",
+			"click sectorDataEditorUI/saveButton",
+			"click addRelicPerSector_Button", "click relicPerSectorPrefab(Clone)/addRelicButton",
+			"type relicPerSectorPrefab(Clone)/sectorNumInputField 1",
+			"type relicDataUIPrefab(Clone)/relicSearchBar/searchInput Iron Banner",
+			"type relicDataUIPrefab(Clone)/relicAmountInputField 2",
+			"click scenarioEditorUI/saveButton");
 
-			Assert.Equal("Scenario Saved", Play.Get<Text>("scenarioEditorUI/consoleText").text);
-			JSONNode scenario = Json("ScenarioMod", "scenario_base.json")["data"]["long_march"];
-			Assert.Equal("ENDLESS", (string)scenario["gamemode"]);
-			Assert.Equal("boss_plains", (string)scenario["sector_data"][0]["bossID"]);
-			Assert.Equal("event_elite_plains_1", (string)scenario["sector_data"][0]["elite_event"][0]);
-			Assert.Equal("relic_enemy_iron_banner", (string)scenario["enemy_relic"][0]["relic_data"][0]["relicID"]);
+		Assert.Equal("Scenario Saved", Play.Get<Text>("scenarioEditorUI/consoleText").text);
+		JSONNode scenario = Json("ScenarioMod", "scenario_base.json")["data"]["long_march"];
+		Assert.Equal("ENDLESS", (string)scenario["gamemode"]);
+		Assert.Equal("boss_plains", (string)scenario["sector_data"][0]["bossID"]);
+		Assert.Equal("event_elite_plains_1", (string)scenario["sector_data"][0]["elite_event"][0]);
+		Assert.Equal("relic_enemy_iron_banner", (string)scenario["enemy_relic"][0]["relic_data"][0]["relicID"]);
 
-			Play.Type("click scenarioEditorUI/backButton", "click editorControlsUI/backButton", "click " + ListButton, "click uploadModuleButton");
-			Play.From(TG_SceneNames.SPLASHSCENE);
-			Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60");
-			Assert.True(Play.Get<Toggle>("modPickerUI/ModModuleHolder/ScenarioMod").isOn);
-			Play.Type("click modPickerUI/ConfirmButton", "frames 120", "click ContinueButton", "click GameModeButton/button", "click NextScenarioButton");
-			Assert.Equal("The Long March", Play.Get<Text>("scenarioSelectionUI/ScenarioTitleText").text);
-		}
-		finally { CleanUp("ScenarioMod"); }
+		Play.Type("click scenarioEditorUI/backButton", "click editorControlsUI/backButton", "click " + ListButton, "click uploadModuleButton");
+		Play.From(TG_SceneNames.SPLASHSCENE);
+		Play.Type("frames 400", "click newGameButton", "click MainButton#1", "frames 60");
+		Assert.True(Play.Get<Toggle>("modPickerUI/ModModuleHolder/ScenarioMod").isOn);
+		Play.Type("click modPickerUI/ConfirmButton", "frames 120", "click ContinueButton", "click GameModeButton/button", "click NextScenarioButton");
+		Assert.Equal("The Long March", Play.Get<Text>("scenarioSelectionUI/ScenarioTitleText").text);
 	}
 
 	// editor main menu: opens an editor, comes back from it, quits after confirmation
@@ -124,61 +109,53 @@ public class EditorTests
 	[Fact]
 	public void Editors_refuse_empty_titles_and_unknown_events_or_relics()
 	{
-		try
-		{
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click scenarioEditorButton", "frames 100", "click addNewButton", "click createModuleButton");
-			Assert.Equal("Title can't be empty!", Play.Get<Text>("moduleTitleWarningText").text);
-			Play.Type("type moduleTitleInputField RuleMod", "click createModuleButton", "frames 30", "click editorControlsUI/backButton",
-				"click addNewButton", "type moduleTitleInputField RuleMod", "click createModuleButton");
-			Assert.Equal("That title already exist!", Play.Get<Text>("moduleTitleWarningText").text);
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click scenarioEditorButton", "frames 100", "click addNewButton", "click createModuleButton");
+		Assert.Equal("Title can't be empty!", Play.Get<Text>("moduleTitleWarningText").text);
+		Play.Type("type moduleTitleInputField RuleMod", "click createModuleButton", "frames 30", "click editorControlsUI/backButton",
+			"click addNewButton", "type moduleTitleInputField RuleMod", "click createModuleButton");
+		Assert.Equal("That title already exist!", Play.Get<Text>("moduleTitleWarningText").text);
 
-			Play.Type("click moduleEditorUI/confirmButton", "click " + ListButton, "click editModuleButton", "frames 30",
-				"click addNewButton", "type titleInputField rules", "click createButton", "click editButton",
-				"click sectorDataButtonPrefab(Clone)/editButton",
-				"type sectorEndEventSearchBar/searchInput no_such_event", "click sectorDataEditorUI/saveButton");
-			Assert.Contains("Sector end event \"no_such_event\" not found!", Play.Get<Text>("sectorDataEditorUI/consoleText").text);
+		Play.Type("click moduleEditorUI/confirmButton", "click " + ListButton, "click editModuleButton", "frames 30",
+			"click addNewButton", "type titleInputField rules", "click createButton", "click editButton",
+			"click sectorDataButtonPrefab(Clone)/editButton",
+			"type sectorEndEventSearchBar/searchInput no_such_event", "click sectorDataEditorUI/saveButton");
+		Assert.Contains("Sector end event \"no_such_event\" not found!", Play.Get<Text>("sectorDataEditorUI/consoleText").text);
 
-			Play.Type("click addRelicPerSector_Button", "click relicPerSectorPrefab(Clone)/addRelicButton",
-				"type relicPerSectorPrefab(Clone)/sectorNumInputField 1",
-				"type relicDataUIPrefab(Clone)/relicSearchBar/searchInput Bone Charm", "click scenarioEditorUI/saveButton");
-			Assert.Equal("Relic event for \"Bone Charm\" not found!\n", Play.Get<Text>("scenarioEditorUI/consoleText").text);
-			Assert.Equal(0, Json("RuleMod", "scenario_base.json")["data"]["rules"]["enemy_relic"][0]["relic_data"].Count);
-		}
-		finally { CleanUp("RuleMod"); }
+		Play.Type("click addRelicPerSector_Button", "click relicPerSectorPrefab(Clone)/addRelicButton",
+			"type relicPerSectorPrefab(Clone)/sectorNumInputField 1",
+			"type relicDataUIPrefab(Clone)/relicSearchBar/searchInput Bone Charm", "click scenarioEditorUI/saveButton");
+		Assert.Equal("Relic event for \"Bone Charm\" not found!\n", Play.Get<Text>("scenarioEditorUI/consoleText").text);
+		Assert.Equal(0, Json("RuleMod", "scenario_base.json")["data"]["rules"]["enemy_relic"][0]["relic_data"].Count);
 	}
 
 	// a PNG put in the mod's image folders is imported when the module loads (TG_ImageImporter) and can be chosen for an event
 	[Fact]
 	public void Mod_images_are_imported_and_chosen_as_portrait_and_background()
 	{
-		try
-		{
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click eventEditorButton", "frames 100",
-				"click addNewButton", "type moduleTitleInputField ImageMod", "click createModuleButton", "frames 30",
-				"click " + ListButton + "#2", "click addNewButton", "type titleInputField hermit",
-				"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on", "click createButton");
-			Texture2D image = new Texture2D(4, 4);
-			File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_charaPortraitPath, "hermit.png"), image.EncodeToPNG());
-			File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_eventBGPath, "cave.png"), image.EncodeToPNG());
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click eventEditorButton", "frames 100",
+			"click addNewButton", "type moduleTitleInputField ImageMod", "click createModuleButton", "frames 30",
+			"click " + ListButton + "#2", "click addNewButton", "type titleInputField hermit",
+			"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on", "click createButton");
+		Texture2D image = new Texture2D(4, 4);
+		File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_charaPortraitPath, "hermit.png"), image.EncodeToPNG());
+		File.WriteAllBytes(Path.Combine(ModFolder("ImageMod"), TG_FileDirectoryManager.image_eventBGPath, "cave.png"), image.EncodeToPNG());
 
-			Play.From(TG_SceneNames.EDITOR_MAINMENU);
-			Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
-				"click " + ListButton + "#2", "click " + ListButton, "click editButton");
-			TG_SO_ImageDatabase images = UnityEngine.Object.FindObjectOfType<TG_EventEditor_UIGroup_EventImgContent>().imageDatabase;
-			int portraits = images.GetAllPortraitSpriteGroupList().FindIndex(g => g.ID == "hermit") + 1;
-			int backgrounds = images.GetAllEventSpriteGroupList().FindIndex(g => g.ID == "cave") + 1;
-			Play.Type("click portraitEditorUI/imagePickerButtonsHolder/imagePickerStaticButtonPrefab(Clone)/button#" + portraits,
-				"click eventImageEditorUI/imagePickerButtonsHolder/imagePickerButtonPrefab(Clone)/button#" + backgrounds,
-				"click eventEditorUI/saveButton");
+		Play.From(TG_SceneNames.EDITOR_MAINMENU);
+		Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
+			"click " + ListButton + "#2", "click " + ListButton, "click editButton");
+		TG_SO_ImageDatabase images = UnityEngine.Object.FindObjectOfType<TG_EventEditor_UIGroup_EventImgContent>().imageDatabase;
+		int portraits = images.GetAllPortraitSpriteGroupList().FindIndex(g => g.ID == "hermit") + 1;
+		int backgrounds = images.GetAllEventSpriteGroupList().FindIndex(g => g.ID == "cave") + 1;
+		Play.Type("click portraitEditorUI/imagePickerButtonsHolder/imagePickerStaticButtonPrefab(Clone)/button#" + portraits,
+			"click eventImageEditorUI/imagePickerButtonsHolder/imagePickerButtonPrefab(Clone)/button#" + backgrounds,
+			"click eventEditorUI/saveButton");
 
-			JSONNode ev = Json("ImageMod", "event_content.json")["data"]["hermit"];
-			Assert.Equal("hermit", (string)ev["portrait"]["image_id"]);
-			Assert.Equal("static", (string)ev["portrait"]["type"]);
-			Assert.Equal("cave", (string)ev["eventImg"]);
-		}
-		finally { CleanUp("ImageMod"); }
+		JSONNode ev = Json("ImageMod", "event_content.json")["data"]["hermit"];
+		Assert.Equal("hermit", (string)ev["portrait"]["image_id"]);
+		Assert.Equal("static", (string)ev["portrait"]["type"]);
+		Assert.Equal("cave", (string)ev["eventImg"]);
 	}
 
 	// mod JSON is written pretty-printed and read back the same; the base module's JSON stays as it is

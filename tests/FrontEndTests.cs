@@ -205,9 +205,8 @@ public class FrontEndTests
 		try { NewRun(); } finally { SteamManager.SetClientUpForTest(true); }
 		Assert.DoesNotContain("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
 
-		string mod = SubscribeMod("undead_tales");
+		SubscribeMod("undead_tales");
 		NewRun(modPicker: true);
-		Directory.Delete(mod, true);
 		Assert.Contains("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);
 		Assert.Contains("LOAD_MOD", Steamworks.SteamUserStats.UnlockedAchievements);
 	}
