@@ -38,11 +38,15 @@ public static class Program
 		return 0;
 	}
 
-	// The player's start: the player folder's files, the init scene once, then the first scene (tests start here too).
+	// The init scene's managers: the build's own (data/scenes.json "inits" names a first scene's, else the one of "scenes").
+	static JArray InitRoots;
+	static readonly List<GameObject> InitObjects = new List<GameObject>();
+
+	// The player's start: the player folder's files, the init scene of the first scene's build once, then the first scene
+	// (tests start here too; a start of another build, the level editor's, takes its own init in place of the one there).
 	public static void Start(string firstScene)
 	{
-		bool first = DataDir == null;
-		if (first)
+		if (DataDir == null)
 		{
 			DataDir = FindDataDir();
 			Scenes = JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "scenes.json")));
@@ -50,7 +54,16 @@ public static class Program
 			AssetBundle.Loader = LoadBundle;
 		}
 		CopyMissing(Path.Combine(DataDir, "player"), Application.RootFolder);
-		if (first) BuildScene(TG_SceneNames.INITSCENE);
+		JArray init = Scenes["inits"]?[firstScene] as JArray ?? (JArray)Scenes["scenes"][TG_SceneNames.INITSCENE];
+		if (!JToken.DeepEquals(init, InitRoots))
+		{
+			// another build: its own init scene, its assets as their files give them
+			foreach (GameObject go in InitObjects) UnityEngine.Object.DestroyImmediate(go);
+			InitObjects.Clear();
+			foreach (KeyValuePair<string, ScriptableObject> asset in Assets) Reload(asset.Key, asset.Value);
+			InitRoots = init;
+			BuildScene(TG_SceneNames.INITSCENE);
+		}
 		StandInPlayer.LoadFirstScene(firstScene);
 		StandInPlayer.RunFrames(FramesPerCommand);
 	}
@@ -182,7 +195,7 @@ public static class Program
 	// (Awake/OnEnable run with every reference in place, as when Unity loads a scene).
 	static void BuildScene(string sceneName)
 	{
-		JArray roots = Scenes["scenes"]?[sceneName] as JArray;
+		JArray roots = sceneName == TG_SceneNames.INITSCENE ? InitRoots : Scenes["scenes"]?[sceneName] as JArray;
 		if (roots == null) { Console.WriteLine("[host] no scene named " + sceneName); return; }
 		List<Component> built = new List<Component>();
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
@@ -196,6 +209,7 @@ public static class Program
 			// a scene's own singletons are set to go with their scene; only the init scene's persist
 			if (sceneName != TG_SceneNames.INITSCENE) type.GetField("singletonDestroyOnLoad")?.SetValue(shared[type], true);
 			built.Add(shared[type]);
+			if (sceneName == TG_SceneNames.INITSCENE) InitObjects.Add(go);
 		}
 		if (sceneName != TG_SceneNames.INITSCENE)
 		{
@@ -448,17 +462,33 @@ public static class Program
 	public static ScriptableObject LoadAsset(string name, Type expected)
 	{
 		if (Assets.TryGetValue(name, out ScriptableObject cached)) return cached;
-		string file = AssetFile(name);
-		JObject json = name.StartsWith("#") || !File.Exists(file) ? null : JObject.Parse(File.ReadAllText(file));
+		JObject json = AssetJson(name);
 		Type type = json?["type"] != null ? (Game.GetType((string)json["type"]) ?? typeof(GameObject).Assembly.GetType((string)json["type"]) ?? throw new TypeLoadException((string)json["type"])) : expected;
 		ScriptableObject asset = ScriptableObject.CreateInstance(type);
 		asset.name = name.TrimStart('#');
 		Assets[name] = asset;
 		if (json == null && !name.StartsWith("#")) Console.WriteLine("[host] asset " + name + " not found: a blank " + type.Name);
+		Populate(asset, json);
+		return asset;
+	}
+
+	static JObject AssetJson(string name) => name.StartsWith("#") || !File.Exists(AssetFile(name)) ? null : JObject.Parse(File.ReadAllText(AssetFile(name)));
+
+	static void Populate(ScriptableObject asset, JObject json)
+	{
 		if (json?["fields"] is JObject fields)
 			using (JsonReader reader = fields.CreateReader()) AssetSerializer.Populate(reader, asset);
 		SerializedDefaults(asset, 0);
-		return asset;
+	}
+
+	// The same asset object (scenes and prefabs keep it) with each field back to its default, then to its file's value.
+	static void Reload(string name, ScriptableObject asset)
+	{
+		ScriptableObject fresh = ScriptableObject.CreateInstance(asset.GetType());
+		for (Type t = asset.GetType(); t != typeof(ScriptableObject); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsInitOnly) f.SetValue(asset, f.GetValue(fresh));
+		Populate(asset, AssetJson(name));
 	}
 
 	// Unity's serializer never leaves a serialized string, list, array or [Serializable] class null.
