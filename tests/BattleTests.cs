@@ -190,6 +190,8 @@ public class BattleTests
 		village.TakeDamage(1000, TG_Allegiance.PLAYER, false, true);
 		Assert.Equal(TG_Allegiance.PLAYER, village.CurrentAllegiance);
 		Assert.True(capture.IsObjectiveCompleted(battle));
+		Steamworks.SteamUserStats.GetStat("HAUNT_VILLAGES", out int haunted);
+		Assert.Equal(1, haunted); // counted in Steam, in this player's folder
 
 		// kill the boss: only a boss unit's death counts
 		var killBoss = Asset<TG_SO_BO_KillBossUnit>("Objective_KillBoss");

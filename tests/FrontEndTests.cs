@@ -199,8 +199,6 @@ public class FrontEndTests
 	[Fact]
 	public void Starting_runs_unlocks_achievements_in_Steam()
 	{
-		Steamworks.SteamUserStats.ClearAchievement("START_GAME");
-		Steamworks.SteamUserStats.ClearAchievement("LOAD_MOD");
 		SteamManager.SetClientUpForTest(false);             // Steam not running: nothing is set
 		try { NewRun(); } finally { SteamManager.SetClientUpForTest(true); }
 		Assert.DoesNotContain("START_GAME", Steamworks.SteamUserStats.UnlockedAchievements);

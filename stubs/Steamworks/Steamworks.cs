@@ -1,6 +1,8 @@
-// Stand-in for Steamworks.NET (Steam client API): stats and achievements kept in memory; no DLC is ever installed unless a test's own call says so.
+// Stand-in for Steamworks.NET (Steam client API): stats and achievements kept in a file under the player root folder and logged; no DLC is ever installed unless a test's own call says so.
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
 
 [assembly: InternalsVisibleTo("Tests")]
 
@@ -33,43 +35,59 @@ namespace Steamworks
 
     public static class SteamUserStats
     {
-        private static readonly Dictionary<string, int> s_IntStats = new Dictionary<string, int>();
-        private static readonly HashSet<string> s_Achievements = new HashSet<string>();
+        // Kept in one file in the player folder, read at each call (the folder may change between starts).
+        private class Saved
+        {
+            public Dictionary<string, int> Stats = new Dictionary<string, int>();
+            public HashSet<string> Achievements = new HashSet<string>();
+        }
+        private static string FilePath => Path.Combine(UnityEngine.Application.RootFolder, "SteamUserStats.json");
+        private static Saved Read() => File.Exists(FilePath) ? JsonConvert.DeserializeObject<Saved>(File.ReadAllText(FilePath)) : new Saved();
+        private static bool Write(Saved saved, string log)
+        {
+            Directory.CreateDirectory(UnityEngine.Application.RootFolder);
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(saved, Formatting.Indented));
+            if (log != null) UnityEngine.Debug.Log("[Steam] " + log);
+            return true;
+        }
 
         public static int StoreCount { get; private set; }
-        public static IReadOnlyCollection<string> UnlockedAchievements => s_Achievements;
+        public static IReadOnlyCollection<string> UnlockedAchievements => Read().Achievements;
 
         public static bool GetStat(string pchName, out int pData)
         {
-            s_IntStats.TryGetValue(pchName, out pData);
+            Read().Stats.TryGetValue(pchName, out pData);
             return SteamManager.Initialized;
         }
 
         public static bool SetStat(string pchName, int nData)
         {
             if (!SteamManager.Initialized) return false;
-            s_IntStats[pchName] = nData;
-            return true;
+            Saved saved = Read();
+            saved.Stats[pchName] = nData;
+            return Write(saved, "stat " + pchName + " = " + nData + " stored");
         }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = s_Achievements.Contains(pchName);
+            pbAchieved = Read().Achievements.Contains(pchName);
             return SteamManager.Initialized;
         }
 
         public static bool SetAchievement(string pchName)
         {
             if (!SteamManager.Initialized) return false;
-            s_Achievements.Add(pchName);
-            return true;
+            Saved saved = Read();
+            saved.Achievements.Add(pchName);
+            return Write(saved, "achievement " + pchName + " set");
         }
 
         public static bool ClearAchievement(string pchName)
         {
             if (!SteamManager.Initialized) return false;
-            s_Achievements.Remove(pchName);
-            return true;
+            Saved saved = Read();
+            saved.Achievements.Remove(pchName);
+            return Write(saved, null);
         }
 
         public static bool StoreStats()
@@ -82,9 +100,10 @@ namespace Steamworks
         public static bool ResetAllStats(bool bAchievementsToo)
         {
             if (!SteamManager.Initialized) return false;
-            s_IntStats.Clear();
-            if (bAchievementsToo) s_Achievements.Clear();
-            return true;
+            Saved saved = Read();
+            saved.Stats.Clear();
+            if (bAchievementsToo) saved.Achievements.Clear();
+            return Write(saved, null);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Random (Unity engine core): a deterministic, seedable xorshift128 generator with a copyable State.
+// Stand-in for UnityEngine.Random (Unity engine core): a seedable xorshift128 generator with a copyable State, seeded from the clock at start.
 using System;
 
 namespace UnityEngine
@@ -11,7 +11,7 @@ namespace UnityEngine
 			[SerializeField] internal int s0, s1, s2, s3;
 		}
 
-		static State s_State = Seed(0);
+		static State s_State = Seed((int)DateTime.UtcNow.Ticks);
 		static State Seed(int seed)
 		{
 			var s = new State();
