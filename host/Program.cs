@@ -249,13 +249,19 @@ public static class Program
 		SerializedDefaults(component, 0);
 		string cls = component.GetType().Name;
 		List<FieldInfo> fields = SerializedFields(component.GetType()).ToList();
-		foreach (FieldInfo field in fields)
+		// data/scenes.json "inside": "Class.field": the field of this object whose object holds the field's (a panel), else a holder's name
+		string Inside(FieldInfo f) => (string)Given("inside", owner.name + "." + f.Name, cls + "." + f.Name);
+		int Depth(FieldInfo f) => fields.FirstOrDefault(g => g.Name == Inside(f)) is FieldInfo box ? 1 + Depth(box) : 0;
+		foreach (FieldInfo field in fields.OrderBy(Depth)) // a panel is filled before what sits inside it
 		{
 			Type ft = field.FieldType;
 			string key = cls + "." + field.Name;
 			object value = field.GetValue(component);
 			string objectField = owner.name + "." + field.Name;
 			if (Listed("empty", key)) continue;
+			string into = Inside(field);
+			object box = fields.FirstOrDefault(f => f.Name == into)?.GetValue(component);
+			GameObject parent = into == null ? owner : box as GameObject ?? (box as Component)?.gameObject ?? owner.transform.Find(into)?.gameObject ?? Child(owner, into).gameObject;
 			// a value the scene sets on the field (numbers, names, lists, asset names), written as in asset files
 			if (Given("values", objectField, key) is JToken given)
 			{
@@ -283,7 +289,7 @@ public static class Program
 				bool own = fields.Count(f => f.FieldType == ft) > 1 || Listed("own", key) || Listed("own", ft.Name);
 				// an abstract field (a MaskableGraphic) holds the type data/scenes.json "types" names for it
 				Type concrete = Given("types", objectField, key) is JToken named ? TypeNamed((string)named) : ft;
-				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, owner, shared, inPrefab, own));
+				if (IsMissing(value)) field.SetValue(component, Reference(concrete, key, field.Name, parent, shared, inPrefab, own));
 				// a panel the scene keeps hidden until the game shows it (data/scenes.json "inactive")
 				if (Listed("inactive", key) && field.GetValue(component) is object held)
 				{
@@ -298,7 +304,7 @@ public static class Program
 				Type item = ft.GetGenericArguments()[0];
 				int count = (int)counted;
 				for (int i = list.Count; i < count; i++)
-					list.Add(Reference(item, key, field.Name + " " + i, owner, new Dictionary<Type, Component>(shared), inPrefab, own: true));
+					list.Add(Reference(item, key, field.Name + " " + i, parent, new Dictionary<Type, Component>(shared), inPrefab, own: true));
 				field.SetValue(component, list);
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(ft) && !ft.IsAbstract && IsMissing(value))
@@ -306,6 +312,19 @@ public static class Program
 				// a wiring entry names what the field holds as an asset file does (a TextAsset by its path under data/)
 				field.SetValue(component, wired != null ? Referenced(ft, wired) : Blank(ft, field.Name));
 			}
+		}
+		// a field of the object one field holds gets the object another field holds
+		// (data/scenes.json "links": "Class.field.inner" or "object.field.inner": "otherField")
+		foreach (JProperty link in (Scenes["links"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+		{
+			string prefix = new[] { cls, owner.name }.FirstOrDefault(p => link.Name.StartsWith(p + "."));
+			if (prefix == null) continue;
+			string[] at = link.Name.Substring(prefix.Length + 1).Split('.');
+			object held = fields.FirstOrDefault(f => f.Name == at[0])?.GetValue(component);
+			FieldInfo inner = null;
+			Component target = (held as GameObject ?? (held as Component)?.gameObject)?.GetComponents<Component>()
+				.FirstOrDefault(c => (inner = c.GetType().GetField(at[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) != null);
+			inner?.SetValue(target, fields.First(f => f.Name == (string)link.Value).GetValue(component));
 		}
 		// toggles of this object that the scene puts in one ToggleGroup (data/scenes.json "groups": lists of "<Class.field>")
 		foreach (JArray group in (Scenes["groups"] as JArray)?.OfType<JArray>() ?? Enumerable.Empty<JArray>())
@@ -326,19 +345,19 @@ public static class Program
 		string name = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName;
 		// a field named as a prefab, or one data/scenes.json "prefabs" lists (a vfx the game instantiates), holds a prefab
 		if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Given("prefabs", "", key) != null) return Prefab(type, Scoped("prefabs", key) ?? key, name);
-		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key);
+		if (type == typeof(GameObject)) return AddListed(Child(owner, name).gameObject, key, shared, inPrefab);
 		if (type == typeof(Camera) && Camera.main != null && !own) return Camera.main; // a viewer's own camera is listed in "own"
 		if (type.Assembly == Game && !own)
 		{
 			if (shared.TryGetValue(type, out Component existing)) return existing;
 			if (!inPrefab && UnityEngine.Object.FindObjectOfType(type) is Component alive) return alive;
 		}
-		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key).transform;
+		if (type == typeof(Transform)) return AddListed(Child(owner, name).gameObject, key, shared, inPrefab).transform;
 		if (type == typeof(RectTransform)) return Child(owner, name);
 		GameObject child = Child(owner, name).gameObject;
 		if (typeof(Selectable).IsAssignableFrom(type)) child.AddComponent<Image>();
 		Component created = child.AddComponent(type);
-		AddListed(child, key);
+		AddListed(child, key, shared, inPrefab);
 		if (type.Assembly == Game && !own) shared[type] = created;
 		// an animation on the object: data/scenes.json "animations" -> key -> { function: time } (its clip's events)
 		if (Given("animations", "", key) is JObject clip)
@@ -350,27 +369,32 @@ public static class Program
 		return created;
 	}
 
-	// the other components data/scenes.json "components" lists for the object a field holds
-	static GameObject AddListed(GameObject go, string key)
+	// the other components data/scenes.json "components" lists for the object a field holds (the game's own with their fields filled)
+	static GameObject AddListed(GameObject go, string key, Dictionary<Type, Component> shared, bool inPrefab)
 	{
 		foreach (string extra in (Given("components", "", key) as JArray)?.Values<string>() ?? Enumerable.Empty<string>())
-			go.AddComponent(TypeNamed(extra));
+			if (go.AddComponent(TypeNamed(extra)) is Component added && added.GetType().Assembly == Game) Fill(added, go, shared, inPrefab);
 		return go;
 	}
 
-	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have, and sits where
-	// data/scenes.json "layout" places an object of that name (its local position, scale, layer).
+	// A child object named after a field; it has a RectTransform, as the objects of a scene's canvases have.
 	static RectTransform Child(GameObject owner, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
-		if (Scenes["layout"]?[name] is JObject at)
+		return Placed(child).AddComponent<RectTransform>();
+	}
+
+	// An object (or prefab) sits where data/scenes.json "layout" places an object of its name (its local position, scale, layer).
+	static GameObject Placed(GameObject go)
+	{
+		if (Scenes["layout"]?[go.name] is JObject at)
 		{
-			if (at["localPosition"] != null) child.transform.localPosition = Vector(at["localPosition"]);
-			if (at["localScale"] != null) child.transform.localScale = Vector(at["localScale"]);
-			if (at["layer"] != null) child.layer = (int)at["layer"];
+			if (at["localPosition"] != null) go.transform.localPosition = Vector(at["localPosition"]);
+			if (at["localScale"] != null) go.transform.localScale = Vector(at["localScale"]);
+			if (at["layer"] != null) go.layer = (int)at["layer"];
 		}
-		return child.AddComponent<RectTransform>();
+		return go;
 	}
 
 	static GameObject PrefabHolder;
@@ -388,7 +412,7 @@ public static class Program
 			PrefabHolder.SetActive(false);
 			UnityEngine.Object.DontDestroyOnLoad(PrefabHolder);
 		}
-		GameObject prefab = new GameObject(name);
+		GameObject prefab = Placed(new GameObject(name));
 		prefab.transform.SetParent(PrefabHolder.transform, false);
 		prefab.AddComponent<RectTransform>(); // (a Transform all the same for 3D prefabs)
 		Prefabs[key] = prefab;

@@ -43,6 +43,9 @@ public class BattleTests
 		Play.Type("frames 900");
 		Assert.Equal("BS_Battling", Battle.CurrentState.name);
 		Assert.Equal(4, MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.InHand.Count(c => c != null)); // the starter cards
+		Assert.Equal("2000/2000", Play.Get<Text>("PlayerBaseUI/HealthText").text); // each base's UI shows its own health
+		Assert.Equal("200/200", Play.Get<Text>("EnemyBaseUI/HealthText").text);
+		Assert.Equal(Mathf.FloorToInt(Mana.GetCurrentMana()) + "/100", Play.Get<Text>("ResourcesPanel/ManaText").text);
 	}
 
 	[Fact]
@@ -56,6 +59,9 @@ public class BattleTests
 		Assert.True(Program.Find("YouWinImage").activeInHierarchy);
 		Play.Type("click MapButton", "frames 300");
 		Assert.Equal(TG_SceneNames.WORLDMAP, SceneManager.GetActiveScene().name);
+		MyTools_GenericSingleton<TG_WorldMap>.Instance.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, "battle_plains_01", "", "");
+		Play.Type("frames 120");
+		Assert.Equal(persistents.m_ChoosenCommanderData.StartingMana, Mana.GetCurrentMana()); // the next battle starts at the starting mana
 	}
 
 	[Fact]
@@ -153,8 +159,10 @@ public class BattleTests
 		Play.Type("key W", "frames 30");
 		Assert.NotEqual(at, camera.position); // pan
 		Quaternion facing = camera.rotation;
+		Vector3 looking = Camera.main.transform.forward;
 		Play.Type("key Q", "frames 60");
 		Assert.NotEqual(facing, camera.rotation); // rotate
+		Assert.NotEqual(looking, Camera.main.transform.forward); // the main camera follows the rig
 		float zoom = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio();
 		Play.Type("key Equals", "frames 60");
 		Assert.NotEqual(zoom, MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio()); // zoom

@@ -43,6 +43,11 @@ public class EditorTests
 		Assert.Equal(3, ev["choice"][0]["target_events"][0]["chance"].AsInt);
 		Assert.Equal("shrine", (string)Json("EventMod", "event_title.json")["data"]["RANDOM_EVENT_STARTERS"][0]);
 		Assert.Contains("The Shrine", File.ReadAllText(Path.Combine(ModFolder("EventMod"), "json", "text_content.json")));
+		// a command's type narrows its targets: UPGRADE has no Souls
+		Play.Type("click editCommandsButton", "click addButton", "toggle commandTypeGroup/toggleHolder/togglePrefab(Clone)/toggle#2 on");
+		Assert.Equal("UPGRADE", Program.Find("commandTypeGroup/toggleHolder/togglePrefab(Clone)/toggle#2").GetComponentInParent<TG_EventEditor_EventTagEditor_Toggle>()._eventTag);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectOfType<TG_EventEditor_EventTagEditor_ToggleManager>().commandTargetGroup
+			.GetComponentsInChildren<TG_EventEditor_EventTagEditor_Toggle>(), t => t._eventTag == "Souls");
 
 		Play.From(TG_SceneNames.EDITOR_MAINMENU);
 		Play.Type("click eventEditorButton", "frames 100", "click " + ListButton, "click editModuleButton", "frames 30",
