@@ -76,6 +76,8 @@ public class BattleTests
 		Assert.Equal(1f, Time.timeScale);
 		Play.Type("click SettingButton");
 		Assert.True(Play.Get<Button>("SurrenderButton").gameObject.activeInHierarchy);
+		Play.Type("click SurrenderButton", "click NoButton");
+		Assert.Throws<System.ArgumentException>(() => Program.Find("YesButton")); // the closed confirmation takes no click
 		Play.Type("click SurrenderButton", "click YesButton", "frames 60");
 		Assert.Equal("BS_Defeat", Battle.CurrentState.name);
 		Assert.True(Program.Find("YouLoseImage").activeInHierarchy);

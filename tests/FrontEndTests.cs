@@ -65,7 +65,7 @@ public class FrontEndTests
 		try { NewRun(); } finally { Application.version = null; }
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click newGameButton");
-		Assert.Equal("0.9.0", Text("SaveSlotButtonPrefab(Clone)/VersionText"));
+		Assert.Equal("0.9.0", Text("SaveSlotButtonPrefab(Clone)/FilledSlotPanel/VersionText"));
 		Play.Type("click MainButton#1");
 		Assert.True(MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.CheckIfConfirmationIsActive());
 		Play.Type("click NoButton");                   // refused: stays on the save slots
@@ -82,7 +82,7 @@ public class FrontEndTests
 		Play.Type("click settingButton", "click GraphicQualitySC/PrevButton", "click GraphicQualitySC/PrevButton",
 			"click ScreenResolutionSC/PrevButton", "click FullscreenSC/NextButton", "slide MusicSC/Slider 0.5", "slide SfxSC/Slider 0.25",
 			"toggle SendAnonymousDataToggle off", "key Escape");
-		Assert.False(Program.Find("settingsUI").activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("settingsUI")); // closed
 		Play.From(TG_SceneNames.MAINMENU);
 		Play.Type("click settingButton");
 		Assert.Equal("HIGH", Text("GraphicQualitySC/ValueText"));   // Low, Prev wraps round to High
@@ -126,7 +126,8 @@ public class FrontEndTests
 		Assert.NotNull(TG_SaveDataManager.LoadGameData(1));       // refused: kept
 		Play.Type("click DeleteButton", "click YesButton");
 		Assert.Null(TG_SaveDataManager.LoadGameData(1));
-		Assert.False(Program.Find("DeleteButton").activeInHierarchy);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("DeleteButton"));
+		Assert.Throws<System.ArgumentException>(() => Program.Find("CommanderNameText")); // the deleted slot lists nothing of its run
 	}
 
 	[Fact]
@@ -155,12 +156,12 @@ public class FrontEndTests
 		Play.Type("frames 20");
 		Assert.True(panel.anchoredPosition.y > y);
 		Play.Type("key Escape", "click discordLink", "click storePageLink");
-		Assert.False(Program.Find("creditUI").activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("creditUI"));
 		Assert.Equal(new[] { "https://discord.com/", "https://store.steampowered.com/" }, Application.OpenedURLs.GetRange(Application.OpenedURLs.Count - 2, 2));
 		Play.Type("click earlyAccessButton");
 		Assert.Equal("This game is in Early Access.", Text("bannerTextInfoUI/descTextUI"));
 		Play.Type("click okButton");
-		Assert.False(Program.Find("bannerTextInfoUI").activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("bannerTextInfoUI"));
 	}
 
 	[Fact]
@@ -230,7 +231,7 @@ public class FrontEndTests
 		Play.Type("click infoPanel/backButton", "toggle RelicTabButton on");
 		Assert.Equal("Bone Charm", Text("relicGroup/Bone Charm/CardComponents/NameText"));
 		Play.Type("click playerInventoryUI/backButton");
-		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("playerInventoryUI"));
 	}
 
 	[Fact]
@@ -245,10 +246,10 @@ public class FrontEndTests
 		Play.Type("toggle RelicTabButton on");
 		Assert.Equal("Soul Jar", Text("relicGroup/Soul Jar/CardComponents/NameText"));
 		Play.Type("click playerInventoryUI/backButton", "toggle Togggle#2 on");      // the locked Warlock: no deck to view
-		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("playerInventoryUI"));
 		Assert.False(Play.Get<Button>("StarterDeckButton").interactable);
 		Play.Type("click StarterDeckButton");
-		Assert.False(Play.Get<TG_PlayerInventoryUI>("playerInventoryUI").gameObject.activeSelf);
+		Assert.Throws<System.ArgumentException>(() => Program.Find("playerInventoryUI"));
 	}
 
 	[Fact]

@@ -33,6 +33,7 @@ public class LevelEditorTests : System.IDisposable
 	public void A_map_is_sculpted_painted_furnished_routed_saved_loaded_and_test_played()
 	{
 		NewMap("6", "5");
+		Assert.Throws<System.ArgumentException>(() => Program.Find("MapWidthXInputField")); // the closed window's fields are gone
 		Assert.Equal(30, Grid.GridDataList.Count);
 		Play.Type(
 			"mouse 118 62", "key Mouse0",                                  // slope: the vertex at (120, 60) goes up half a cell

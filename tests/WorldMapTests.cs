@@ -275,6 +275,8 @@ public class WorldMapTests
 		Assert.Equal((souls + 1000).ToString(), Text("worldMapUI/soulsText"));
 		Assert.Equal(Run.Health + "/" + Run.MaxHealth, Text("worldMapUI/healthText"));
 		Assert.True(Run.Health >= health);
+		Play.Type("click CloseButton");
+		Assert.Throws<System.ArgumentException>(() => Program.Find("Add1000SoulsButton")); // the closed panel takes no click
 	}
 
 	// ---- the rules these rest on ----
