@@ -112,7 +112,7 @@ public class WorldMapTests
 		Node(1, 1);
 		Play.Type("click battleButton");
 		Assert.Equal("Skeletons", Text("EnemySquadGroup/Skeletons/CardComponents/NameText"));
-		Assert.Equal("Destroy the enemy base.", Text("ObjectiveListItemPrefab(Clone)/objectiveText"));
+		Assert.Equal("Haunt every enemy village.", Text("ObjectiveListItemPrefab(Clone)/objectiveText"));
 		Play.Type("click startBattleButton", "frames 60");
 		Assert.Equal(TG_SceneNames.BATTLESCENE, Scene);
 		Assert.Equal("army_plains_skeletons", Persistents.battlePersistents.enemyArmyData.ArmyID);
