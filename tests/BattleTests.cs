@@ -214,6 +214,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void The_boss_battle_is_won_by_killing_the_boss_its_army_sends()
+	{
+		NewRunIntoBattle("battle_boss_plains");
+		Play.Type("frames 900", "frames 1500"); // its first wave
+		TG_Unit boss = Enumerable.Range(0, Sets.enemyUnitRuntimeSets.Count).Select(Sets.enemyUnitRuntimeSets.GetObject).First(u => u.UnitData.IsBoss);
+		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+		boss.TakeDamage(10000, TG_Allegiance.PLAYER, false, true);
+		Play.Type("frames 10");
+		Assert.Equal("BS_Victory", Battle.CurrentState.name);
+	}
+
+	[Fact]
 	public void The_inventory_pauses_the_battle_and_debug_keys_work_only_with_the_debugger_switch_on()
 	{
 		NewRunIntoBattle("battle_plains_01");
