@@ -107,7 +107,10 @@ public static class Program
 			case "hold": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), true); break;
 			case "release": StandInPlayer.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true), false); break;
 			case "mouse": StandInPlayer.SetMousePosition(Point(arg + " " + rest)); break;
-			case "drag": Drag(Find(arg), rest); break;
+			case "drag": // the last two words are the point; the name before them may hold spaces ("drag 3Skeleton Warriors 0 600")
+				int point = line.LastIndexOf(' ', line.LastIndexOf(' ') - 1);
+				Drag(Find(line.Substring(5, point - 5).Trim()), line.Substring(point + 1));
+				break;
 			// a name may hold spaces (a card or relic named after its data: "click Soul Jar/ItemInventoryUI/cardButton")
 			case "click": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerClickHandler); break;
 			case "hover": Send(Find(line.Substring(6).Trim()), ExecuteEvents.pointerEnterHandler); break;

@@ -1699,7 +1699,7 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
             int cardDataIndex = UnityEngine.Random.Range(0, squadList.Count);
             targetCardSaveData = squadList[cardDataIndex];
             TG_SO_SquadData targetCardData = this.squadDatabase.GetCardDataById<TG_SO_SquadData>(targetCardSaveData.CardID);
-            cardChoices = targetCardData.GetUpgradeChoices().Cast<TG_SO_CardData>().ToList();
+            cardChoices = targetCardData.GetUpgradeChoices()?.Cast<TG_SO_CardData>().ToList();
             baseCardData = targetCardData;
         }
         else if (targetCardType == TG_CardType.SPELL)
@@ -1708,7 +1708,7 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
             int cardDataIndex = UnityEngine.Random.Range(0, spellList.Count);
             targetCardSaveData = spellList[cardDataIndex];
             TG_SO_SpellData targetCardData = this.spellDatabase.GetCardDataById<TG_SO_SpellData>(targetCardSaveData.CardID);
-            cardChoices = targetCardData.GetUpgradeChoices().Cast<TG_SO_CardData>().ToList();
+            cardChoices = targetCardData.GetUpgradeChoices()?.Cast<TG_SO_CardData>().ToList();
             baseCardData = targetCardData;
         }
         else if (targetCardType == TG_CardType.UTILITY)
@@ -1717,7 +1717,7 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
             int cardDataIndex = UnityEngine.Random.Range(0, utilityList.Count);
             targetCardSaveData = utilityList[cardDataIndex];
             TG_SO_UtilityCardData targetCardData = this.utilityDatabase.GetCardDataById<TG_SO_UtilityCardData>(targetCardSaveData.CardID);
-            cardChoices = targetCardData.GetUpgradeChoices().Cast<TG_SO_CardData>().ToList();
+            cardChoices = targetCardData.GetUpgradeChoices()?.Cast<TG_SO_CardData>().ToList();
             baseCardData = targetCardData;
         }
 
