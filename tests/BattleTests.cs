@@ -11,7 +11,7 @@ public class BattleTests
 	public BattleTests() => Play.NewPlayer();
 
 	// A new run typed from the start; the world map then starts the named battle from its current node, as a battle node does.
-	static void NewRunIntoBattle(string battleID, string passage = "")
+	static void NewRunIntoBattle(string battleID, string passage = "", string drafted = null)
 	{
 		// LevelEditorMapTests builds a level editor outside any scene and leaves it: its map previewer would make this battle a test-play
 		foreach (Rensarex.FFT.LevelEditor.TG_MapPreviewer previewer in Object.FindObjectsOfType<Rensarex.FFT.LevelEditor.TG_MapPreviewer>())
@@ -21,6 +21,7 @@ public class BattleTests
 			"type seedInputField 42", "click StartGameButton", "frames 300");
 		TG_WorldMap worldMap = MyTools_GenericSingleton<TG_WorldMap>.Instance;
 		worldMap.worldMapUI.eventUI.currentPassageName = passage; // the event passage the battle comes from
+		if (drafted != null) MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.AddSpell(Asset<TG_SO_SpellData>(drafted), 0); // a spell the run drafted
 		worldMap.StartBattle(TG_EventPersistents.EVENTTYPE.NORMAL_BATTLE, battleID, "", "");
 		Play.Type("frames 120");
 	}
@@ -419,9 +420,9 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void A_land_mine_hurts_the_enemies_on_it_each_tick_until_its_lifetime_ends()
+	public void A_land_mine_laid_by_a_card_hurts_the_enemies_on_it_each_tick_until_its_lifetime_ends()
 	{
-		NewRunIntoBattle("battle_plains_01");
+		NewRunIntoBattle("battle_plains_01", drafted: "Spell_Blight");
 		Play.Type("frames 900");
 		Vector3 at = new Vector3(21, 2, 9);
 		MyTools_GenericSingleton<TG_SquadManager>.Instance.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), at, false);
@@ -429,8 +430,10 @@ public class BattleTests
 		TG_Unit victim = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
 		victim.StopMovement();
 		Battle.EnemiesManager.enabled = false; // (no new wave in the way)
-		MyTools_GenericSingleton<TG_LandMineManager>.Instance.SpawnLandMine(Asset<TG_SO_LandMineData>("LandMine_Bones"), victim.GetPosition());
-		Play.Type("frames 70");
+		Mana.AddMana(10);
+		TG_SpellCardUI blight = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf && c.name.EndsWith("Blight"));
+		Play.Type("frames 2", "drag " + blight.name + " " + ScreenPoint(victim.GetPosition()), "frames 70");
+		Assert.Single(Object.FindObjectsOfType<TG_LandMineController>());
 		int health = victim.GetCurrentHealth();
 		Assert.True(health < victim.GetMaxHealth());
 		Play.Type("frames 330");
