@@ -431,7 +431,9 @@ public class BattleTests
 		victim.StopMovement();
 		Battle.EnemiesManager.enabled = false; // (no new wave in the way)
 		Mana.AddMana(10);
-		TG_SpellCardUI blight = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf && c.name.EndsWith("Blight"));
+		TG_BattleCardUI InHand(string card) => Object.FindObjectsOfType<TG_BattleCardUI>().FirstOrDefault(c => c.CardComponents.MainPanel.activeSelf && c.gameObject.activeInHierarchy && c.name.EndsWith(card));
+		if (InHand("Blight") == null) Play.Type("frames 2", "drag " + InHand("Meditate").name + " 0 600", "frames 30"); // the one card left in the pile comes after a play
+		TG_BattleCardUI blight = InHand("Blight");
 		Play.Type("frames 2", "drag " + blight.name + " " + ScreenPoint(victim.GetPosition()), "frames 70");
 		Assert.Single(Object.FindObjectsOfType<TG_LandMineController>());
 		int health = victim.GetCurrentHealth();
