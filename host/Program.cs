@@ -162,7 +162,7 @@ public static class Program
 		if (hash > 0) { nth = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
 		List<GameObject> live = StandInPlayer.AllGameObjects().Where(g => g != null).ToList();
 		// a player can only touch what is shown: active objects only
-		GameObject found = live.Where(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
+		GameObject found = live.Where(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform) == name || PathOf(g.transform).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
 		if (found == null) throw new ArgumentException("no active object named " + name);
 		return found;
 	}
@@ -331,7 +331,7 @@ public static class Program
 			}
 		}
 		// a field of the object one field holds gets the object another field holds
-		// (data/scenes.json "links": "Class.field.inner" or "object.field.inner": "otherField")
+		// (data/scenes.json "links": "Class.field.inner" or "object.field.inner": "otherField"; "field.middle.inner" goes one object further)
 		foreach (JProperty link in (Scenes["links"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
 		{
 			string prefix = new[] { cls, owner.name }.FirstOrDefault(p => link.Name.StartsWith(p + "."));
@@ -339,8 +339,13 @@ public static class Program
 			string[] at = link.Name.Substring(prefix.Length + 1).Split('.');
 			object held = fields.FirstOrDefault(f => f.Name == at[0])?.GetValue(component);
 			FieldInfo inner = null;
-			Component target = (held as GameObject ?? (held as Component)?.gameObject)?.GetComponents<Component>()
-				.FirstOrDefault(c => (inner = c.GetType().GetField(at[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) != null);
+			Component target = null;
+			foreach (string step in at.Skip(1))
+			{
+				if (target != null) held = inner.GetValue(target);
+				target = (held as GameObject ?? (held as Component)?.gameObject)?.GetComponents<Component>()
+					.FirstOrDefault(c => (inner = c.GetType().GetField(step, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) != null);
+			}
 			inner?.SetValue(target, fields.First(f => f.Name == (string)link.Value).GetValue(component));
 		}
 		// toggles of this object that the scene puts in one ToggleGroup (data/scenes.json "groups": lists of "<Class.field>")

@@ -22,8 +22,9 @@ public class EditorTests
 	public void Event_editor_saves_a_new_event_into_the_mod_and_reads_it_back()
 	{
 		Play.From(TG_SceneNames.EDITOR_MAINMENU);
-		Play.Type("click eventEditorButton", "frames 100",
-			"click addNewButton", "type moduleTitleInputField EventMod", "click createModuleButton", "frames 30",
+		Play.Type("click eventEditorButton", "frames 100");
+		Assert.Throws<ArgumentException>(() => Play.Type("type moduleTitleInputField Ghostmod"));   // the module editor opens with Add Module
+		Play.Type("click addNewButton", "type TG_EventEditor/moduleEditorUI/moduleTitleInputField EventMod", "click createModuleButton", "frames 30",
 			"click " + ListButton + "#2",
 			"click addNewButton", "type titleInputField shrine",
 			"toggle eventToggleHolder/eventTogglePrefab(Clone)/toggle#3 on",
@@ -44,7 +45,10 @@ public class EditorTests
 		Assert.Equal("shrine", (string)Json("EventMod", "event_title.json")["data"]["RANDOM_EVENT_STARTERS"][0]);
 		Assert.Contains("The Shrine", File.ReadAllText(Path.Combine(ModFolder("EventMod"), "json", "text_content.json")));
 		// a command's type narrows its targets: UPGRADE has no Souls
-		Play.Type("click editCommandsButton", "click addButton", "toggle commandTypeGroup/toggleHolder/togglePrefab(Clone)/toggle#2 on");
+		Play.Type("click editCommandsButton", "click addButton", "toggle commandOptionGroup/toggleHolder/togglePrefab(Clone)/toggle#2 on");
+		Assert.Equal("RandomFlat", Program.Find("xInput").GetComponentInParent<TG_EventEditor_EventTagEditor_Toggle>()._eventTag);
+		Assert.Throws<ArgumentException>(() => Program.Find("xInput#2"));   // Flat's, switched off, takes nothing
+		Play.Type("toggle commandTypeGroup/toggleHolder/togglePrefab(Clone)/toggle#2 on");
 		Assert.Equal("UPGRADE", Program.Find("commandTypeGroup/toggleHolder/togglePrefab(Clone)/toggle#2").GetComponentInParent<TG_EventEditor_EventTagEditor_Toggle>()._eventTag);
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectOfType<TG_EventEditor_EventTagEditor_ToggleManager>().commandTargetGroup
 			.GetComponentsInChildren<TG_EventEditor_EventTagEditor_Toggle>(), t => t._eventTag == "Souls");

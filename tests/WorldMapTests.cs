@@ -231,7 +231,9 @@ public class WorldMapTests
 		Node(0, 4); Play.Type("click choiceButtonPrefab(Clone)/button#1", "frames 30", "click defaultContinueButton");
 		Node(0, 5); Play.Type("click defaultContinueButton");
 		Node(0, 6); Play.Type("click restButton", "frames 60", "click defaultContinueButton");
-		Play.Type("click bossNodePrefab(Clone)/button", "frames 200", "click battleButton", "click startBattleButton", "frames 100");
+		Play.Type("click bossNodePrefab(Clone)/button", "frames 200", "click battleButton");
+		Assert.Equal("<b>Bone Mending</b>", Text("EnemySquadGroup/Lord of the Plains/CardComponents/DescText"));   // the boss scouted by its name
+		Play.Type("click startBattleButton", "frames 100");
 		Assert.Equal(TG_EventPersistents.EVENTTYPE.BOSS_BATTLE, Persistents.eventPersistents.lastEventType);
 		BattleEnds(true);
 		Play.Type("click defaultContinueButton", "frames 30");
