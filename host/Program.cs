@@ -161,8 +161,8 @@ public static class Program
 		int nth = 1, hash = name.LastIndexOf('#');
 		if (hash > 0) { nth = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
 		List<GameObject> live = StandInPlayer.AllGameObjects().Where(g => g != null).ToList();
-		// a player can only touch what is shown: active objects only
-		GameObject found = live.Where(g => g.activeInHierarchy && (g.name == name || PathOf(g.transform) == name || PathOf(g.transform).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
+		// a player can only touch what is shown: active objects only; a name, a path as show prints it, or the end of one
+		GameObject found = live.Where(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + name)).Skip(nth - 1).FirstOrDefault();
 		if (found == null) throw new ArgumentException("no active object named " + name);
 		return found;
 	}
