@@ -21,7 +21,7 @@ public class MyTools_GenericSingleton<T> : MonoBehaviour
 
     public virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this as T)
         {
             instance = this as T;
             if(!singletonDestroyOnLoad && transform.parent == null) DontDestroyOnLoad(gameObject);
