@@ -39,6 +39,10 @@ namespace Rensarex.FFT.LevelEditor
         {
             m_GridIndex = dataSource.GridIndex;
             m_IsAvailable = dataSource.m_IsAvailable;
+            m_IsWalkable = dataSource.m_IsWalkable;
+            m_TopPaintIndex = dataSource.m_TopPaintIndex;
+            m_TopPaintRotation = dataSource.m_TopPaintRotation;
+            m_SidePaintIndex = dataSource.m_SidePaintIndex;
             m_TopVertexIndexes = dataSource.TopVertexIndexes;
             m_TopFaceVertexIndexes= dataSource.TopFaceVertexIndexes;
             m_FrontFaceVertexIndexes = dataSource.FrontFaceVertexIndexes;
