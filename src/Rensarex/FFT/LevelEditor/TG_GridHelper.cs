@@ -324,7 +324,7 @@ namespace Rensarex.FFT.LevelEditor
                 int gridX = Mathf.FloorToInt(point.x / gridSize);
                 int gridZ = Mathf.FloorToInt(point.z / gridSize);
                 int gridIndex = GridPosToIndex(gridX, gridZ, mapWidthX);
-                if (gridIndex >= 0 && gridIndex < datalist.Count)
+                if (gridX >= 0 && gridX < mapWidthX && gridIndex >= 0 && gridIndex < datalist.Count)
                 {
                     return datalist[gridIndex];
                 }
