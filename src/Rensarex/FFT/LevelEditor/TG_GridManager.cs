@@ -1858,6 +1858,10 @@ namespace Rensarex.FFT.LevelEditor
                 {
                     _PlacedAddEntity.gameObject.SetActive(false);
                     m_PlacedAddEntityList.Remove(_PlacedAddEntity);
+
+                    List<int> _FreedUpGridIndex = _PlacedAddEntity.Data.PlacedGridIndex;
+                    ChangeGridAvailability(_FreedUpGridIndex, true);
+                    ChangeGridWalkability(_FreedUpGridIndex, true);
                 }
             }
 
@@ -2119,6 +2123,12 @@ namespace Rensarex.FFT.LevelEditor
             for (int i = 0; i < placedPropsData.Count; i++)
             {
                 TG_SO_ModelData _ModelData = m_PropsViewerManager.GetModelSOByID(placedPropsData[i].ID);
+
+                if (_ModelData == null)
+                {
+                    Debug.LogWarning("CANNOT FIND : " + placedPropsData[i].ID);
+                    continue;
+                }
 
                 PlaceProp(_ModelData.Prefab, _ModelData.ID, placedPropsData[i].PlacedGridIndex, placedPropsData[i].PropPosition, placedPropsData[i].PropRotation);
             }
