@@ -331,6 +331,9 @@ public class TG_AIEditorManager : MonoBehaviour
 			placedSignpost.ClearReference();
 			placedSignpost.gameObject.SetActive(false);
 			m_SignpostList.Remove(placedSignpost);
+			foreach (TG_PlacedSignpost signpost in m_SignpostList)
+				foreach (TG_PlacedSignpostDirection signpostDirection in signpost.SignPostDirectionList)
+					if (signpostDirection.NextSignpost == placedSignpost) signpostDirection.NextSignpost = null;
 		}
 
 		TG_LevelEditorManager.Instance.SaveMapChanges();
