@@ -78,7 +78,7 @@ public class TG_AlmanacManager : MonoBehaviour
         var squadsDataList = squadDatabase.GetCardDataListByFactionID<TG_SO_SquadData>("AD");
         for (int i = squadsDataList.Count - 1; i >= 0; i--)
         {
-            if (squadsDataList[i].CardLevel != 1 &&squadsDataList[i].SquadUpgradeFrom.Count > 0)
+            if (squadsDataList[i].CardLevel != 1 || squadsDataList[i].SquadUpgradeFrom.Count > 0 || squadsDataList[i].CheckIfCardIsGenerated())
             {
                 squadsDataList.RemoveAt(i);
             }
@@ -98,7 +98,7 @@ public class TG_AlmanacManager : MonoBehaviour
         var spellsDataList = spellDatabase.GetCardDataList<TG_SO_SpellData>();
         for (int i = spellsDataList.Count - 1; i >= 0; i--)
         {
-            if (spellsDataList[i].CardLevel != 1 && spellsDataList[i].SpellUpgradeFrom.Count > 0)
+            if (spellsDataList[i].CardLevel != 1 || spellsDataList[i].SpellUpgradeFrom.Count > 0 || spellsDataList[i].CheckIfCardIsGenerated())
             {
                 spellsDataList.RemoveAt(i);
             }
