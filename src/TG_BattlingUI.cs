@@ -24,6 +24,7 @@ public class TG_BattlingUI : MonoBehaviour
             m_BattleInfoPanel.GetComponent<RectTransform>().DOAnchorPosY(0f, .6f);
             m_ResourcesPanel.GetComponent<RectTransform>().DOAnchorPosY(0f, .6f);
             m_SignpostShortcutsPanel.GetComponent<RectTransform>().DOAnchorPosY(0f, .6f);
+            m_GroupButtonCamera.SetActive(value);
         } else {
             m_BattleInfoPanel.GetComponent<RectTransform>().DOAnchorPosY(200f, .6f);
             m_ResourcesPanel.GetComponent<RectTransform>().DOAnchorPosY(-200f, .6f);
