@@ -80,6 +80,7 @@ public class TG_DraftingCardUI : MonoBehaviour
 			cardImage = GetComponent<Image>();
 		}
 		cardImage.sprite = closedCardSprite;
+		cardButton.interactable = false;
 		iconImage.gameObject.SetActive(false);
 		valueText.gameObject.SetActive(false);
 	}
