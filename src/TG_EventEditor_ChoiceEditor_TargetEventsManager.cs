@@ -37,7 +37,7 @@ public class TG_EventEditor_ChoiceEditor_TargetEventsManager : MonoBehaviour
         // Add to list
         targetEventsList.Add(targetEvent);
         // Assign to prefab
-        AssignTargetEventsToEditor(targetEventsList.Count, targetEvent);
+        AssignTargetEventsToEditor(targetEventsList.Count - 1, targetEvent);
         // Add to current choice
         currentEventChoice.AddTargetEvent(targetEvent);
         // Move the add button to the bottom
@@ -152,7 +152,7 @@ public class TG_EventEditor_ChoiceEditor_TargetEventsManager : MonoBehaviour
     {
         foreach (var targetEventButton in targetEventEditorUIList)
         {
-            if (!targetEventButton.IsInputValid())
+            if (targetEventButton.gameObject.activeSelf && !targetEventButton.IsInputValid())
             {
                 return false;
             }
