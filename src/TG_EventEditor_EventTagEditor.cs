@@ -438,7 +438,7 @@ public class TG_EventEditor_EventTagEditor : MonoBehaviour
         TG_EventTagStringContainer container = new TG_EventTagStringContainer(curDefaultString);
         eventTagContainerList.Add(container);
 
-        currentEventTagEditorButton = AssignEventTagToButton(eventTagContainerList.Count, container);
+        currentEventTagEditorButton = AssignEventTagToButton(eventTagContainerList.Count - 1, container);
         currentEventTagEditorButton.Invoke();
 
         addButton.transform.SetAsLastSibling();
