@@ -153,7 +153,7 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
             }
             if (array[j] == "Relic")
             {
-                text = relicCardDatabase.GetRelicDataByName_Player(text2).RelicName;
+                text = relicCardDatabase.GetRelicDataByID_Player(text2).RelicName;
                 break;
             }
         }
@@ -183,6 +183,7 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
             activeToggle.SetInputValue(value, translationValue);
             return;
         }
+        value = string.Join("_", array, 3, array.Length - 3);
         string text = "";
         for (int i = 0; i < array.Length; i++)
         {
@@ -203,7 +204,7 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
             }
             if (array[i] == "Relic")
             {
-                text = relicCardDatabase.GetRelicDataByName_Player(value).RelicName;
+                text = relicCardDatabase.GetRelicDataByID_Player(value).RelicName;
                 break;
             }
         }
