@@ -63,7 +63,7 @@ public class TG_EventEditor_EventTitleEditor : MonoBehaviour
 			);
 		
 		titleEditorUI.createButton.onClick.AddListener(
-			()=> {PrepareConfirmChangeTitleAndTag(); ChangeBiome();}
+			()=> {PrepareConfirmChangeTitleAndTag(); if(state == State.EDIT) ChangeBiome();}
 			);
 		titleEditorUI.confirmButton.onClick.AddListener(
 			()=> Confirm()
@@ -652,7 +652,12 @@ public class TG_EventEditor_EventTitleEditor : MonoBehaviour
 			// clone
 			// start with title and type
 			// remame id and save type 
+			string sourceTitle = originalEventTitle;
+			titleEditorUI.titleInputField.text = id;
+			originalEventTitle = id;
 			AddAndRemoveEventIDFromEventTitleJSON();
+			originalEventTitle = sourceTitle;
+			titleEditorUI.titleInputField.text = sourceTitle;
 
 			var tgEvent = eventDatabase.GetEventWithIDFromPool_All(originalEventTitle);
 			
@@ -731,6 +736,8 @@ public class TG_EventEditor_EventTitleEditor : MonoBehaviour
 							jsonManager.CopyTextContent_Mod(oldKey_Dialog,newKey_Dialog);
 							//// allocate new key for event
 							oldData["choice"][i]["dialog"]["key"] = newKey_Dialog;
+
+							newEvent.eventChoices[i].choiceDialog.ChangeTranslationKey(newKey_Dialog);
 						}
 					}
 				}
