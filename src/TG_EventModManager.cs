@@ -116,7 +116,7 @@ public class TG_EventModManager : MonoBehaviour
 
             string path = System.IO.Path.Combine(targetModule.mod_folderPath, TG_FileDirectoryManager.image_charaPortraitPath);
             DirectoryInfo dir = new DirectoryInfo(path);
-            FileInfo[] info = dir.GetFiles("*.png");
+            FileInfo[] info = dir.Exists ? dir.GetFiles("*.png") : new FileInfo[0];
             List<string> fileList_CharaPortrait = new List<string>();
             for (int i = 0; i < info.Length; i++)
             {
@@ -125,7 +125,7 @@ public class TG_EventModManager : MonoBehaviour
 
             path = System.IO.Path.Combine(targetModule.mod_folderPath, TG_FileDirectoryManager.image_eventBGPath);
             dir = new DirectoryInfo(path);
-            info = dir.GetFiles("*.png");
+            info = dir.Exists ? dir.GetFiles("*.png") : new FileInfo[0];
             List<string> fileList_EventBG = new List<string>();
             for (int i = 0; i < info.Length; i++)
             {
