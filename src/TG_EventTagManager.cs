@@ -1663,6 +1663,10 @@ public class TG_EventTagManager : ScriptableObject
                                         relicID += "_";
                                     }
                                 }
+                                if (!CheckIfOwnRelic(relicID))
+                                {
+                                    pass = false;
+                                }
                             }
                         }
                     }
