@@ -296,7 +296,7 @@ public class TG_EventUI : MonoBehaviour
                 else
                 {
                     m_CharacterPortrait.sprite = imageDatabase.GetPortraitSpriteByID(currentEvent.eventPortrait.portraitID);
-                    if (m_CharacterPortrait.sprite != null)
+                    if (m_CharacterPortrait.sprite == null)
                     {
                         m_CharacterPortrait.gameObject.SetActive(false);
                     }
