@@ -60,8 +60,8 @@ public class TG_LandMineManager : MyTools_GenericSingleton<TG_LandMineManager>
         int numberOfPointsPerRow = Mathf.RoundToInt(spawnAreaDiameter / landMineDiameter);
 
         // -x and -z from world origin point
-        float originX = midPoint.x - spawnAreaDiameter;
-        float originZ = midPoint.z - spawnAreaDiameter;
+        float originX = midPoint.x - spawnAreaDiameter / 2;
+        float originZ = midPoint.z - spawnAreaDiameter / 2;
         
         // This code will acquire y-axis from a point(x, z) by firing a ray from the sky, to somewhere underground
         // and return where the position of the hit(y value)
@@ -69,10 +69,10 @@ public class TG_LandMineManager : MyTools_GenericSingleton<TG_LandMineManager>
         {
             for (int col = 1; col <= numberOfPointsPerRow; col++)
             {
-                Physics.Linecast(new Vector3(originX + landMineDiameter * row, 100, originZ + landMineDiameter * col), 
+                if (!Physics.Linecast(new Vector3(originX + landMineDiameter * row, 100, originZ + landMineDiameter * col), 
                     new Vector3(originX + landMineDiameter * row, 0, originZ + landMineDiameter * col), 
                     out RaycastHit hit,
-                    (int)m_GroundLayer);
+                    (int)m_GroundLayer)) continue;
                 
                 Vector3 temp = hit.point;
                 possibleSpawnPoints.Add(temp);
