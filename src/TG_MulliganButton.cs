@@ -153,7 +153,7 @@ public class TG_MulliganButton : MonoBehaviour
 
         if (m_MulliganParameter.ReduceCooldownPrice)
         {
-            DecrementalValue = CurrentCooldownPrice / CurrentCooldown * Time.deltaTime;
+            DecrementalValue = CurrentCooldownPrice / CurrentCooldown * Time.fixedDeltaTime;
         }
     }
     private void Update()
@@ -192,7 +192,7 @@ public class TG_MulliganButton : MonoBehaviour
             {
                 if (m_MulliganParameter.ReduceCooldownPrice)
                 {
-                    CurrentCooldownPrice -= DecrementalValue;
+                    m_CurrentCooldownPrice -= DecrementalValue;
                 }
 
                 m_CooldownCostText.text = Mathf.RoundToInt(CurrentCooldownPrice).ToString();
@@ -311,8 +311,8 @@ public class TG_MulliganButton : MonoBehaviour
 
         MulliganUsageCounter++;
 
-        UpdateMulliganPrice();
         UpdateCooldown();
+        UpdateMulliganPrice();
 
         CooldownCounter = CurrentCooldown;
 
@@ -334,7 +334,7 @@ public class TG_MulliganButton : MonoBehaviour
         CurrentNormalPrice = m_MulliganParameter.NormalPrice + (m_MulliganParameter.NormalPriceIncrementalValue * MulliganUsageCounter);
         if (m_MulliganParameter.ReduceCooldownPrice)
         {
-            DecrementalValue = CurrentCooldownPrice / CurrentCooldown * Time.deltaTime;
+            DecrementalValue = CurrentCooldownPrice / CurrentCooldown * Time.fixedDeltaTime;
         }
     }
     private void UpdateCooldown()
