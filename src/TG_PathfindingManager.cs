@@ -38,10 +38,12 @@ public class TG_PathfindingManager : MonoBehaviour
 			int xCoord = nodes[i].XCoordinateInGrid;
 			int zCoord = nodes[i].ZCoordinateInGrid;
 
-			int gridIndex = i / ((int)nodeSizeModifier * (int)this.nodeSizeModifier);
+			int cellX = xCoord / (int)nodeSizeModifier;
+			int cellZ = zCoord / (int)nodeSizeModifier;
+			int gridIndex = cellZ * mapWidthX + cellX;
 			TG_GridData currentGridData = gridData[gridIndex];
-			Vector2 coordinateInGrid = TG_GridHelper.IndexToGridPos(i, mapWidthX);
-			if (xCoord == coordinateInGrid.x && zCoord == coordinateInGrid.y && !currentGridData.IsWalkable)
+			Vector2 coordinateInGrid = TG_GridHelper.IndexToGridPos(gridIndex, mapWidthX);
+			if (cellX == coordinateInGrid.x && cellZ == coordinateInGrid.y && !currentGridData.IsWalkable)
 			{
 				nodes[i].Walkable = false;
 			}
