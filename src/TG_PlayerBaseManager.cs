@@ -1053,7 +1053,14 @@ public class TG_PlayerBaseManager : MyTools_GenericSingleton<TG_PlayerBaseManage
         SetHandCardsNavigation();
         SetHandCardAngle();
 
-        InHand[0].CardUI.CardComponents.SelectableComp.Select();
+        for (int i = 0; i < InHand.Count; i++)
+        {
+            if (InHand[i] != null)
+            {
+                InHand[i].CardUI.CardComponents.SelectableComp.Select();
+                break;
+            }
+        }
     }
 
     public void DeselectCardHand()
