@@ -647,11 +647,17 @@ public class TG_PlayerInventoryUI : TG_InventoryBaseUI
             switch (state)
             {
                 case State.DECK:
-                    itemButtonList[0].CardComponents.SelectableComp.Select();
+                    if (itemButtonList.Count > 0)
+                    {
+                        itemButtonList[0].CardComponents.SelectableComp.Select();
+                    }
                     break;
                     
                 case State.RELIC:
-                    relicButtonList[0].CardComponents.SelectableComp.Select();
+                    if (relicButtonList.Count > 0)
+                    {
+                        relicButtonList[0].CardComponents.SelectableComp.Select();
+                    }
                     break;
             }
         }
