@@ -130,6 +130,7 @@ public class TG_Projectile : MonoBehaviour {
         if (IsInitialized && !IsOnGround && m_IsActive) {
             if (IsTargetReached) {
                 ResolveHit(onGround: true);
+                return;
             }
 
             if (IgnoreOtherThanTarget) {
@@ -204,10 +205,6 @@ public class TG_Projectile : MonoBehaviour {
             }
         }
 
-        if (nearestCollidedUnit != null) {
-            ResolveHit(onGround: false, nearestCollidedUnit);
-        }
-
         foreach (TG_SO_BuildingRuntimeSets buildingRuntimeSets in TargetBuildingRuntimeSets) {
             TG_Building collidedBuilding = buildingRuntimeSets.GetNearestCollidedBuildingByRadius(GetPosition(), MyCollider.radius);
 
@@ -226,6 +223,8 @@ public class TG_Projectile : MonoBehaviour {
 
         if (nearestCollidedBuilding != null) {
             ResolveHit(onGround: false, nearestCollidedBuilding);
+        } else if (nearestCollidedUnit != null) {
+            ResolveHit(onGround: false, nearestCollidedUnit);
         }
     }
 
