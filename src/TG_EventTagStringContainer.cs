@@ -1,5 +1,7 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using Sirenix.OdinInspector;
 
 public class TG_EventTagStringContainer
