@@ -34,6 +34,7 @@ public class TG_SO_AbEf_SpawnSquad : TG_SO_AbilityEffect
         {
             if (unit.GetCurrentTarget() == null)
             {
+                unit.ContinueMovement();
                 spawnSquadSeq.Kill();
                 return;
             }
