@@ -27,7 +27,7 @@ public class TG_SO_AttackMotion_RangedDirect : TG_SO_AttackMotion
                 projectile.transform.rotation = rotation;
             }
 
-            if (Vector3.Distance(projectile.TargetPosition, projectile.GetPosition()) <= 0)
+            if (Vector3.Distance(projectile.TargetPosition, projectile.GetPosition()) <= projectile.Speed * Time.deltaTime)
             {
                 projectile.IsTargetReached = true;
             }
