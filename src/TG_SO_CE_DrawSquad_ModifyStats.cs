@@ -22,13 +22,16 @@ public class TG_SO_CE_DrawSquad_ModifyStats : TG_SO_CardEffect
 
         Sequence seq = DOTween.Sequence();
 
+        List<TG_BattleCard> remainingPile = new List<TG_BattleCard>(TG_PlayerBaseManager.Instance.DrawPile);
+
         for (int i = 0; i < m_DrawAmount; i++)
         {
-            TG_BattleCard card = TG_BattleCard.GetRandomCard(TG_PlayerBaseManager.Instance.DrawPile, TG_CardType.SQUAD);
+            TG_BattleCard card = TG_BattleCard.GetRandomCard(remainingPile, TG_CardType.SQUAD);
             
             if(card != null)
             {
                 cardsToDraw.Add(card);
+                remainingPile.Remove(card);
             }
         }
 
