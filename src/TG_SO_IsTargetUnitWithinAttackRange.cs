@@ -71,8 +71,6 @@ public class TG_SO_IsTargetUnitWithinAttackRange : TG_SO_IsTargetWithinAttackRan
                 if ((m_ObstacleLayerMask.value & (1 << hit.collider.gameObject.layer)) == (1 << hit.collider.gameObject.layer)) {
                     return false;
                 }
-            } else {
-                return true;
             }
 
             Vector3 attackDirection_Target = targetPos - wallCheckPos;
