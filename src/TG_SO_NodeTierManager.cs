@@ -32,7 +32,7 @@ public class TG_SO_NodeTierManager : ScriptableObject
 
     public int GetCurrentBossNodeTierNumber(int tierAmount, int currentRegionNum)
     {
-        int currentTeriNumber = 0;
+        int currentTeriNumber = currentRegionNum;
 
         if(currentRegionNum > tierAmount)
         {
@@ -79,7 +79,7 @@ public class TG_SO_NodeTierManager : ScriptableObject
             tierNumber = tierAmount;
         }
 
-        return tierConfiguration.bossBattleTierRewardList[tierNumber];
+        return tierConfiguration.bossBattleTierRewardList[tierNumber - 1];
     }
 
     public int GetMaxRandomBattleTierNumber()
