@@ -72,6 +72,7 @@ public class TG_SO_RE_SilentCardsInHand : TG_SO_RelicEffect
                 if (_card != null)
                 {
                     _card.SetCardSilence(true, true, relicController.RelicUI.transform.position);
+                    relicController.AffectedCards.Add(_card);
                 }
             }
         }
