@@ -222,14 +222,14 @@ public class TG_SO_RelicDatabase : ScriptableObject
 
         if (tier == 0)
         {
-            relicDataList = currentDraftableRelicPoolAll;
+            relicDataList = new List<TG_SO_RelicData>(currentDraftableRelicPoolAll);
         }
         else
         {
             if (tier > currentDraftableRelicPoolByTier.Count)
                 tier = currentDraftableRelicPoolByTier.Count;
 
-            relicDataList = currentDraftableRelicPoolByTier[tier - 1];
+            relicDataList = new List<TG_SO_RelicData>(currentDraftableRelicPoolByTier[tier - 1]);
         }
 
         if (bannedRelic != null)
