@@ -66,7 +66,10 @@ public class TG_SO_SE_ConvertUnits : TG_SO_SpellEffect
                 float distance = Vector3.Distance(unit.GetPosition(), spellPos);
                 if (distance < GetRadius() && !unit.IsDead)
                 {
-                    unit.UnitUI.SetCharmIconVisibility(true);
+                    if (unit.UnitUI)
+                    {
+                        unit.UnitUI.SetCharmIconVisibility(true);
+                    }
                 }
                 else
                 {

@@ -20,7 +20,10 @@ public class TG_SO_SE_ResurrectUnits : TG_SO_SpellEffect
                     Debug.Log("Ressurect : " + unit.GetObjectName());
                     unit.Resurrect();
                 }
-                unit.UnitUI.SetDeadIconVisibility(false);
+                if (unit.UnitUI)
+                {
+                    unit.UnitUI.SetDeadIconVisibility(false);
+                }
             }
         }
     }
@@ -34,6 +37,10 @@ public class TG_SO_SE_ResurrectUnits : TG_SO_SpellEffect
             for (int i = 0; i < currentSet.Count; i++)
             {
                 TG_Unit unit = currentSet.GetObject(i);
+                if (!unit.UnitUI)
+                {
+                    continue;
+                }
                 float distance = Vector3.Distance(unit.GetPosition(), spellPos);
                 if (distance < GetRadius() && unit.IsDead)
                 {
