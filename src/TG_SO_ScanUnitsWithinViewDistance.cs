@@ -32,9 +32,7 @@ public class TG_SO_ScanUnitsWithinViewDistance : TG_SO_ScanTargetWithinViewDista
 
                 Pathfinding.Path p = Pathfinding.ABPath.Construct(unitController.GetPosition(), testTarget.GetPosition());
                 AstarPath.StartPath(p);
-                do {
-                    // do nothing
-                } while (!p.IsDone());
+                AstarPath.BlockUntilCalculated(p);
 
                 float pathLength = p.GetTotalLength();
 

@@ -30,6 +30,9 @@ public class AstarPath : MonoBehaviour
     public NNInfo GetNearest(Vector3 position) { return new NNInfo(data.gridGraph.GetNearest(position, false, -1)); }
 
     public static void StartPath(Path path, bool pushToFront = false) { path.Calculate(active.data.gridGraph); }
+
+    // Paths are found as they start, so a started one is already done.
+    public static void BlockUntilCalculated(Path path) { }
 }
 
 namespace Pathfinding
