@@ -73,7 +73,7 @@ public class TG_SO_ScanBuildingWithinViewDistance : TG_SO_ScanTargetWithinViewDi
                     Pathfinding.Path newPath = Pathfinding.ABPath.Construct(unitController.GetPosition(), targetableBuilding.GetPosition());
                     AstarPath.StartPath(newPath);
 
-                    while (!newPath.IsDone()) ;
+                    AstarPath.BlockUntilCalculated(newPath);
 
                     float distance = newPath.GetTotalLength();
 

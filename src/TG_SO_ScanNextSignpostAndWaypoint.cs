@@ -151,8 +151,7 @@ public class TG_SO_ScanNextSignpostAndWaypoint : TG_SO_StateAction
                 Vector3 targetPos = unitController.CurrentWaypointGroup.waypointList[j].GetPosition();
                 Pathfinding.Path path = Pathfinding.ABPath.Construct(seekerPos, targetPos);
                 AstarPath.StartPath(path);
-                do {
-                } while (!path.IsDone());
+                AstarPath.BlockUntilCalculated(path);
                 float length = path.GetTotalLength();
                 if (length < minPath) {
                     minPath = length;

@@ -83,7 +83,7 @@ public class TG_SO_SignpostRuntimeSets : TG_SO_RuntimeSets<TG_Signpost>
 
             path = ABPath.Construct(currentPos, currentSignpost.GetPosition());
             AstarPath.StartPath(path);
-            do { } while (!path.IsDone());
+            AstarPath.BlockUntilCalculated(path);
             float totalLength = path.GetTotalLength();
 
             if (totalLength < minPathLength)
@@ -114,7 +114,7 @@ public class TG_SO_SignpostRuntimeSets : TG_SO_RuntimeSets<TG_Signpost>
 
                     path = ABPath.Construct(currentPos, waypointPos);
                     AstarPath.StartPath(path);
-                    do { } while (!path.IsDone());
+                    AstarPath.BlockUntilCalculated(path);
                     float totalLength2 = path.GetTotalLength();
                     if (totalLength2 < minPathLength2)
                     {
