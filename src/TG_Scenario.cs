@@ -127,7 +127,7 @@ public class TG_Scenario
                     }
                     else if (a >= sectorEnemyRelicList[b + 1].sectorNum)
                     {
-                        break;
+                        continue;
                     }
                 }
 
@@ -253,6 +253,8 @@ public class TG_Scenario
             var newSectorData = new TG_SectorData();
 
             newSectorData.sectorDataID = oldSectorData.sectorDataID;
+
+            newSectorData.bossID = oldSectorData.bossID;
 
             newSectorData.biomeList = new List<TG_Biome.Biome>(oldSectorData.biomeList);
 
