@@ -95,7 +95,8 @@ public class TG_ScenarioEditor_RelicDataEditorUI : MonoBehaviour
 
         foreach (var sectorEnemyRelic in relicPerSectorDataUIList)
         {
-            sectorEnemyRelicList.Add(sectorEnemyRelic.GetSectorEnemyRelicData());
+            if (sectorEnemyRelic.gameObject.activeSelf)
+                sectorEnemyRelicList.Add(sectorEnemyRelic.GetSectorEnemyRelicData());
         }
 
         return sectorEnemyRelicList;
@@ -107,6 +108,9 @@ public class TG_ScenarioEditor_RelicDataEditorUI : MonoBehaviour
 
         foreach (var relicSectorData in relicPerSectorDataUIList)
         {
+            if (!relicSectorData.gameObject.activeSelf)
+                continue;
+
             string errorInSectorData = relicSectorData.CheckIfInputValuesAreCorrect();
 
             if (!string.IsNullOrEmpty(errorInSectorData))
