@@ -39,7 +39,7 @@ public class TG_ScenarioEditor_RelicDataEditorUI_RelicDataElementUI : MonoBehavi
 
     public TG_EnemyRelicData GetEnemyRelicData()
     {
-        int relicAmount = int.Parse(relicAmountInputField.text);
+        int.TryParse(relicAmountInputField.text, out int relicAmount);
 
         string relicID = relicDatabase.GetRelicDataByName_Enemy(relicSearchBar.searchInput.text).RelicID;
 
