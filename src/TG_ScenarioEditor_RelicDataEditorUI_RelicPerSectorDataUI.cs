@@ -109,6 +109,9 @@ public class TG_ScenarioEditor_RelicDataEditorUI_RelicPerSectorDataUI : MonoBeha
 
         foreach (var relicUIReference in relicDataElementUIList)
         {
+            if (!relicUIReference.gameObject.activeSelf)
+                continue;
+
             TG_EnemyRelicData relicData = relicUIReference.GetEnemyRelicData();
 
             enemyRelicData.Add(relicData);
@@ -125,12 +128,15 @@ public class TG_ScenarioEditor_RelicDataEditorUI_RelicPerSectorDataUI : MonoBeha
     {
         string errorMessages = "";
         string sectorNumString = sectorNumInputField.text;
-        if (string.IsNullOrEmpty(sectorNumString) || int.Parse(sectorNumString) <= 0)
+        if (string.IsNullOrEmpty(sectorNumString) || !int.TryParse(sectorNumString, out int sectorNumValue) || sectorNumValue <= 0)
         {
             errorMessages += "Sector Num for enemy relic data must be at least 1!\n";
         }
         foreach (var relicUIReference in relicDataElementUIList)
         {
+            if (!relicUIReference.gameObject.activeSelf)
+                continue;
+
             bool isChoosableMod = relicUIReference.relicSearchBar.IsInputValid();
             if (!isChoosableMod)
             {
