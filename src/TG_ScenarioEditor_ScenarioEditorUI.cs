@@ -273,7 +273,7 @@ public class TG_ScenarioEditor_ScenarioEditorUI : MonoBehaviour
                     }
                     else
                     {
-                        tModKey = tTextContentHandler.m_TranslationKey;
+                        tModKey = currentScenario.scenario_id + "_desc";
                     }
                 }else if(savetarget == "title")
                 {
@@ -283,7 +283,7 @@ public class TG_ScenarioEditor_ScenarioEditorUI : MonoBehaviour
                     }
                     else
                     {
-                        tModKey = tTextContentHandler.m_TranslationKey;
+                        tModKey = currentScenario.scenario_id + "_title";
                     }
                 }
             }
