@@ -82,6 +82,8 @@ public class TG_ScenarioEditor_SectorDataEditorUI : MonoBehaviour
 
         if (sectorData.bossEventIds.Count > 0)
             bossEventSearchBar.SetInputValue(sectorData.bossEventIds[0]);
+        else
+            bossEventSearchBar.SetInputValue("");
 
         sectorEndEventSearchBar.SetInputValue(sectorData.sectorEndEventId);
 
@@ -272,7 +274,7 @@ public class TG_ScenarioEditor_SectorDataEditorUI : MonoBehaviour
 
         foreach (TG_ScenarioEditor_SectorDataEditorUI_EliteEventElementButtonUI eliteEventButtonUI in eliteEventElementButtonList)
         {
-            if (eliteEventButtonUI.searchBar.IsInputValid() == false)
+            if (eliteEventButtonUI.gameObject.activeSelf == true && eliteEventButtonUI.searchBar.IsInputValid() == false)
             {
                 valid = false;
                 errors += "Elite event for \"" + eliteEventButtonUI.searchBar.searchInput.text + "\" not found!\n";
@@ -281,6 +283,9 @@ public class TG_ScenarioEditor_SectorDataEditorUI : MonoBehaviour
 
         foreach (TG_ScenarioEditor_SectorDataEditorUI_CustomEventPerYDataUI customEventButtonUI in customEventButtonList)
         {
+            if (customEventButtonUI.gameObject.activeSelf == false)
+                continue;
+
             string result = customEventButtonUI.CheckIfInputValuesAreCorrect();
 
             if (string.IsNullOrEmpty(result) == false)
