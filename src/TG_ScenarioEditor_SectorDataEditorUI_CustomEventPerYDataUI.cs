@@ -102,13 +102,13 @@ public class TG_ScenarioEditor_SectorDataEditorUI_CustomEventPerYDataUI : MonoBe
         }
 
         string sectorYIndexNum = sectorYIndexNumInputField.text;
-        if (string.IsNullOrEmpty(sectorYIndexNum) || int.Parse(sectorYIndexNum) <= 0)
+        if (string.IsNullOrEmpty(sectorYIndexNum) || !int.TryParse(sectorYIndexNum, out int sectorYIndexValue) || sectorYIndexValue <= 0)
         {
             errors += "Sector Y Index for " + targetEventIDSearchBar.searchInput.text + " must be at least 1!\n";
         }
 
         string sectorNum = sectorNumInputField.text;
-        if (string.IsNullOrEmpty(sectorNum) || int.Parse(sectorNum) <= 0)
+        if (string.IsNullOrEmpty(sectorNum) || !int.TryParse(sectorNum, out int sectorNumValue) || sectorNumValue <= 0)
         {
             errors += "Sector Number for " + targetEventIDSearchBar.searchInput.text + " must be at least 1!\n";
         }
