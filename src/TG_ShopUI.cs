@@ -455,13 +455,14 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         }
         else {
             
-            squadButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuySquad(buttonIndex, squadData); CheckPrices(); };
+            TG_SquadInventoryButton squadButton = squadButtonList[buttonIndex];
+            squadButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuySquad(squadButtonList.IndexOf(squadButton), squadData); CheckPrices(); };
             squadButtonList[buttonIndex]._mouseEnterAction = (a, b) => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.ShowTooltipSquad(squadData, true, false, true); };
             squadButtonList[buttonIndex]._mouseExitAction = () => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.HideTooltips(); };
                 
             squadButtonList[buttonIndex].ItemInventoryUI.cardPricePanel.gameObject.SetActive(true);
             
-            squadButtonList[buttonIndex].ShowInfoButton(() => {OpenSquadInfoPanel(squadData, squadButtonList[buttonIndex]);});
+            squadButtonList[buttonIndex].ShowInfoButton(() => {OpenSquadInfoPanel(squadData, squadButton);});
                     
             squadButtonList[buttonIndex].HideDisabledImage();
 
@@ -496,13 +497,14 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         }
         else {
             
-            spellButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuySpells(buttonIndex, spellData);  CheckPrices();};
+            TG_SpellInventoryButton spellButton = spellButtonList[buttonIndex];
+            spellButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuySpells(spellButtonList.IndexOf(spellButton), spellData);  CheckPrices();};
             spellButtonList[buttonIndex]._mouseEnterAction = (a, b) => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.ShowTooltipSpell(spellData, true, false, true); };
             spellButtonList[buttonIndex]._mouseExitAction = () => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.HideTooltips(); };
                 
             spellButtonList[buttonIndex].ItemInventoryUI.cardPricePanel.gameObject.SetActive(true);
 
-            spellButtonList[buttonIndex].ShowInfoButton(() => { OpenSpellInfoPanel(spellData, spellButtonList[buttonIndex]); });
+            spellButtonList[buttonIndex].ShowInfoButton(() => { OpenSpellInfoPanel(spellData, spellButton); });
                     
             spellButtonList[buttonIndex].HideDisabledImage();
 
@@ -537,13 +539,14 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         }
         else {
             
-            utilityButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuyUtility(buttonIndex, utilityData); CheckPrices();};
+            TG_UtilityInventoryButton utilityButton = utilityButtonList[buttonIndex];
+            utilityButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuyUtility(utilityButtonList.IndexOf(utilityButton), utilityData); CheckPrices();};
             utilityButtonList[buttonIndex]._mouseEnterAction = (a, b) => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.ShowTooltipUtility(utilityData, true, false, true); };
             utilityButtonList[buttonIndex]._mouseExitAction = () => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.HideTooltips(); };
 
             utilityButtonList[buttonIndex].ItemInventoryUI.cardPricePanel.gameObject.SetActive(true);
             
-            utilityButtonList[buttonIndex].ShowInfoButton(() => { OpenUtilityInfoPanel(utilityData, utilityButtonList[buttonIndex]); });
+            utilityButtonList[buttonIndex].ShowInfoButton(() => { OpenUtilityInfoPanel(utilityData, utilityButton); });
                     
             utilityButtonList[buttonIndex].HideDisabledImage();
 
@@ -576,7 +579,8 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         }
         else {
             
-            relicButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuyRelic(buttonIndex, relicData); CheckPrices();};
+            TG_RelicInventoryButton relicButton = relicButtonList[buttonIndex];
+            relicButtonList[buttonIndex]._mouseClickAction = (a, b) => { BuyRelic(relicButtonList.IndexOf(relicButton), relicData); CheckPrices();};
             
             relicButtonList[buttonIndex]._mouseEnterAction = (a, b) => { MyTools_GenericSingleton<TG_TooltipManager>.Instance.ShowTooltipRelic(relicData, false); };
 
@@ -599,14 +603,14 @@ public class TG_ShopUI : TG_InventoryBaseUI {
     
     public void OpenSpellInfoPanel(TG_SO_SpellData spellData, TG_SpellInventoryButton selectedSpellInventoryButton) {
 
-        infoPanel.ShowBaseSpellInfo(spellData, false, true, () => { BuySpells(selectedSpellInventoryButton.itemButtonIndex, spellData); });
+        infoPanel.ShowBaseSpellInfo(spellData, false, true, () => { BuySpells(spellButtonList.IndexOf(selectedSpellInventoryButton), spellData); });
         
         infoPanel.baseDetailInfoUI.ChangeCommandButtonText(TG_Localizer.GetTranslation("GeneralUI/buy"));
     }
     
     public void OpenUtilityInfoPanel(TG_SO_UtilityCardData utilityData, TG_UtilityInventoryButton selectedUtilityInventoryButton) {
 
-        infoPanel.ShowBaseUtilityInfo(utilityData, false, true, () => { BuyUtility(selectedUtilityInventoryButton.itemButtonIndex, utilityData); });
+        infoPanel.ShowBaseUtilityInfo(utilityData, false, true, () => { BuyUtility(utilityButtonList.IndexOf(selectedUtilityInventoryButton), utilityData); });
         
         infoPanel.baseDetailInfoUI.ChangeCommandButtonText(TG_Localizer.GetTranslation("GeneralUI/buy"));
     }
@@ -633,6 +637,11 @@ public class TG_ShopUI : TG_InventoryBaseUI {
                 spellButtonList.Remove((TG_SpellInventoryButton) currentShopButton);    
             }
 
+            if (currentShopButton.GetType() == typeof(TG_UtilityInventoryButton)) {
+                
+                utilityButtonList.Remove((TG_UtilityInventoryButton) currentShopButton);
+            }
+
             RearrangeSquadButtonListIndex();
             
             currentShopButton = null;
@@ -646,6 +655,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         float globalMod = m_PlayerStatsMod.CardSquad_ShopPriceMod + m_EnemyStatsMod.CardSquad_ShopPriceMod;
                      
         float totalSoulsCost = squadData.ShopCost + squadData.ShopCost * globalMod;
+        TG_SquadInventoryButton boughtButton = squadButtonList[index];
         
         if (souls >= totalSoulsCost) {
 
@@ -686,7 +696,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
                 _boughtSquadCardIdList.Add(squadData.CardID);
             }
 
-            m_CardDraftingVfx.PlayDraftCardVfx(squadButtonList[index].transform.position, Vector3.one, Vector3.zero, 1f, null);
+            m_CardDraftingVfx.PlayDraftCardVfx(boughtButton.transform.position, Vector3.one, Vector3.zero, 1f, null);
         }
         else {
             
@@ -701,6 +711,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         float globalMod = m_PlayerStatsMod.CardSpell_ShopPriceMod + m_EnemyStatsMod.CardSpell_ShopPriceMod;
                      
         float totalSoulsCost = spellData.ShopCost + spellData.ShopCost * globalMod;
+        TG_SpellInventoryButton boughtButton = spellButtonList[index];
         
         if (souls >= totalSoulsCost) {
 
@@ -742,7 +753,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
                 MyTools_GenericSingleton<TG_WorldMap>.Instance.StartSpellDiscard();
             }
 
-            m_CardDraftingVfx.PlayDraftCardVfx(spellButtonList[index].transform.position, Vector3.one, Vector3.zero, 1f, null);
+            m_CardDraftingVfx.PlayDraftCardVfx(boughtButton.transform.position, Vector3.one, Vector3.zero, 1f, null);
         }
         else {
             
@@ -757,6 +768,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         float globalMod = m_PlayerStatsMod.CardUtility_ShopPriceMod + m_EnemyStatsMod.CardUtility_ShopPriceMod;
                      
         float totalSoulsCost = utilityData.ShopCost + utilityData.ShopCost * globalMod;
+        TG_UtilityInventoryButton boughtButton = utilityButtonList[index];
         
         if (souls >= totalSoulsCost) {
             
@@ -796,12 +808,12 @@ public class TG_ShopUI : TG_InventoryBaseUI {
                 
                 _boughtUtilityCardIdList.Add(utilityData.CardID);
 
-                SetUtilityButtonState(utilityButtonList[index], CardState.SOLD);
+                SetUtilityButtonState(boughtButton, CardState.SOLD);
                 
                 MyTools_GenericSingleton<TG_WorldMap>.Instance.StartUtilityDiscard();
             }
 
-            m_CardDraftingVfx.PlayDraftCardVfx(utilityButtonList[index].transform.position, Vector3.one, Vector3.zero, 1f, null);
+            m_CardDraftingVfx.PlayDraftCardVfx(boughtButton.transform.position, Vector3.one, Vector3.zero, 1f, null);
         }
         else {
             
