@@ -24,6 +24,7 @@ public class TG_Squad : MonoBehaviour
 	private GameObject m_UnitPrefab;
 	[SerializeField, ReadOnly]
 	private List<TG_Unit> m_UnitList = new List<TG_Unit>();
+	private Dictionary<TG_Unit, float> m_UnitBaseMass = new Dictionary<TG_Unit, float>();
 
 	private void Awake()
 	{
@@ -96,6 +97,10 @@ public class TG_Squad : MonoBehaviour
 			unit.Init(unitData, gridSpawnIndex, increaseStatsMod, multiplyStatsMod);
 			unit.IsSummonedUnit = isSummoned;
 			m_UnitList.Add(unit);
+			if (!m_UnitBaseMass.ContainsKey(unit))
+			{
+				m_UnitBaseMass[unit] = unit.MyRig.mass;
+			}
 			if (spawner != null)
 			{
 				unit.InitSpawnerCollisions(spawner.BuildingCollider, spawner.SpawnerTriggerCollider);
@@ -118,12 +123,12 @@ public class TG_Squad : MonoBehaviour
 			if (m_UnitList[i] != m_CurrentLeader)
 			{
 				m_UnitList[i].SetLeader(m_CurrentLeader);
-				m_UnitList[i].MyRig.mass *= 1.5f;
+				m_UnitList[i].MyRig.mass = m_UnitBaseMass[m_UnitList[i]] * 1.5f;
 				m_UnitList[i].MyCollider.material = m_DefPhysicMaterial;
 			}
 			else
 			{
-				m_UnitList[i].MyRig.mass *= 1f;
+				m_UnitList[i].MyRig.mass = m_UnitBaseMass[m_UnitList[i]];
 				m_UnitList[i].MyCollider.material = m_LeaderPhysicMaterial;
 			}
 		}
