@@ -50,7 +50,7 @@ public class TG_UpgradePanel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (!MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.CheckIfConfirmationIsActive())
+            if (backButton.gameObject.activeSelf && !MyTools_GenericSingleton<TG_ConfirmationUI>.Instance.CheckIfConfirmationIsActive())
             {
                 backButton.onClick.Invoke();
             }
