@@ -70,7 +70,7 @@ using UnityEngine;
             
             for (int i = 0; i < m_UIList.Count; i++)
             {
-                if (!m_UIList[i].gameObject.activeInHierarchy)
+                if (!m_UIList[i].gameObject.activeSelf)
                 {
                     uiList.Add(m_UIList[i]);
                 }
