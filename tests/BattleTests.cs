@@ -43,6 +43,7 @@ public class BattleTests
 		Assert.Equal(2, Object.FindObjectsOfType<TG_Signpost>().Length);
 		Play.Type("frames 900");
 		Assert.Equal("BS_Battling", Battle.CurrentState.name);
+		Assert.True(Program.Find("GroupButtonCamera").activeInHierarchy); // hidden while loading, shown again
 		Assert.Equal(4, MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.InHand.Count(c => c != null)); // the starter cards
 		Assert.Equal("2000/2000", Play.Get<Text>("PlayerBaseUI/HealthText").text); // each base's UI shows its own health
 		Assert.Equal("200/200", Play.Get<Text>("EnemyBaseUI/HealthText").text);
