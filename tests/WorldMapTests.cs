@@ -99,7 +99,7 @@ public class WorldMapTests
 		Assert.False(Interactable("choiceButtonPrefab(Clone)/button#4"));    // needs more than 500 souls
 		Play.Type("click choiceButtonPrefab(Clone)/button#3", "frames 60");  // study: GET_Spell_Preset, UPGRADE_Card_Random
 		Assert.Equal("Old Lore", Text("eventUI/titleText"));
-		Play.Type("click Skeleton Warriors/ItemInventoryUI/cardButton", "frames 300", "click continueButton", "frames 60",
+		Play.Type("click Skeleton Warriors/ItemInventoryUI/cardButton", "key Escape", "frames 300", "click continueButton", "frames 60",
 			"click Soul Bolt/ItemInventoryUI/cardButton", "frames 60");
 		Assert.True(Owns("spell_soul_bolt"));
 		Assert.True(Owns("squad_skeleton_warriors"));
@@ -312,6 +312,7 @@ public class WorldMapTests
 		Run.Souls = 30;
 		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20" }));
 		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20", "HAVE_Souls_Less_25" }));
+		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Relic_Preset_relic_bone_charm" })); // not owned yet
 		int health = Run.Health;
 		Map.ResetRewardUI();                                   // as an event's start runs its commands
 		Map.worldMapUI.eventUI.CheckCommandTag(new System.Collections.Generic.List<string> { "GET_Health_Flat_-100", "GET_Souls_Flat_-20", "GET_Relic_Preset_relic_bone_charm" }, 0);
@@ -322,6 +323,7 @@ public class WorldMapTests
 		Play.Type("frames 60");                                // a single reward is taken at once: the relic's one-card draft
 		Play.Type("click Bone Charm/ItemInventoryUI/cardButton", "frames 60");
 		Assert.Contains(Run.RelicSaveData, r => r.RelicID == "relic_bone_charm");
+		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Relic_Preset_relic_bone_charm" }));
 	}
 
 	[Fact]
