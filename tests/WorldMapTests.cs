@@ -144,6 +144,9 @@ public class WorldMapTests
 	public void An_elite_node_opens_the_sector_bosss_elite_battle_and_its_win_adds_a_relic_draft()
 	{
 		NewRun(43);
+		var relicPool = (System.Collections.Generic.List<TG_SO_RelicData>)typeof(TG_SO_RelicDatabase)
+			.GetField("currentDraftableRelicPoolAll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Map.relicDatabase);
+		int relicsInPool = relicPool.Count;
 		WinBattleAt(3, 1);
 		Node(3, 2);
 		Assert.Equal("The Knight Captain", Text("eventUI/titleText"));
@@ -152,6 +155,7 @@ public class WorldMapTests
 		BattleEnds(true);
 		Play.Type("click defaultContinueButton", "frames 30");
 		Assert.Contains("Draft a boss relic", Object.FindObjectsOfType<TG_RewardButton>().Select(b => b.rewardText.text));
+		Assert.Equal(relicsInPool, relicPool.Count);   // the relics offered stay draftable later on
 	}
 
 	[Fact]
