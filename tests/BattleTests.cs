@@ -170,6 +170,14 @@ public class BattleTests
 		float zoom = MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio();
 		Play.Type("key Equals", "frames 60");
 		Assert.NotEqual(zoom, MyTools_GenericSingleton<Rensarex.FFT.IsometricCamera.TG_IsometricCamera>.Instance.GetZoomRatio()); // zoom
+
+		var squads = MyTools_GenericSingleton<TG_SquadManager>.Instance;   // units spawned while Z hides the UI get their own
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(9, 2, 9), true);
+		Play.Type("frames 30", "key Z", "key Z");                          // the first Z shows the UI already shown
+		squads.SpawnSummonedSquad_Free(Asset<TG_SO_SquadData>("Squad_Skeletons"), new Vector3(9, 2, 12), true);
+		Play.Type("frames 30", "key Z");
+		var units = Enumerable.Range(0, Sets.playerUnitRuntimeSets.Count).Select(Sets.playerUnitRuntimeSets.GetObject).ToList();
+		Assert.Equal(units.Count, units.Select(u => u.UnitUI).Distinct().Count());
 	}
 
 	[Fact]
