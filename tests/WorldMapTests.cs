@@ -99,7 +99,7 @@ public class WorldMapTests
 		Assert.False(Interactable("choiceButtonPrefab(Clone)/button#4"));    // needs more than 500 souls
 		Play.Type("click choiceButtonPrefab(Clone)/button#3", "frames 60");  // study: GET_Spell_Preset, UPGRADE_Card_Random
 		Assert.Equal("Old Lore", Text("eventUI/titleText"));
-		Play.Type("click Skeleton Warriors/ItemInventoryUI/cardButton", "frames 300", "click continueButton", "frames 60",
+		Play.Type("click Skeleton Warriors/ItemInventoryUI/cardButton", "key Escape", "frames 300", "click continueButton", "frames 60",
 			"click Soul Bolt/ItemInventoryUI/cardButton", "frames 60");
 		Assert.True(Owns("spell_soul_bolt"));
 		Assert.True(Owns("squad_skeleton_warriors"));
@@ -144,6 +144,9 @@ public class WorldMapTests
 	public void An_elite_node_opens_the_sector_bosss_elite_battle_and_its_win_adds_a_relic_draft()
 	{
 		NewRun(43);
+		var relicPool = (System.Collections.Generic.List<TG_SO_RelicData>)typeof(TG_SO_RelicDatabase)
+			.GetField("currentDraftableRelicPoolAll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Map.relicDatabase);
+		int relicsInPool = relicPool.Count;
 		WinBattleAt(3, 1);
 		Node(3, 2);
 		Assert.Equal("The Knight Captain", Text("eventUI/titleText"));
@@ -152,6 +155,7 @@ public class WorldMapTests
 		BattleEnds(true);
 		Play.Type("click defaultContinueButton", "frames 30");
 		Assert.Contains("Draft a boss relic", Object.FindObjectsOfType<TG_RewardButton>().Select(b => b.rewardText.text));
+		Assert.Equal(relicsInPool, relicPool.Count);   // the relics offered stay draftable later on
 	}
 
 	[Fact]
@@ -312,6 +316,7 @@ public class WorldMapTests
 		Run.Souls = 30;
 		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20" }));
 		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Souls_More_20", "HAVE_Souls_Less_25" }));
+		Assert.False(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Relic_Preset_relic_bone_charm" })); // not owned yet
 		int health = Run.Health;
 		Map.ResetRewardUI();                                   // as an event's start runs its commands
 		Map.worldMapUI.eventUI.CheckCommandTag(new System.Collections.Generic.List<string> { "GET_Health_Flat_-100", "GET_Souls_Flat_-20", "GET_Relic_Preset_relic_bone_charm" }, 0);
@@ -322,6 +327,7 @@ public class WorldMapTests
 		Play.Type("frames 60");                                // a single reward is taken at once: the relic's one-card draft
 		Play.Type("click Bone Charm/ItemInventoryUI/cardButton", "frames 60");
 		Assert.Contains(Run.RelicSaveData, r => r.RelicID == "relic_bone_charm");
+		Assert.True(tags.CheckRequirementTag(new System.Collections.Generic.List<string> { "HAVE_Relic_Preset_relic_bone_charm" }));
 	}
 
 	[Fact]
