@@ -48,23 +48,23 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
     {
         foreach (string item in eventTagList)
         {
-            string[] array = item.Split('_');
+            string[] tagParts = item.Split('_');
             TG_EventEditor_EventTagEditor_Toggle eventTypeToggle = null;
-            eventTypeToggle = typeGroup.AddEventTagToggle(array[0], false, false, false, delegate
+            eventTypeToggle = typeGroup.AddEventTagToggle(tagParts[0], false, false, false, delegate
             {
                 OnEventTagToggleClicked(eventTypeToggle, typeGroup, eventTagList);
             });
             TG_EventEditor_EventTagEditor_Toggle eventTargetToggle = null;
-            eventTargetToggle = targetGroup.AddEventTagToggle(array[1], false, false, false, delegate
+            eventTargetToggle = targetGroup.AddEventTagToggle(tagParts[1], false, false, false, delegate
             {
                 OnEventTagToggleClicked(eventTargetToggle, targetGroup, eventTagList);
             });
             bool use_translation_value = false;
             bool has_input_field = false;
             bool is_preset = false;
-            if (array.Length > 3 && array[3] == "X")
+            if (tagParts.Length > 3 && tagParts[3] == "X")
             {
-                if (array[2] == "Preset")
+                if (tagParts[2] == "Preset")
                 {
                     is_preset = true;
                 }
@@ -73,12 +73,12 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
                     use_translation_value = true;
                 }
             }
-            if (array.Length > 4 && array[4] == "Y")
+            if (tagParts.Length > 4 && tagParts[4] == "Y")
             {
                 has_input_field = true;
             }
             TG_EventEditor_EventTagEditor_Toggle eventOptionToggle = null;
-            eventOptionToggle = optionGroup.AddEventTagToggle(array[2], use_translation_value, has_input_field, is_preset, delegate
+            eventOptionToggle = optionGroup.AddEventTagToggle(tagParts[2], use_translation_value, has_input_field, is_preset, delegate
             {
                 OnEventTagToggleClicked(eventOptionToggle, optionGroup, eventTagList);
             }, delegate
@@ -104,78 +104,78 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
 
     public void ApplyCommand(string commandString)
     {
-        string[] array = commandString.Split('_');
-        commandTypeGroup.SelectToggleByEventTag(array[0]);
-        commandTargetGroup.SelectToggleByEventTag(array[1]);
-        commandOptionGroup.SelectToggleByEventTag(array[2]);
-        if (array.Length <= 3)
+        string[] commandParts = commandString.Split('_');
+        commandTypeGroup.SelectToggleByEventTag(commandParts[0]);
+        commandTargetGroup.SelectToggleByEventTag(commandParts[1]);
+        commandOptionGroup.SelectToggleByEventTag(commandParts[2]);
+        if (commandParts.Length <= 3)
         {
             return;
         }
         TG_EventEditor_EventTagEditor_Toggle activeToggle = commandOptionGroup.GetActiveToggle();
         if (!activeToggle._showSearchBar)
         {
-            string value = array[3];
+            string value = commandParts[3];
             string translationValue = "";
-            if (array.Length > 4)
+            if (commandParts.Length > 4)
             {
-                translationValue = array[4];
+                translationValue = commandParts[4];
             }
             activeToggle.SetInputValue(value, translationValue);
             return;
         }
-        string text = "";
-        string text2 = "";
-        for (int i = 3; i < array.Length; i++)
+        string cardName = "";
+        string cardId = "";
+        for (int i = 3; i < commandParts.Length; i++)
         {
-            text2 += array[i];
-            if (i != array.Length - 1)
+            cardId += commandParts[i];
+            if (i != commandParts.Length - 1)
             {
-                text2 += "_";
+                cardId += "_";
             }
         }
-        for (int j = 0; j < array.Length; j++)
+        for (int j = 0; j < commandParts.Length; j++)
         {
-            if (array[j] == "Squad")
+            if (commandParts[j] == "Squad")
             {
-                text = squadDatabase.GetCardDataById(text2).CardName;
+                cardName = squadDatabase.GetCardDataById(cardId).CardName;
                 break;
             }
-            if (array[j] == "Spell")
+            if (commandParts[j] == "Spell")
             {
-                text = spellDatabase.GetCardDataById(text2).CardName;
+                cardName = spellDatabase.GetCardDataById(cardId).CardName;
                 break;
             }
-            if (array[j] == "Utility")
+            if (commandParts[j] == "Utility")
             {
-                text = utilityCardDatabase.GetCardDataById(text2).CardName;
+                cardName = utilityCardDatabase.GetCardDataById(cardId).CardName;
                 break;
             }
-            if (array[j] == "Relic")
+            if (commandParts[j] == "Relic")
             {
-                text = relicCardDatabase.GetRelicDataByID_Player(text2).RelicName;
+                cardName = relicCardDatabase.GetRelicDataByID_Player(cardId).RelicName;
                 break;
             }
         }
-        Debug.Log(text);
-        activeToggle.SetSearchBarValue(text);
+        Debug.Log(cardName);
+        activeToggle.SetSearchBarValue(cardName);
     }
 
     public void ApplyRequirements(string requirementString)
     {
-        string[] array = requirementString.Split('_');
-        requirementTypeGroup.SelectToggleByEventTag(array[0]);
-        requirementTargetGroup.SelectToggleByEventTag(array[1]);
-        requirementOptionGroup.SelectToggleByEventTag(array[2]);
-        if (array.Length <= 3)
+        string[] requirementParts = requirementString.Split('_');
+        requirementTypeGroup.SelectToggleByEventTag(requirementParts[0]);
+        requirementTargetGroup.SelectToggleByEventTag(requirementParts[1]);
+        requirementOptionGroup.SelectToggleByEventTag(requirementParts[2]);
+        if (requirementParts.Length <= 3)
         {
             return;
         }
-        string value = array[3];
+        string value = requirementParts[3];
         string translationValue = "";
-        if (array.Length > 4)
+        if (requirementParts.Length > 4)
         {
-            translationValue = array[4];
+            translationValue = requirementParts[4];
         }
         TG_EventEditor_EventTagEditor_Toggle activeToggle = requirementOptionGroup.GetActiveToggle();
         if (!activeToggle._showSearchBar)
@@ -183,32 +183,32 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
             activeToggle.SetInputValue(value, translationValue);
             return;
         }
-        value = string.Join("_", array, 3, array.Length - 3);
-        string text = "";
-        for (int i = 0; i < array.Length; i++)
+        value = string.Join("_", requirementParts, 3, requirementParts.Length - 3);
+        string cardName = "";
+        for (int i = 0; i < requirementParts.Length; i++)
         {
-            if (array[i] == "Squad")
+            if (requirementParts[i] == "Squad")
             {
-                text = squadDatabase.GetCardDataById(value).CardName;
+                cardName = squadDatabase.GetCardDataById(value).CardName;
                 break;
             }
-            if (array[i] == "Spell")
+            if (requirementParts[i] == "Spell")
             {
-                text = spellDatabase.GetCardDataById(value).CardName;
+                cardName = spellDatabase.GetCardDataById(value).CardName;
                 break;
             }
-            if (array[i] == "Utility")
+            if (requirementParts[i] == "Utility")
             {
-                text = utilityCardDatabase.GetCardDataById(value).CardName;
+                cardName = utilityCardDatabase.GetCardDataById(value).CardName;
                 break;
             }
-            if (array[i] == "Relic")
+            if (requirementParts[i] == "Relic")
             {
-                text = relicCardDatabase.GetRelicDataByID_Player(value).RelicName;
+                cardName = relicCardDatabase.GetRelicDataByID_Player(value).RelicName;
                 break;
             }
         }
-        activeToggle.SetSearchBarValue(text);
+        activeToggle.SetSearchBarValue(cardName);
     }
 
     public List<string> GetEventTagByStringStartsWith(string startWith, bool cutStartWithString, List<string> eventTagStringList)
@@ -250,17 +250,17 @@ public class TG_EventEditor_EventTagEditor_ToggleManager : MonoBehaviour
     {
         if (eventTagToggleGroup.nextToggleGroup != null)
         {
-            string text = eventTagToggle._eventTag;
+            string eventTagPath = eventTagToggle._eventTag;
             if (eventTagToggleGroup.prevToggleGroup != null)
             {
                 TG_EventEditor_EventTagEditor_ToggleGroup prevToggleGroup = eventTagToggleGroup.prevToggleGroup;
                 while (prevToggleGroup != null)
                 {
-                    text = eventTagToggleGroup.prevToggleGroup.GetActiveToggle()._eventTag + "_" + text;
+                    eventTagPath = eventTagToggleGroup.prevToggleGroup.GetActiveToggle()._eventTag + "_" + eventTagPath;
                     prevToggleGroup = prevToggleGroup.prevToggleGroup;
                 }
             }
-            List<string> nextEventTagsByStringStartWith = GetNextEventTagsByStringStartWith(text, eventTagsList);
+            List<string> nextEventTagsByStringStartWith = GetNextEventTagsByStringStartWith(eventTagPath, eventTagsList);
             eventTagToggleGroup.nextToggleGroup.ShowToggleByTags(nextEventTagsByStringStartWith, true);
             eventTagToggleGroup.nextToggleGroup.SelectFirstToggle();
         }
