@@ -120,14 +120,14 @@ public class TG_SettingsUI : MonoBehaviour
 
         m_MusicSC.m_Slider.onValueChanged.AddListener(_AdjustMusicVolume);
         m_SfxSC.m_Slider.onValueChanged.AddListener(_AdjustSfxVolume);
-        EventTrigger component = m_SfxSC.m_Slider.GetComponent<EventTrigger>();
+        EventTrigger sfxSliderTrigger = m_SfxSC.m_Slider.GetComponent<EventTrigger>();
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerUp;
         entry.callback.AddListener(delegate
         {
             MyTools_GenericSingleton<TG_AudioManager>.Instance.PlaySFXVolumeChangeSfx();
         });
-        component.triggers.Add(entry);
+        sfxSliderTrigger.triggers.Add(entry);
 
         m_LanguageSC.m_NextButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
         m_LanguageSC.m_PrevButton.onClick.AddListener(MyTools_GenericSingleton<TG_AudioManager>.Instance.PlayGenericButton);
@@ -166,24 +166,24 @@ public class TG_SettingsUI : MonoBehaviour
 	{
 		string qualityNameTranslation = GetQualityNameTranslation(SO_Settings.m_QualityList[SO_Settings.m_CurrentQualityIndex]);
 		m_GraphicQualitySC.m_ValueText.text = qualityNameTranslation.ToUpper();
-		string text = SO_Settings.m_ResolutionList[SO_Settings.m_CurrentResolutionIndex];
-		m_ScreenResolutionSC.m_ValueText.text = text;
-		string text2 = SO_Settings.m_FullscreenList[SO_Settings.m_CurrentFullscreenIndex];
-		string translation = TG_Localizer.GetTranslation("GeneralUI/" + text2);
-		m_FullscreenSC.m_ValueText.text = translation.ToUpper();
+		string resolutionName = SO_Settings.m_ResolutionList[SO_Settings.m_CurrentResolutionIndex];
+		m_ScreenResolutionSC.m_ValueText.text = resolutionName;
+		string fullscreenModeName = SO_Settings.m_FullscreenList[SO_Settings.m_CurrentFullscreenIndex];
+		string fullscreenModeTranslation = TG_Localizer.GetTranslation("GeneralUI/" + fullscreenModeName);
+		m_FullscreenSC.m_ValueText.text = fullscreenModeTranslation.ToUpper();
 
         availableLanguageList = TG_Languages.availableLanguages;
-        string translation2 = TG_Localizer.GetTranslation("languages/" + SO_Settings.m_CurrentLanguage._LangName, SO_Settings.m_CurrentLanguage._LangName);
+        string languageNameTranslation = TG_Localizer.GetTranslation("languages/" + SO_Settings.m_CurrentLanguage._LangName, SO_Settings.m_CurrentLanguage._LangName);
         for (int i = 0; i < availableLanguageList.Count; i++)
         {
-            if (translation2 == availableLanguageList[i]._LangName)
+            if (languageNameTranslation == availableLanguageList[i]._LangName)
             {
                 languageIndex = i;
                 break;
             }
         }
 
-        m_LanguageSC.m_ValueText.text = translation2.ToUpper();
+        m_LanguageSC.m_ValueText.text = languageNameTranslation.ToUpper();
 
         m_MusicSC.m_Slider.value = SO_Settings.m_CurrentMusicVolume;
 		m_MusicSC.m_ValueText.text = Mathf.RoundToInt(SO_Settings.m_CurrentMusicVolume * 100f).ToString();
@@ -217,7 +217,7 @@ public class TG_SettingsUI : MonoBehaviour
 	public void Back()
 	{
 		base.gameObject.SetActive(value: false);
-		if (SceneManager.GetActiveScene().name == TG_SceneNames.MAINMENU && (bool)(UnityEngine.Object)MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
+		if (SceneManager.GetActiveScene().name == TG_SceneNames.MAINMENU && MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
 		{
 			MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.ChangeStateController(TG_ControllerInputManager.State.MAIN_MENU);
 			if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.CurrentTypeControllerState == TG_ControllerInputManager.ControllerType.JOYSTICK)
@@ -293,8 +293,8 @@ public class TG_SettingsUI : MonoBehaviour
 		{
 			SO_Settings.m_CurrentResolutionIndex = SO_Settings.m_ResolutionList.Count - 1;
 		}
-		string text = SO_Settings.m_ResolutionList[SO_Settings.m_CurrentResolutionIndex];
-		m_ScreenResolutionSC.m_ValueText.text = text;
+		string resolutionName = SO_Settings.m_ResolutionList[SO_Settings.m_CurrentResolutionIndex];
+		m_ScreenResolutionSC.m_ValueText.text = resolutionName;
 		SO_Settings.UpdateScreenResolution();
 	}
 
@@ -305,8 +305,8 @@ public class TG_SettingsUI : MonoBehaviour
 		{
 			SO_Settings.m_CurrentFullscreenIndex = SO_Settings.m_FullscreenList.Count - 1;
 		}
-		string text = SO_Settings.m_FullscreenList[SO_Settings.m_CurrentFullscreenIndex];
-		string translation = TG_Localizer.GetTranslation("GeneralUI/" + text);
+		string fullscreenModeName = SO_Settings.m_FullscreenList[SO_Settings.m_CurrentFullscreenIndex];
+		string translation = TG_Localizer.GetTranslation("GeneralUI/" + fullscreenModeName);
 		m_FullscreenSC.m_ValueText.text = translation.ToUpper();
 		SO_Settings.UpdateScreenResolution();
 	}

@@ -44,7 +44,7 @@ public class TG_SettingsUIItem : MonoBehaviour, IPointerEnterHandler, IEventSyst
 
 	public void OnSelect(BaseEventData eventData)
 	{
-		if ((UnityEngine.Object)MyTools_GenericSingleton<TG_ControllerInputManager>.Instance != null)
+		if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance != null)
 		{
 			if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.CurrentTypeControllerState == TG_ControllerInputManager.ControllerType.JOYSTICK)
 			{
@@ -52,12 +52,12 @@ public class TG_SettingsUIItem : MonoBehaviour, IPointerEnterHandler, IEventSyst
 				{
 					m_NextButton.gameObject.SetActive(value: true);
 					m_PrevButton.gameObject.SetActive(value: true);
-                    if ((bool)(UnityEngine.Object)MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
+                    if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
                     {
                         MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.SetSelectedSettingHandler(this);
                     }
                 }
-				else if ((bool)(UnityEngine.Object)MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
+				else if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance)
 				{
 					MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.SetSelectedSettingHandler(null);
 				}
@@ -71,7 +71,7 @@ public class TG_SettingsUIItem : MonoBehaviour, IPointerEnterHandler, IEventSyst
 
 	public void OnDeselect(BaseEventData eventData)
 	{
-		if ((UnityEngine.Object)MyTools_GenericSingleton<TG_ControllerInputManager>.Instance != null && MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.CurrentTypeControllerState == TG_ControllerInputManager.ControllerType.JOYSTICK && !m_UseSlider)
+		if (MyTools_GenericSingleton<TG_ControllerInputManager>.Instance != null && MyTools_GenericSingleton<TG_ControllerInputManager>.Instance.CurrentTypeControllerState == TG_ControllerInputManager.ControllerType.JOYSTICK && !m_UseSlider)
 		{
 			m_NextButton.gameObject.SetActive(value: false);
 			m_PrevButton.gameObject.SetActive(value: false);
