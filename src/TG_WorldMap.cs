@@ -290,44 +290,44 @@ public class TG_WorldMap : MyTools_GenericSingleton<TG_WorldMap>
 
     public void DebugNodeInfo(TG_Node node)
     {
-        string text = "";
-        text = text + $"Seed : {currentSeed}";
-        text += "\n";
-        text = text + $"Scenario : {TG_SaveDataContainer.Instance.gameData.CurrentScenarioID}";
-        text += "\n";
-        text = text + $"Current Pos : X:{node.xIndex}, Y: {node.yIndex}";
-        text += "\n";
-        text = text + $"Node Type : {node.nodeData.NodeType}";
-        text += "\n";
-        text = text + $"Map Seed : {(TG_SaveDataContainer.Instance.gameData.randomSeed + TG_SaveDataContainer.Instance.gameData.MapDataSectorNum - 1)}";
-        text += "\n";
-        text = text + $"Current Sector Num : {TG_SaveDataContainer.Instance.gameData.MapDataSectorNum}";
-        text += "\n";
-        text = text + $"Current Sector Data Index  : {TG_SaveDataContainer.Instance.gameData.CurrentSectorDataIndex}";
-        worldMapUI.debugUI.UpdateNodeDebugText(text);
+        string debugText = "";
+        debugText = debugText + $"Seed : {currentSeed}";
+        debugText += "\n";
+        debugText = debugText + $"Scenario : {TG_SaveDataContainer.Instance.gameData.CurrentScenarioID}";
+        debugText += "\n";
+        debugText = debugText + $"Current Pos : X:{node.xIndex}, Y: {node.yIndex}";
+        debugText += "\n";
+        debugText = debugText + $"Node Type : {node.nodeData.NodeType}";
+        debugText += "\n";
+        debugText = debugText + $"Map Seed : {(TG_SaveDataContainer.Instance.gameData.randomSeed + TG_SaveDataContainer.Instance.gameData.MapDataSectorNum - 1)}";
+        debugText += "\n";
+        debugText = debugText + $"Current Sector Num : {TG_SaveDataContainer.Instance.gameData.MapDataSectorNum}";
+        debugText += "\n";
+        debugText = debugText + $"Current Sector Data Index  : {TG_SaveDataContainer.Instance.gameData.CurrentSectorDataIndex}";
+        worldMapUI.debugUI.UpdateNodeDebugText(debugText);
     }
 
     public void DebugEventInfo(TG_Event targetEvent)
     {
-        string text = "";
-        text = text + $"Event Id : {targetEvent.event_id}";
-        text += "\n";
-        text = text + $"Event Attributes : ";
-        text += "\n";
+        string debugText = "";
+        debugText = debugText + $"Event Id : {targetEvent.event_id}";
+        debugText += "\n";
+        debugText = debugText + $"Event Attributes : ";
+        debugText += "\n";
         if (targetEvent.battle != null)
         {
-            text = text + $"BATTLE : \n";
-            text = text + $"Battle ID : {targetEvent.battle._battleID}";
-            text += "\n";
-            text = text + $"Win ID : {targetEvent.battle._winID}";
-            text += "\n";
-            text = text + $"Lose ID : {targetEvent.battle._loseID}";
+            debugText = debugText + $"BATTLE : \n";
+            debugText = debugText + $"Battle ID : {targetEvent.battle._battleID}";
+            debugText += "\n";
+            debugText = debugText + $"Win ID : {targetEvent.battle._winID}";
+            debugText += "\n";
+            debugText = debugText + $"Lose ID : {targetEvent.battle._loseID}";
         }
         if (targetEvent.shop != null)
         {
-            text = text + $"SHOP : \n";
+            debugText = debugText + $"SHOP : \n";
         }
-        worldMapUI.debugUI.UpdateNodeEventText(text);
+        worldMapUI.debugUI.UpdateNodeEventText(debugText);
 
     }
 
