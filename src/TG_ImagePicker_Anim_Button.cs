@@ -19,14 +19,14 @@ public class TG_ImagePicker_Anim_Button : TG_ImagePickerButton
         currentSkeletonDataAsset = skeletonDataAsset;
         skeletonGraphic.skeletonDataAsset = currentSkeletonDataAsset;
         skeletonGraphic.Initialize(true);
-        float left = 0;
-        float right = 0;
+        float boundsWidth = 0;
+        float boundsHeight = 0;
         float x;
         float y;
-        float[] aug = new float[0];
-        skeletonGraphic.Skeleton.GetBounds(out x, out y, out left, out right, ref aug);
-        float width = left / currentSkeletonDataAsset.scale;
-        float height = right / currentSkeletonDataAsset.scale;
+        float[] vertexBuffer = new float[0];
+        skeletonGraphic.Skeleton.GetBounds(out x, out y, out boundsWidth, out boundsHeight, ref vertexBuffer);
+        float width = boundsWidth / currentSkeletonDataAsset.scale;
+        float height = boundsHeight / currentSkeletonDataAsset.scale;
         float realScale = currentSkeletonDataAsset.scale / 0.01f;
 
         float boxWidth = GetComponent<RectTransform>().sizeDelta.x;
