@@ -27,172 +27,172 @@ namespace Google2u
 		                                          string __relic_uncommon,
 		                                          string __relic_rare  )
 		{
-			int result = 0;
-			if( int.TryParse( __tier, NumberStyles.Any, CultureInfo.InvariantCulture, out result ) )
+			int temp_tier = 0;
+			if( int.TryParse( __tier, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_tier ) )
 			{
-				_tier = result;
+				_tier = temp_tier;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _tier string: " + __tier + " to int" );
 			}
-			int result2 = 0;
-			if( int.TryParse( __minSoul, NumberStyles.Any, CultureInfo.InvariantCulture, out result2 ) )
+			int temp_minSoul = 0;
+			if( int.TryParse( __minSoul, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_minSoul ) )
 			{
-				_minSoul = result2;
+				_minSoul = temp_minSoul;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _minSoul string: " + __minSoul + " to int" );
 			}
-			int result3 = 0;
-			if( int.TryParse( __maxSoul, NumberStyles.Any, CultureInfo.InvariantCulture, out result3 ) )
+			int temp_maxSoul = 0;
+			if( int.TryParse( __maxSoul, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_maxSoul ) )
 			{
-				_maxSoul = result3;
+				_maxSoul = temp_maxSoul;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _maxSoul string: " + __maxSoul + " to int" );
 			}
-			int result4 = 0;
-			if( int.TryParse( __squad_common, NumberStyles.Any, CultureInfo.InvariantCulture, out result4 ) )
+			int temp_squad_common = 0;
+			if( int.TryParse( __squad_common, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_squad_common ) )
 			{
-				_squad_common = result4;
+				_squad_common = temp_squad_common;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _squad_common string: " + __squad_common + " to int" );
 			}
-			int result5 = 0;
-			if( int.TryParse( __squad_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out result5 ) )
+			int temp_squad_uncommon = 0;
+			if( int.TryParse( __squad_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_squad_uncommon ) )
 			{
-				_squad_uncommon = result5;
+				_squad_uncommon = temp_squad_uncommon;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _squad_uncommon string: " + __squad_uncommon + " to int" );
 			}
-			int result6 = 0;
-			if( int.TryParse( __squad_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out result6 ) )
+			int temp_squad_rare = 0;
+			if( int.TryParse( __squad_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_squad_rare ) )
 			{
-				_squad_rare = result6;
+				_squad_rare = temp_squad_rare;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _squad_rare string: " + __squad_rare + " to int" );
 			}
-			int result7 = 0;
-			if( int.TryParse( __squad_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out result7 ) )
+			int temp_squad_epic = 0;
+			if( int.TryParse( __squad_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_squad_epic ) )
 			{
-				_squad_epic = result7;
+				_squad_epic = temp_squad_epic;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _squad_epic string: " + __squad_epic + " to int" );
 			}
-			int result8 = 0;
-			if( int.TryParse( __spell_common, NumberStyles.Any, CultureInfo.InvariantCulture, out result8 ) )
+			int temp_spell_common = 0;
+			if( int.TryParse( __spell_common, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_spell_common ) )
 			{
-				_spell_common = result8;
+				_spell_common = temp_spell_common;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _spell_common string: " + __spell_common + " to int" );
 			}
-			int result9 = 0;
-			if( int.TryParse( __spell_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out result9 ) )
+			int temp_spell_uncommon = 0;
+			if( int.TryParse( __spell_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_spell_uncommon ) )
 			{
-				_spell_uncommon = result9;
+				_spell_uncommon = temp_spell_uncommon;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _spell_uncommon string: " + __spell_uncommon + " to int" );
 			}
-			int result10 = 0;
-			if( int.TryParse( __spell_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out result10 ) )
+			int temp_spell_rare = 0;
+			if( int.TryParse( __spell_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_spell_rare ) )
 			{
-				_spell_rare = result10;
+				_spell_rare = temp_spell_rare;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _spell_rare string: " + __spell_rare + " to int" );
 			}
-			int result11 = 0;
-			if( int.TryParse( __spell_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out result11 ) )
+			int temp_spell_epic = 0;
+			if( int.TryParse( __spell_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_spell_epic ) )
 			{
-				_spell_epic = result11;
+				_spell_epic = temp_spell_epic;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _spell_epic string: " + __spell_epic + " to int" );
 			}
-			int result12 = 0;
-			if( int.TryParse( __utility_common, NumberStyles.Any, CultureInfo.InvariantCulture, out result12 ) )
+			int temp_utility_common = 0;
+			if( int.TryParse( __utility_common, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_utility_common ) )
 			{
-				_utility_common = result12;
+				_utility_common = temp_utility_common;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _utility_common string: " + __utility_common + " to int" );
 			}
-			int result13 = 0;
-			if( int.TryParse( __utility_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out result13 ) )
+			int temp_utility_uncommon = 0;
+			if( int.TryParse( __utility_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_utility_uncommon ) )
 			{
-				_utility_uncommon = result13;
+				_utility_uncommon = temp_utility_uncommon;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _utility_uncommon string: " + __utility_uncommon + " to int" );
 			}
-			int result14 = 0;
-			if( int.TryParse( __utility_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out result14 ) )
+			int temp_utility_rare = 0;
+			if( int.TryParse( __utility_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_utility_rare ) )
 			{
-				_utility_rare = result14;
+				_utility_rare = temp_utility_rare;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _utility_rare string: " + __utility_rare + " to int" );
 			}
-			int result15 = 0;
-			if( int.TryParse( __utility_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out result15 ) )
+			int temp_utility_epic = 0;
+			if( int.TryParse( __utility_epic, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_utility_epic ) )
 			{
-				_utility_epic = result15;
+				_utility_epic = temp_utility_epic;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _utility_epic string: " + __utility_epic + " to int" );
 			}
-			int result16 = 0;
-			if( int.TryParse( __upgraded_chance, NumberStyles.Any, CultureInfo.InvariantCulture, out result16 ) )
+			int temp_upgraded_chance = 0;
+			if( int.TryParse( __upgraded_chance, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_upgraded_chance ) )
 			{
-				_upgraded_chance = result16;
+				_upgraded_chance = temp_upgraded_chance;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _upgraded_chance string: " + __upgraded_chance + " to int" );
 			}
-			int result17 = 0;
-			if( int.TryParse( __relic_common, NumberStyles.Any, CultureInfo.InvariantCulture, out result17 ) )
+			int temp_relic_common = 0;
+			if( int.TryParse( __relic_common, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_relic_common ) )
 			{
-				_relic_common = result17;
+				_relic_common = temp_relic_common;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _relic_common string: " + __relic_common + " to int" );
 			}
-			int result18 = 0;
-			if( int.TryParse( __relic_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out result18 ) )
+			int temp_relic_uncommon = 0;
+			if( int.TryParse( __relic_uncommon, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_relic_uncommon ) )
 			{
-				_relic_uncommon = result18;
+				_relic_uncommon = temp_relic_uncommon;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _relic_uncommon string: " + __relic_uncommon + " to int" );
 			}
-			int result19 = 0;
-			if( int.TryParse( __relic_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out result19 ) )
+			int temp_relic_rare = 0;
+			if( int.TryParse( __relic_rare, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_relic_rare ) )
 			{
-				_relic_rare = result19;
+				_relic_rare = temp_relic_rare;
 			}
 			else
 			{

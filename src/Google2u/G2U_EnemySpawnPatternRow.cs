@@ -20,28 +20,28 @@ namespace Google2u
 		{
 			_patternID = __patternID.Trim();
 			_patternName = __patternName.Trim();
-			float result = 0;
-			if( float.TryParse( __chunkDuration, NumberStyles.Any, CultureInfo.InvariantCulture, out result ) )
+			float temp_chunkDuration = 0;
+			if( float.TryParse( __chunkDuration, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_chunkDuration ) )
 			{
-				_chunkDuration = result;
+				_chunkDuration = temp_chunkDuration;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _chunkDuration string: " + __chunkDuration + " to float" );
 			}
-			int result2 = 0;
-			if( int.TryParse( __loopStartIndex, NumberStyles.Any, CultureInfo.InvariantCulture, out result2 ) )
+			int temp_loopStartIndex = 0;
+			if( int.TryParse( __loopStartIndex, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_loopStartIndex ) )
 			{
-				_loopStartIndex = result2;
+				_loopStartIndex = temp_loopStartIndex;
 			}
 			else
 			{
 				Debug.LogError( "Failed To Convert _loopStartIndex string: " + __loopStartIndex + " to int" );
 			}
-			int result3 = 0;
-			if( int.TryParse( __squadToSpawn, NumberStyles.Any, CultureInfo.InvariantCulture, out result3 ) )
+			int temp_squadToSpawn = 0;
+			if( int.TryParse( __squadToSpawn, NumberStyles.Any, CultureInfo.InvariantCulture, out temp_squadToSpawn ) )
 			{
-				_squadToSpawn = result3;
+				_squadToSpawn = temp_squadToSpawn;
 			}
 			else
 			{
