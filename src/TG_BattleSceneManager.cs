@@ -335,7 +335,7 @@ public class TG_BattleSceneManager: TG_StateController
             if (Input.GetKeyDown(KeyCode.Alpha0))
             {
                 DOTween.KillAll(false);
-                MyTools_GenericSingleton<TG_ChangeScreen>.Instance.ChangeScreen("TG_MainMenu", true, true);
+                MyTools_GenericSingleton<TG_ChangeScreen>.Instance.ChangeScreen(TG_SceneNames.MAINMENU, true, true);
             }
         }
 
