@@ -831,7 +831,7 @@ public class TG_ShopUI : TG_InventoryBaseUI {
         
         if (souls >= totalSoulsCost) {
 
-            if (MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.SpellSaveData.Count <
+            if (MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.RelicSaveData.Count <
                 MyTools_GenericSingleton<TG_WorldMap>.Instance.gameParameters.STARTING_MAX_INVENTORY_RELIC) {
                 
                 if (MyTools_GenericSingleton<TG_SaveDataContainer>.Instance.gameData.CheckIfOwnRelic(relicData.RelicID) == false) {

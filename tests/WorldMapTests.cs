@@ -168,8 +168,10 @@ public class WorldMapTests
 		int souls = Run.Souls, squads = Run.SquadSaveData.Count;
 		Play.Type("click shopUI/slotPanel/deckGroup/Skeletons/ItemInventoryUI/cardButton");
 		Assert.Equal(squads + 1, Run.SquadSaveData.Count);
+		for (int i = 0; i < 10; i++) Run.AddSpell((TG_SO_SpellData)Program.LoadAsset("Spell_Fireball", typeof(TG_SO_SpellData)), i); // ten spells, few relics
 		Play.Type("click Bone Charm/ItemInventoryUI/cardButton");
 		Assert.Contains(Run.RelicSaveData, r => r.RelicID == "relic_bone_charm");
+		Assert.True(Map.worldMapUI.inventoryButton.gameObject.activeSelf);   // the relic inventory is not full: no forced discard
 		Assert.Equal(souls - 60 - 120, Run.Souls);
 		Assert.False(Interactable("Ghouls/ItemInventoryUI/cardButton"));   // 40 souls: too few left
 		Play.Type("click Ghouls/ItemInventoryUI/cardButton");
