@@ -537,18 +537,18 @@ public abstract class TG_BattleCardUI : MonoBehaviour,
 	}
 	public virtual void OnPointerUp(PointerEventData eventData)
 	{
+		MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.IsDraggingCard = false;
+
+		if (m_InSlowMo)
+		{
+			Time.timeScale = 1f;
+			MyTools_GenericSingleton<TG_AudioManager>.Instance.InBattleSnapshot.TransitionTo(0.3f);
+			MyTools_GenericSingleton<TG_IsometricCamera>.Instance.AdjustSaturation(0f);
+			m_InSlowMo = false;
+		}
+
 		if (Interactable)
 		{
-			MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.IsDraggingCard = false;
-
-			if (m_InSlowMo)
-			{
-				Time.timeScale = 1f;
-				MyTools_GenericSingleton<TG_AudioManager>.Instance.InBattleSnapshot.TransitionTo(0.3f);
-				MyTools_GenericSingleton<TG_IsometricCamera>.Instance.AdjustSaturation(0f);
-				m_InSlowMo = false;
-			}
-
 			// activate the card
 			if (CardComponents.MainPanel.transform.localPosition.y - DefCardPosition.y >= MinPosYDistToActivate)
 			{

@@ -109,18 +109,18 @@ public class TG_SpellCardUI : TG_BattleCardUI
     #region Mouse pointer
     public override void OnPointerUp(PointerEventData eventData)
     {
+        MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.IsDraggingCard = false;
+
+        if (m_InSlowMo)
+        {
+            Time.timeScale = 1;
+            MyTools_GenericSingleton<TG_AudioManager>.Instance.InBattleSnapshot.TransitionTo(0.3f);
+            MyTools_GenericSingleton<TG_IsometricCamera>.Instance.AdjustSaturation(0);
+            m_InSlowMo = false;
+        }
+
         if (Interactable)
         {
-            MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.IsDraggingCard = false;
-
-            if (m_InSlowMo)
-            {
-                Time.timeScale = 1;
-                MyTools_GenericSingleton<TG_AudioManager>.Instance.InBattleSnapshot.TransitionTo(0.3f);
-                MyTools_GenericSingleton<TG_IsometricCamera>.Instance.AdjustSaturation(0);
-                m_InSlowMo = false;
-            }
-
             TG_ChromaManagerInGame chromaManager = MyTools_GenericSingleton<TG_ChromaManager>.Instance as TG_ChromaManagerInGame;
 
             //Check for distance

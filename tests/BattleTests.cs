@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -97,6 +98,9 @@ public class BattleTests
 		TG_SquadCardUI card = Object.FindObjectsOfType<TG_SquadCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
 		float cost = float.Parse(card.CardComponents.CostText.text);
 		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
+		Mana.AddMana(cost);
+		Play.Type("frames 2");
+		LetGoWhenUnplayable(card, new Vector2(0, 600));
 		Mana.AddMana(-Mana.GetMaxMana());
 		Play.Type("frames 2");
 		Assert.False(card.Interactable); // refused: not enough mana
@@ -193,6 +197,21 @@ public class BattleTests
 	}
 
 	static T Asset<T>(string name) where T : ScriptableObject => (T)Program.LoadAsset(name, typeof(T));
+
+	// a card held up in slow motion that can no longer be played when let go (its mana gone) still ends the slow motion
+	static void LetGoWhenUnplayable(TG_BattleCardUI card, Vector2 point)
+	{
+		var data = new PointerEventData(EventSystem.current) { position = point };
+		ExecuteEvents.ExecuteHierarchy(card.gameObject, data, ExecuteEvents.pointerDownHandler);
+		for (int i = 0; i < 2; i++) // the second drag starts from the card already held up
+			ExecuteEvents.ExecuteHierarchy(card.gameObject, data, ExecuteEvents.dragHandler);
+		Assert.NotEqual(1f, Time.timeScale);
+		Mana.AddMana(-Mana.GetMaxMana());
+		Play.Type("frames 2");
+		ExecuteEvents.ExecuteHierarchy(card.gameObject, data, ExecuteEvents.pointerUpHandler);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(MyTools_GenericSingleton<TG_PlayerBaseManager>.Instance.IsDraggingCard);
+	}
 
 	[Fact]
 	public void Each_objective_kind_is_reached_by_its_own_condition_and_destroying_the_base_wins()
@@ -409,6 +428,9 @@ public class BattleTests
 		TG_Unit target = Sets.enemyUnitRuntimeSets.GetObject(Sets.enemyUnitRuntimeSets.Count - 1);
 		Mana.AddMana(10);
 		TG_SpellCardUI fireball = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
+		Play.Type("frames 2");
+		LetGoWhenUnplayable(fireball, new Vector2(0, 600));
+		Mana.AddMana(10);
 		Play.Type("frames 2", "drag " + fireball.name + " " + ScreenPoint(target.GetPosition()), "frames 60");
 		Assert.True(target.GetCurrentHealth() <= target.GetMaxHealth() - 40 || target.IsDead);
 	}
