@@ -100,7 +100,7 @@ public class BattleTests
 		Battle.SetBuildingManaGenerator(false); // (mana stays as set)
 		Mana.AddMana(cost);
 		Play.Type("frames 2");
-		LetGoWhenUnplayable(card, new Vector2(0, 600));
+		LetGoWhenUnplayable(card);
 		Mana.AddMana(-Mana.GetMaxMana());
 		Play.Type("frames 2");
 		Assert.False(card.Interactable); // refused: not enough mana
@@ -199,9 +199,9 @@ public class BattleTests
 	static T Asset<T>(string name) where T : ScriptableObject => (T)Program.LoadAsset(name, typeof(T));
 
 	// a card held up in slow motion that can no longer be played when let go (its mana gone) still ends the slow motion
-	static void LetGoWhenUnplayable(TG_BattleCardUI card, Vector2 point)
+	static void LetGoWhenUnplayable(TG_BattleCardUI card)
 	{
-		var data = new PointerEventData(EventSystem.current) { position = point };
+		var data = new PointerEventData(EventSystem.current) { position = new Vector2(0, 600) };
 		ExecuteEvents.ExecuteHierarchy(card.gameObject, data, ExecuteEvents.pointerDownHandler);
 		for (int i = 0; i < 2; i++) // the second drag starts from the card already held up
 			ExecuteEvents.ExecuteHierarchy(card.gameObject, data, ExecuteEvents.dragHandler);
@@ -429,7 +429,7 @@ public class BattleTests
 		Mana.AddMana(10);
 		TG_SpellCardUI fireball = Object.FindObjectsOfType<TG_SpellCardUI>().First(c => c.CardComponents.MainPanel.activeSelf);
 		Play.Type("frames 2");
-		LetGoWhenUnplayable(fireball, new Vector2(0, 600));
+		LetGoWhenUnplayable(fireball);
 		Mana.AddMana(10);
 		Play.Type("frames 2", "drag " + fireball.name + " " + ScreenPoint(target.GetPosition()), "frames 60");
 		Assert.True(target.GetCurrentHealth() <= target.GetMaxHealth() - 40 || target.IsDead);
